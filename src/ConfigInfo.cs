@@ -1,0 +1,12 @@
+/// <summary>
+/// Plain name and url holder.
+/// </summary>
+public class ConfigInfo{
+
+    public ConfigInfo()
+	{	}
+
+	public string name { get; set; }
+
+	public string url { get; set; }
+}

@@ -1,0 +1,12 @@
+public class NoticeInfo
+{
+    public NoticeInfo()
+    {
+
+    }
+    /// <summary>
+    /// An index paired with its text.
+    /// </summary>
+    public int index { get; set; }
+    public string content { get; set; }
+}
