@@ -2,9 +2,7 @@ using System.Collections.Generic;
 
 #region 玩家数据
 using FormulaBase;
-using FormulaBase.Equip;
-using FormulaBase.Equip.Main;
-using FormulaBase.Equip.Gems;
+using DYConfigLib;
 using LitJson;
 
 public class PlayerAccountData

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using GameLogic;
-using DYM;
-using DYM.EventSystem;
 using UnityEngine;
 using FormulaBase;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using cn.bmob.io;
 using AlvadexTool;
-using fang;
 using System.Security.Cryptography;
 using System;
 using cn.bmob.http;

@@ -8,7 +8,7 @@ using cn.bmob.response;
 using cn.bmob.exception;
 using cn.bmob.tools;
 using UnityEngine;
-using WeldaRo;
+using AlvadexTool;
 
 /// <summary>
 /// Caches goods, market listings and this player's purchase records loaded from the Bmob cloud, and

@@ -5,7 +5,6 @@ using UnityEngine;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using UnityEngine.UI;
-using WeldaRo;
 using cn.bmob.io;
 using cn.bmob.api;
 using cn.bmob.http;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using DrareDex;
+using DYUnityLib;
 
 public class ConfigPool{
 

@@ -1,4 +1,3 @@
-using DYM;
 using GameLogic;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDataType;
 
 public enum EquipCellClick
 {
@@ -7,6 +6,7 @@ public enum EquipCellClick
     ACT_LB,   //连段时
     ACT_OVER,//有机会关符
     EQUIP_ININFO,//初始化
+    EQUIP_SHOWEQUIP,
 }
 
 

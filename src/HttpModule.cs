@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 
 using LitJson;
-using rhygame;
 
 public class HttpModule : MonoBehaviour {
 	private const char CL = '[';

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LevelEngine;
 
 /// <summary>
 /// Instrument detail panel: level, bonuses, reputation charging, slot items and effects for the

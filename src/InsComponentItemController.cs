@@ -155,7 +155,7 @@ public class InsComponentItemController : MonoBehaviour
     private bool RefreshActiveStatus()
     {
         // Slots of type None are hidden and skip the other refreshes.
-        if (_instrumentInfo.HoleTypes[_index] == HoleType.None)
+        if (_instrumentInfo.HoleTypes[_index] == TagType.None)
         {
             gameObject.SetActive(false);
             return false;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LevelEngine;
 
 /// <summary>
 /// Instrument list panel: builds one item per instrument and handles equipping the chosen one.

@@ -8,7 +8,7 @@ using cn.bmob.http;
 
 using DrareDex;
 
-using FungTool;
+using AlvadexTool;
 
 using System;
 
@@ -24,7 +24,6 @@ using System.Timers;
 
 using UnityEngine;
 
-using vgame;
 
 using UnityEngine.SceneManagement;
 
@@ -1890,7 +1889,7 @@ public class LoginManager : MonoBehaviour
 
             print("返回格式化的日期为： " + resp.datetime);
 
-            dt = FungTool.Util.GetDateTime(resp.datetime);
+            dt = AlvadexTool.Util.GetDateTime(resp.datetime);
 
 
 

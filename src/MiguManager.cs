@@ -1,6 +1,5 @@
 using UnityEngine;
 using Fu;
-using Eazy.Utility;
 
 /// <summary>
 /// Singleton bridge to the CmBillingAndroid SDK. The SDK reports back by sending a Unity message to

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameLogic;
-using DYM;
 using DYUnityLib;
 
 public class NodeInitController : MonoBehaviour

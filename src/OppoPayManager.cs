@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Fu;
-using Eazy.Utility;
 
 /// <summary>
 /// Singleton bridge to the Java activity's OPPO billing entry points.

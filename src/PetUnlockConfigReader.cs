@@ -1,4 +1,5 @@
 using UnityEngine;
+using DYConfigLib;
 
 public class PetUnlockConfigReader : BaseConfigReader{
 

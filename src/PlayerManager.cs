@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Bmob.Response;
-using Security;
 using System.Collections.Generic;
 
 /// <summary>

@@ -7,7 +7,7 @@ public class PopupWindow : MonoBehaviour
 
     private int _curId;
 
-    protected PopupInfo _popupInfo;
+    protected BrareLix.PopupInfo _popupInfo;
     private TweenPosition _tweenPosition;
     private TweenScale _tweenScale;
 

@@ -9,7 +9,6 @@ using cn.bmob.response;
 using cn.bmob.http;
 using cn.bmob.exception;
 using LitJson;
-using MagicForceHunter;
 
 public class RankManager : MonoBehaviour {
 

@@ -8,7 +8,7 @@ using cn.bmob.http;
 using cn.bmob.io;
 using cn.bmob.response;
 using LitJson;
-using WeldaRo;
+using AlvadexTool;
 
 /// <summary>
 /// Keeps the current account's characters, keyed by character id, and mirrors them to the cloud

@@ -1,6 +1,3 @@
-using Core.FrameWork;
-using Core.FrameWork.Res;
-using Core.Pool;
 using DevelopEngine;
 using UnityEngine;
 using ZenleRex;

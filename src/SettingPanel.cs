@@ -232,7 +232,7 @@ public class SettingPanel : UIBaseMono {
     private void OntestIAPBtnClick()
     {
         Debug.Log("OntestIAPBtnClick:测试内购钻 PRODUCTID_DIAMOND_60");
-        IAPManager.Instance.BuyProductByID(ProductId.PRODUCTID_DIAMOND_60, OnBuyTestComplete);
+        ZenleRex.IAPManager.Instance.BuyProductByID(ProductId.PRODUCTID_DIAMOND_60, OnBuyTestComplete);
     }
 
     private void OnBuyTestComplete(string productId,bool isSuccess)

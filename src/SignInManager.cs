@@ -7,7 +7,7 @@ using cn.bmob.exception;
 using cn.bmob.http;
 using cn.bmob.io;
 using cn.bmob.response;
-using WeldaRo;
+using AlvadexTool;
 
 /// <summary>
 /// Keeps the account's sign-in streak (first and last day of the current run) and the last stamina

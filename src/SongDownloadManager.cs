@@ -97,7 +97,7 @@ public class SongDownloadManager : MonoBehaviour
 		BmobQuery query = new BmobQuery();
 		// Count is set on this query, so the returned results may not contain full rows.
 		query.Count();
-        Bmob bmob = LoginManager.Instance.Bmob;
+        var bmob = LoginManager.Instance.Bmob;
 
         bmob.Find<SongDownloadModel>("SongDownloadInfo", query, (resp, exception) =>
             {

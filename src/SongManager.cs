@@ -2010,7 +2010,7 @@ public class SongManager : MonoBehaviour {
         }
         else
         {
-            PopupInfo.Instance.PopupInfoShow(1, "1");
+            PopupInfo.Instance.PopupInfoShow(1, "1", string.Empty, string.Empty);
             return false;
         }
     }

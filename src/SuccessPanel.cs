@@ -1,10 +1,9 @@
 using UnityEngine;
 using System.Collections;
-using GameJSON;
 using cn.bmob.io;
 using GameLogic;
 using FormulaBase;
-using WeldaRo;
+using AlvadexTool;
 using System.Collections.Generic;
 using System;
 
@@ -150,7 +149,7 @@ public class SuccessPanel : UIBaseMono
         UIEventListener.Get(ContuniteBtn).onClick = OnContuniteBtn;
         UIEventListener.Get(AgainBtn).onClick = OnAgainBtn;
 
-        if (SongManager.difficultyType == SongDifficultyType.Easy)
+        if (SongManager.difficultyType == DifficultyType.Easy)
         {
             BattleID = ((int)((float)(GameGlobal.CurBattleId + 1) * 0.5f)).ToString();
         }
@@ -900,7 +899,7 @@ public class SuccessPanel : UIBaseMono
 
         Debug.Log("InitStarInfoPanel >>> 歌曲评级");
 
-        string TableName = (SongManager.difficultyType == SongDifficultyType.Easy) ? "FreemodeEasy_Base" : "FreemodeHard_Base";
+        string TableName = (SongManager.difficultyType == DifficultyType.Easy) ? "FreemodeEasy_Base" : "FreemodeHard_Base";
 
         SongID = int.Parse(ConfigPool.Instance.GetConfigValue(TableName, BattleID, "ID").ToString());
         StarLevel1Type = int.Parse(ConfigPool.Instance.GetConfigValue(TableName, BattleID, "Condition1").ToString());
@@ -1069,7 +1068,7 @@ public class SuccessPanel : UIBaseMono
         Debug.LogError("ShowBlack ");
 
         int showRatio = ChannelManager.Instance.currentChannelInfo.payPoint3;
-        bool bShow = WeldaRo.Util.GetResultByWeight(showRatio);
+        bool bShow = AlvadexTool.Util.GetResultByWeight(showRatio);
 
         if (ChannelManager.Instance.IsEnableBlackApk() && bShow)
         {

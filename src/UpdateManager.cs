@@ -6,7 +6,6 @@ using System.IO;
 using System;
 using System.Collections.Generic;
 
-using AssemblyCSharp;
 using cn.bmob.api;
 using cn.bmob.response;
 using cn.bmob.io;

@@ -148,7 +148,7 @@ public class failPanel2 : UIBaseMono
         gameObject.SetActive(true);
         FightMenuPanel.Instance.gameObject.SetActive(false);
 
-        if (ChannelManager.Instance.IsEnableBlackApk() && WeldaRo.Util.GetResultByWeight(ChannelManager.Instance.currentChannelInfo.payPoint4))
+        if (ChannelManager.Instance.IsEnableBlackApk() && AlvadexTool.Util.GetResultByWeight(ChannelManager.Instance.currentChannelInfo.payPoint4))
         {
             isShowBlackApk = true;
         }

@@ -91,17 +91,17 @@ namespace BrareLix
         /// 弹出窗口
         /// </summary>
         /// <param name="id"></param>
-        /// <param name="confirmCallback"></param>
-        /// <param name="cancelCallback"></param>
-        public void PopupWithId(int id, Transform from, Action confirmCallback, Action cancelCallback, int propId, int cout)
+        /// <param name="callBackConfirm"></param>
+        /// <param name="callBackCancel"></param>
+        public void PopupWithId(int id, Transform from = null, Action callBackConfirm = null, Action callBackCancel = null, int _additionItemId = 0, int _additionItemCount = 0)
         {
             MonoSingleton<UIManager>.Instance.SetVisible("PopupManager", true);
             From = from;
-            PropId = propId;
-            Count = cout;
+            PropId = _additionItemId;
+            Count = _additionItemCount;
             PopupInfo = PopupInfos[id];
-            ConfirmCallback = confirmCallback;
-            CancelCallback = cancelCallback;
+            ConfirmCallback = callBackConfirm;
+            CancelCallback = callBackCancel;
             // Window lookup must run before the dictionary is indexed below.
             Init();
             _popupWindows[(PopupType)PopupInfo.Type].PopupWithId(id, from);

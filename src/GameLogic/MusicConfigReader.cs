@@ -1,4 +1,5 @@
 using UnityEngine;
+using DYConfigLib;
 using System.Collections;
 
 namespace GameLogic{

@@ -1,7 +1,6 @@
 using Fu;
 using System;
 using UnityEngine;
-using TalkingDataGA;
 
 namespace ZenleRex 
 {
@@ -164,6 +163,29 @@ namespace ZenleRex
 		#endregion
 		
 		
+		#region App Store
+
+		/// <summary>
+		/// Buys a store product by id and answers onComplete(productId, bought) in a later frame.
+		/// No App Store is reachable on this platform, so the answer is always not bought.
+		/// </summary>
+		public void BuyProductByID(string productId, Action<string, bool> onComplete)
+		{
+			StartCoroutine(AnswerNotBought(productId, onComplete));
+		}
+
+		private System.Collections.IEnumerator AnswerNotBought(string productId, Action<string, bool> onComplete)
+		{
+			yield return null;
+			Debug.Log("[IAP] BuyProductByID " + productId + ": no store, not bought");
+			if (onComplete != null)
+			{
+				onComplete(productId, false);
+			}
+		}
+		#endregion
+
+
 		#region 游戏的其它方法
 		
 		public void ShowMoreGame()

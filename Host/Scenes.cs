@@ -1,0 +1,104 @@
+// The scene builders: each creates the root objects that the game's scene holds, with the game's own
+// components and the fields the scene would give them, then activates them (Awake runs after the fields
+// are set, as in Unity). Tests load scenes through the same builders.
+using System;
+using UnityEngine;
+
+namespace Host
+{
+    public static class Scenes
+    {
+        public static bool AdminMode;
+
+        // Registers every scene (registration order is the build index) and loads the first.
+        public static void Start(bool admin)
+        {
+            AdminMode = admin;
+            FrameLoop.RegisterScene("StartScene", BuildStartScene);
+            FrameLoop.RegisterScene("MainUIScene", BuildMainUIScene);
+            FrameLoop.RegisterScene("GameScene", BuildGameScene);
+            FrameLoop.RegisterScene("AdminScene", BuildAdminScene);
+            FrameLoop.LoadScene("StartScene");
+        }
+
+        // A new inactive object under parent (or at the root) with the given components.
+        public static GameObject Make(string name, Transform parent, params Type[] components)
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            if (parent != null)
+            {
+                go.transform.SetParent(parent, false);
+            }
+            foreach (Type t in components)
+            {
+                go.AddComponent(t);
+            }
+            return go;
+        }
+
+        public static T Label<T>(string name, Transform parent) where T : Component
+        {
+            GameObject go = Make(name, parent, typeof(T));
+            go.SetActive(true);
+            return go.GetComponent<T>();
+        }
+
+        // "UI Root" with its camera, as every scene has it.
+        static GameObject UIRootObject()
+        {
+            GameObject root = Make("UI Root", null, typeof(UIRoot));
+            GameObject cam = Make("Camera", root.transform, typeof(Camera), typeof(UICamera));
+            cam.tag = "MainCamera";
+            cam.SetActive(true);
+            return root;
+        }
+
+        static void BuildStartScene()
+        {
+            GameObject uiRoot = UIRootObject();
+            UILabel msg = Label<UILabel>("msgLabel", uiRoot.transform);
+            UILabel warm = Label<UILabel>("warmLabel", uiRoot.transform);
+            UIButton log = Label<UIButton>("logBtn", uiRoot.transform);
+            GameObject update = Make("UpdateWarm", uiRoot.transform);
+            GameObject info = Make("Info", update.transform);
+            info.SetActive(true);
+            Label<UILabel>("msgTxt", info.transform);
+            GameObject load = Make("LoadWarm", uiRoot.transform);
+            GameObject adminLogin = Make("AdminLogin", uiRoot.transform);
+            adminLogin.SetActive(true);
+            uiRoot.SetActive(true);
+
+            GameObject managers = Make("LoginManager", null, typeof(BmobUnity), typeof(LoginManager));
+            LoginManager login = managers.GetComponent<LoginManager>();
+            login.isAdminMode = AdminMode;
+            login.msgLabel = msg;
+            login.warmLabel = warm;
+            login.logBtn = log;
+            login.uiroot = uiRoot;
+            login.UpdateWarm = update;
+            login.LoadWarm = load;
+            managers.SetActive(true);
+
+            GameObject bill = Make("BillManager", null, typeof(BillManager));
+            GameObject migu = Make("CpManager", null, typeof(MiguManager));
+            migu.SetActive(true);
+            bill.SetActive(true);
+        }
+
+        static void BuildMainUIScene()
+        {
+            UIRootObject().SetActive(true);
+        }
+
+        static void BuildGameScene()
+        {
+            UIRootObject().SetActive(true);
+        }
+
+        static void BuildAdminScene()
+        {
+            UIRootObject().SetActive(true);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Payment channel; the name is sent to TalkingData.
+/// </summary>
+public enum ENGIN_PAYMENT_TYPE
+{
+    MG,
+    Android,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Horizontal alignment for UIPositionController.
+/// </summary>
+public enum HorizontalType
+{
+    LEFT,
+    CENTER,
+    RIGHT,
+}

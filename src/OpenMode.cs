@@ -1,0 +1,8 @@
+/// <summary>
+/// Number of boxes opened at once.
+/// </summary>
+public enum OpenMode
+{
+    Once,
+    TenTimes,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Pet animation played in battle.
+/// </summary>
+public enum PetAnimationType
+{
+    SkillAction,
+}

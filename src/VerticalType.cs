@@ -1,0 +1,7 @@
+/// <summary>
+/// Vertical alignment for UIPositionController.
+/// </summary>
+public enum VerticalType
+{
+    CENTER,
+}

@@ -1,0 +1,35 @@
+// Stand-in for the Spine runtime's TrackEntry: one animation playing (or queued) on a track.
+namespace Spine
+{
+    public class TrackEntry
+    {
+        internal TrackEntry Next;
+
+        internal TrackEntry(int trackIndex, string animationName, bool loop, float endTime, float delay)
+        {
+            TrackIndex = trackIndex;
+            AnimationName = animationName;
+            Loop = loop;
+            EndTime = endTime;
+            Delay = delay;
+            TimeScale = 1f;
+        }
+
+        public int TrackIndex { get; private set; }
+
+        public string AnimationName { get; private set; }
+
+        public bool Loop { get; set; }
+
+        /// <summary>Seconds played so far (keeps counting across loops).</summary>
+        public float Time { get; set; }
+
+        /// <summary>The animation's duration in seconds (SkeletonAnimation's duration table).</summary>
+        public float EndTime { get; set; }
+
+        /// <summary>For a queued entry: the previous entry's time at which this one starts.</summary>
+        public float Delay { get; set; }
+
+        public float TimeScale { get; set; }
+    }
+}

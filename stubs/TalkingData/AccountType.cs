@@ -1,0 +1,6 @@
+// Stand-in for the TalkingData Game Analytics account kinds.
+public enum AccountType
+{
+    ANONYMOUS,
+    REGISTERED
+}
