@@ -2,6 +2,7 @@
 // components and the fields the scene would give them, then activates them (Awake runs after the fields
 // are set, as in Unity). Tests load scenes through the same builders.
 using System;
+using cn.bmob.api;
 using UnityEngine;
 
 namespace Host
@@ -18,7 +19,9 @@ namespace Host
             FrameLoop.RegisterScene("MainUIScene", BuildMainUIScene);
             FrameLoop.RegisterScene("GameScene", BuildGameScene);
             FrameLoop.RegisterScene("AdminScene", BuildAdminScene);
+            RuntimeHooks.Run(RuntimeInitializeLoadType.BeforeSceneLoad);
             FrameLoop.LoadScene("StartScene");
+            RuntimeHooks.Run(RuntimeInitializeLoadType.AfterSceneLoad);
         }
 
         // A new inactive object under parent (or at the root) with the given components.
@@ -69,7 +72,9 @@ namespace Host
             adminLogin.SetActive(true);
             uiRoot.SetActive(true);
 
-            GameObject managers = Make("LoginManager", null, typeof(BmobUnity), typeof(LoginManager));
+            // The persistent root and the managers under it, as the start scene holds them.
+            GameObject sdk = Make("SDK", null, typeof(SDK));
+            GameObject managers = Make("LoginManager", sdk.transform, typeof(BmobUnity), typeof(LoginManager));
             LoginManager login = managers.GetComponent<LoginManager>();
             login.isAdminMode = AdminMode;
             login.msgLabel = msg;
@@ -79,11 +84,13 @@ namespace Host
             login.UpdateWarm = update;
             login.LoadWarm = load;
             managers.SetActive(true);
-
-            GameObject bill = Make("BillManager", null, typeof(BillManager));
-            GameObject migu = Make("CpManager", null, typeof(MiguManager));
-            migu.SetActive(true);
-            bill.SetActive(true);
+            Make("CpManager", sdk.transform, typeof(MiguManager)).SetActive(true);
+            Make("BillManager", sdk.transform, typeof(BillManager)).SetActive(true);
+            Make("VersionManager", sdk.transform, typeof(VersionManager)).SetActive(true);
+            Make("TalkingData", sdk.transform, typeof(Engin_TalkingDataGA)).SetActive(true);
+            Make("RoleInfoManager", sdk.transform, typeof(RoleInfoManager)).SetActive(true);
+            Make("MissionManager", sdk.transform, typeof(MissionManager)).SetActive(true);
+            sdk.SetActive(true);
         }
 
         static void BuildMainUIScene()

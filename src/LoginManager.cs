@@ -6,7 +6,7 @@ using cn.bmob.response;
 
 using cn.bmob.http;
 
-using DrareDex;
+using DYUnityLib;
 
 using AlvadexTool;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using DrareDex;
+using DYUnityLib;
 
 /// <summary>
 /// 暂停界面
@@ -76,9 +76,9 @@ public class PausePanel : UIBaseMono
                 Time.timeScale = 1f;
                 AudioManager.Instance.ResumeBackGroundMusic();
                 AudioManager.Instance.SetBackGroundMusicTimeScale(1f);
-                DrareDex.TouchControlCenter.Instance.FocusOnTouch();
+                DYUnityLib.TouchControlCenter.Instance.FocusOnTouch();
                 FightMenuPanel.Instance.ShowFightUI();
-                DrareDex.FixUpdateTimer.ResumeTimer();
+                DYUnityLib.FixUpdateTimer.ResumeTimer();
 
                 UserUI.Instance.SetGUIActive(false);
                 break;

@@ -1,6 +1,7 @@
 // Test fixture: a fresh engine world with its own GAME_DATA folder for each test.
 using System;
 using System.IO;
+using cn.bmob.api;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -17,12 +18,26 @@ namespace Game.Tests
             DataDir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             FrameLoop.DataPath = DataDir;
             FrameLoop.Reset();
+            BmobStore.Reset();
             Debug.Quiet = true;
+        }
+
+        // Starts the client (or the admin console) through the host's scene builders.
+        public void StartGame(bool admin = false)
+        {
+            Host.Scenes.Start(admin);
+        }
+
+        public static string Label(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            return go == null ? null : go.GetComponent<UILabel>().text;
         }
 
         public void Dispose()
         {
             FrameLoop.Reset();
+            BmobStore.Reset();
             try
             {
                 Directory.Delete(DataDir, true);

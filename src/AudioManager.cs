@@ -1,0 +1,99 @@
+using System;
+using System.Collections;
+using System.IO;
+using AlvadexTool;
+using UnityEngine;
+
+/// <summary>
+/// The battle's music and the sound volumes: loads the current song's clip, plays, pauses and resumes it,
+/// and gives its playback time, the clock that the battle follows.
+/// </summary>
+public class AudioManager : MonoBehaviour
+{
+    public static AudioManager Instance { get; private set; }
+
+    private AudioSource backGroundMusic;
+
+    private float effectVolume = 1f;
+
+    void Awake()
+    {
+        Instance = this;
+        backGroundMusic = gameObject.GetComponent<AudioSource>();
+        if (backGroundMusic == null)
+        {
+            backGroundMusic = gameObject.AddComponent<AudioSource>();
+        }
+        backGroundMusic.playOnAwake = false;
+    }
+
+    public float GetBgmVolume()
+    {
+        return backGroundMusic.volume;
+    }
+
+    public void SetBgmVolume(float volume)
+    {
+        backGroundMusic.volume = Mathf.Clamp01(volume);
+    }
+
+    public void SetEffectVolume(float volume)
+    {
+        effectVolume = Mathf.Clamp01(volume);
+    }
+
+    public void PauseBackGroundMusic()
+    {
+        backGroundMusic.Pause();
+    }
+
+    public void ResumeBackGroundMusic()
+    {
+        backGroundMusic.UnPause();
+    }
+
+    public void SetBackGroundMusicTimeScale(float scale)
+    {
+        backGroundMusic.pitch = scale;
+    }
+
+    public float GetBackGroundMusicTime()
+    {
+        return backGroundMusic.time;
+    }
+
+    public float GetCurrentMusicLength()
+    {
+        return backGroundMusic.clip == null ? 0f : backGroundMusic.clip.length;
+    }
+
+    /// <summary>
+    /// Loads the clip of the song with this id from the downloaded file, then hands its name on.
+    /// </summary>
+    public void LoadCurSongClip(int songId, Action<string> callback)
+    {
+        StartCoroutine(LoadClip(songId, callback));
+    }
+
+    IEnumerator LoadClip(int songId, Action<string> callback)
+    {
+        SongInfo info = SongManager.Instance.GetSongInfo(songId);
+        string songName = info == null ? songId.ToString() : info.songName;
+        string file = Util.GetDataPath() + songName;
+        if (File.Exists(file))
+        {
+            WWW www = new WWW("file://" + file);
+            yield return www;
+            backGroundMusic.clip = www.GetAudioClip(false, false, AudioType.OGGVORBIS);
+        }
+        else
+        {
+            backGroundMusic.clip = AudioClip.CreateSilent(songName, AudioClip.DefaultLength);
+        }
+        backGroundMusic.clip.name = songName;
+        if (callback != null)
+        {
+            callback(songName);
+        }
+    }
+}

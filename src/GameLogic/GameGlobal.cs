@@ -1,0 +1,12 @@
+namespace GameLogic
+{
+    /// <summary>
+    /// The battle's global state: the stage being played.
+    /// </summary>
+    public static class GameGlobal
+    {
+        public static uint CurBattleId;
+
+        public static int CurBattleLevel;
+    }
+}
