@@ -8,5 +8,10 @@ namespace GameLogic
         public static uint CurBattleId;
 
         public static int CurBattleLevel;
+
+        // Settings panel switches; both start on.
+        public static bool GameMusicState = true;
+
+        public static bool GameSoundState = true;
     }
 }
