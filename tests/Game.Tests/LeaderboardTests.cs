@@ -43,6 +43,7 @@ namespace Game.Tests
 
                 SocialPlayer.Click("UI Root/UIManagers/UserRankPanel(Clone)/UserRank/closeBtn");
                 Assert.Null(GameObject.Find("UI Root/UIManagers/UserRankPanel(Clone)"));
+                SocialPlayer.NoErrors();
             }
         }
     }

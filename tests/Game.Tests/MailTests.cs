@@ -70,6 +70,7 @@ namespace Game.Tests
                 Assert.True(FrameLoop.RunUntil(() => done, 5f));
                 Assert.Empty(EmailManager.Instance.CurrentUserEmailDict);
                 Assert.Single(BmobStore.Current.Table("EmailUser"));
+                SocialPlayer.NoErrors();
             }
         }
     }

@@ -28,10 +28,11 @@ namespace Game.Tests
                 Host.Scenes.Make("UIManagers", root.transform, typeof(UIManagers));
                 root.transform.Find("UIManagers").gameObject.SetActive(true);
                 root.SetActive(true);
+                Host.Scenes.Make("GameInit", null, typeof(AudioSource), typeof(UIMusicManager)).SetActive(true);
             });
             FrameLoop.LoadScene("StartScene");
 
-            GameObject sdk = Host.Scenes.Make("LoginManager", null, typeof(BmobUnity), typeof(LoginManager));
+            GameObject sdk = Host.Scenes.Make("LoginManager", null, typeof(BmobUnity), typeof(LoginManager), typeof(VersionManager));
             LoginManager login = sdk.GetComponent<LoginManager>();
             login.logBtn = Host.Scenes.Label<UIButton>("logBtn", sdk.transform);
             sdk.SetActive(true);
@@ -43,6 +44,7 @@ namespace Game.Tests
             GameObject go = new GameObject("GameManager");
             go.tag = "GameManager";
             UnityEngine.Object.DontDestroyOnLoad(go);
+            go.AddComponent<ActivityInfoManager>();
             foreach (Type t in managers)
             {
                 go.AddComponent(t);
@@ -50,6 +52,15 @@ namespace Game.Tests
             FrameLoop.LoadScene("MainUIScene");
             FrameLoop.Run(1f);
             return login.userInfo;
+        }
+
+        // Exceptions thrown inside frames (callbacks, coroutines, messages) during the test.
+        public static void NoErrors()
+        {
+            if (FrameLoop.Errors.Count > 0)
+            {
+                throw new InvalidOperationException(FrameLoop.Errors[0].ToString());
+            }
         }
 
         // Clicks as the host's click command does; a missing object fails the test.
