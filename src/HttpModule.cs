@@ -87,7 +87,7 @@ public class HttpModule : MonoBehaviour {
 	}
 	
 	IEnumerator Send(string _params=null, HttpResponseDelegate response=null){
-    	string url = "http://203.0.113.10:22011/rhygame/";
+    	string url = MongoAgent.ServerUrl;
     	
     	byte[] _postData = System.Text.Encoding.UTF8.GetBytes(_params);
     	WWW _instance = new WWW(url, _postData);
