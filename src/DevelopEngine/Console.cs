@@ -3,11 +3,11 @@ using UnityEngine;
 namespace DevelopEngine
 {
     /// <summary>
-    /// The engine's error log for DevelopEngine code.
+    /// The engine library's log front: writes through Unity's Debug.
     /// </summary>
     public static class Console
     {
-        public static void LogError(string message)
+        public static void LogError(object message)
         {
             Debug.LogError(message);
         }
