@@ -1,0 +1,102 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using cn.bmob.api;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class RolesTests
+    {
+        // A returning player (the device account) with these coins and diamonds and role 1001 owned;
+        // the client starts, logs in and loads the player's data through its own code. The home
+        // screen's prompt and buy popup are put under the UI root as the main scene holds them.
+        public static void LogIn(World world, int coin, int diamond, Dictionary<string, object> extraRole = null)
+        {
+            BmobStore.Current.Insert("_User", new Dictionary<string, object>
+            {
+                { "username", "device-1" }, { "password", "YOUR_GLOBAL_PASSWORD" }, { "nickname", "tester" },
+                { "star", 0L }, { "vipLevel", 0L }, { "prestige", 0L }, { "hp", 30L }, { "physical", 30L },
+                { "coin", (long)coin }, { "diamond", (long)diamond }, { "roleType", 1001L }, { "petId", 0L },
+                { "instrumentId", 0L }, { "currentFightSongId", 0L },
+            });
+            BmobStore.Current.Insert("RoleInfo", new Dictionary<string, object>
+            {
+                { "userName", "device-1" }, { "id", 1001L }, { "level", 1L }, { "grade", 1L },
+            });
+            if (extraRole != null)
+            {
+                BmobStore.Current.Insert("RoleInfo", extraRole);
+            }
+            world.StartGame();
+            Assert.True(FrameLoop.RunUntil(() => LoginManager.Instance != null && LoginManager.Instance.userInfo != null
+                && PetInfoManager.Instance != null && InstrumentInfoManager.Instance != null, 30f));
+            FrameLoop.Run(3f);
+            Transform uiRoot = GameObject.Find("UI Root").transform;
+            Object.Instantiate(Resources.Load("Prefabs/MainUI/PopupText"), uiRoot).name = "PopupText";
+            Object.Instantiate(Resources.Load("Prefabs/MainUI/BuyGoodsPopup"), uiRoot).name = "BuyGoodsPopup";
+            // The shop screen's market index, built after the first inventory transfer as in the game.
+            new GameObject("Market", typeof(MarketManager)).transform.SetParent(uiRoot);
+            InventoryTransfer.Instance.Execute(false);
+            FrameLoop.Run(1f);
+        }
+
+        public static void Click(string path)
+        {
+            Host.Commands.Click(path, TextWriter.Null);
+            FrameLoop.Run(2f);
+        }
+
+        static Dictionary<string, object> Row(string table, int id)
+        {
+            return BmobStore.Current.Table(table).FirstOrDefault(r => System.Convert.ToInt32(r["id"]) == id);
+        }
+
+        static void OpenRoles()
+        {
+            new GameObject("ShowRole", typeof(ShowRole)).SendMessage("OnClick");
+            FrameLoop.Run(1f);
+        }
+
+        const string Screen = "_UIManager/UIScene_RoleSystem/PanelContainer/";
+
+        // The role list's item for the n-th role of config rolein (items keep the prefab's name).
+        static Transform Item(int n)
+        {
+            return GameObject.Find(Screen + "RoleList/ScrollRoot/Grid").transform.GetChild(n);
+        }
+
+        static string Text(Transform item, string path)
+        {
+            return item.Find(path).GetComponent<UILabel>().text;
+        }
+
+        static void ClickOn(Transform t)
+        {
+            t.gameObject.SendMessage("OnClick");
+            FrameLoop.Run(2f);
+        }
+
+        [Fact]
+        public void RoleListShowsEachRoleAndLevelsUpWithCoins()
+        {
+            using (World world = new World())
+            {
+                LogIn(world, 500, 0);
+                OpenRoles();
+                Assert.Equal("LV.1", Text(Item(0), "NoLock/_levelValue"));
+                Assert.Equal("升级", Text(Item(0), "_updateButton/_statusValue"));
+                Assert.Equal("100", Text(Item(0), "_updateButton/_needValue"));
+                Assert.Equal("购买", Text(Item(1), "_updateButton/_statusValue"));
+                Assert.Equal("25%", World.Label(Screen + "_totalScoreAdditionValue"));
+
+                ClickOn(Item(0).Find("_updateButton"));
+                Click("_UIManager/UIScene_RoleProperty/PanelContainer/_updateButton");
+                Assert.Equal(2L, Row("RoleInfo", 1001)["level"]);
+                Assert.Equal(400, LoginManager.Instance.userInfo.coin);
+                Assert.Equal("LV.2", World.Label("_UIManager/UIScene_RoleProperty/PanelContainer/_levelValue"));
+            }
+        }
+    }
+}
