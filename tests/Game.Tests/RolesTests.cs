@@ -39,7 +39,12 @@ namespace Game.Tests
             // The shop screen's market index, built after the first inventory transfer as in the game.
             new GameObject("Market", typeof(MarketManager)).transform.SetParent(uiRoot);
             InventoryTransfer.Instance.Execute(false);
+            // The main scene's UIInfo creates the screens (the pet and instrument managers load their data).
+            new GameObject("UIInfo", typeof(UIInfo));
+            FrameLoop.Run(2f);
+            new GameObject("GiftActivity", typeof(GiftActivity)).transform.SetParent(uiRoot);
             FrameLoop.Run(1f);
+            UIManager.Instance.SetVisible("UIScene_RoleSystem", false);
         }
 
         public static void Click(string path)
