@@ -103,5 +103,82 @@ namespace Game.Tests
                 Assert.Equal("LV.2", World.Label("_UIManager/UIScene_RoleProperty/PanelContainer/_levelValue"));
             }
         }
+        const string Buy = "UI Root/BuyGoodsPopup/BuyGoods/BuyGoodsInfo/";
+
+        static string[] Prompts()
+        {
+            return GameObject.Find("UI Root/PopupText").GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
+        }
+
+        [Fact]
+        public void BuyingARoleWithDiamondsChargesOnceAndSelectsIt()
+        {
+            using (World world = new World())
+            {
+                LogIn(world, 0, 150);
+                OpenRoles();
+                Assert.Equal("100", Text(Item(1), "_updateButton/_needValue"));
+                // Opened, cancelled, opened again: one confirm buys once.
+                ClickOn(Item(1).Find("_updateButton"));
+                Click(Buy + "BuyGoodsCancelBtn");
+                ClickOn(Item(1).Find("_updateButton"));
+                Click(Buy + "BuyGoodsBuyBtn");
+                FrameLoop.Run(3f);
+                Assert.Equal(50, LoginManager.Instance.userInfo.diamond);
+                Assert.Single(BmobStore.Current.Table("RoleInfo"), r => System.Convert.ToInt32(r["id"]) == 2002);
+                Assert.Single(Debug.Lines, l => l == "角色2002进阶到1");
+                Assert.Equal(1L, Row("RoleInfo", 2002)["grade"]);
+                Assert.Equal(2002, LoginManager.Instance.userInfo.roleType);
+                Assert.Equal(2002L, BmobStore.Current.Table("_User")[0]["roleType"]);
+                Assert.Equal("LV.1", Text(Item(1), "NoLock/_levelValue"));
+            }
+        }
+
+        [Fact]
+        public void NotEnoughDiamondsOrCoinsGivesThePrompt()
+        {
+            using (World world = new World())
+            {
+                LogIn(world, 50, 20);
+                OpenRoles();
+                ClickOn(Item(1).Find("_updateButton"));
+                Click(Buy + "BuyGoodsBuyBtn");
+                Assert.Contains("钻石不足", Prompts());
+                Assert.Null(Row("RoleInfo", 2002));
+
+                ClickOn(Item(0).Find("_updateButton"));
+                Click("_UIManager/UIScene_RoleProperty/PanelContainer/_updateButton");
+                Assert.Contains("金币不足，请先购买金币", Prompts());
+                Assert.Equal(1L, Row("RoleInfo", 1001)["level"]);
+                Assert.Equal(50, LoginManager.Instance.userInfo.coin);
+            }
+        }
+
+        [Fact]
+        public void FragmentsCallARoleAndAdvanceIt()
+        {
+            using (World world = new World())
+            {
+                BmobStore.Current.Insert("BackpackInfo", new Dictionary<string, object>
+                {
+                    { "username", "device-1" }, { "id", 306002L }, { "count", 30L },
+                });
+                LogIn(world, 0, 0);
+                OpenRoles();
+                Assert.Equal("10", Text(Item(1), "_updateButton/_needValue"));
+                ClickOn(Item(1).Find("_updateButton"));
+                FrameLoop.Run(3f);
+                Assert.Equal(1L, Row("RoleInfo", 2002)["grade"]);
+                Assert.Equal(20L, Row("BackpackInfo", 306002)["count"]);
+                Assert.Equal(2002, LoginManager.Instance.userInfo.roleType);
+
+                // Grade 1 with 20 fragments on hand: the list offers the advance.
+                Assert.Equal("进阶", Text(Item(1), "_updateButton/_statusValue"));
+                ClickOn(Item(1).Find("_updateButton"));
+                Click("_UIManager/UIScene_RoleProperty/PanelContainer/_updateButton");
+                Assert.Equal(2L, Row("RoleInfo", 2002)["grade"]);
+                Assert.Equal(0L, Row("BackpackInfo", 306002)["count"]);
+            }
+        }
     }
 }
