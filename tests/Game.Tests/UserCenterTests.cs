@@ -39,7 +39,7 @@ namespace Game.Tests
                 UIManagers.Instance.OpenUI(UIType.UserCenterPanel);
                 FrameLoop.Run(1f);
                 Assert.Equal("Me", World.Label(Panel + "Info/Nick"));
-                Assert.Equal("Headicon_bodi", GameObject.Find(Panel + "Info/HeadIcon/HeadSp").GetComponent<UISprite>().spriteName);
+                Assert.Equal("bodi_head", GameObject.Find(Panel + "Info/HeadIcon/HeadSp").GetComponent<UISprite>().spriteName);
 
                 SocialPlayer.Click(Panel + "Info/ChangeNameBtn");
                 Rename("   ");
