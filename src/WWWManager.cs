@@ -7,7 +7,7 @@ using LitJson;
 public class WWWManager : MonoBehaviour 
 {
 
-	public string threeKingdomKeyUrl="http://203.0.113.10:9090/gift/packs/requestPack.action";
+	public string threeKingdomKeyUrl=System.Environment.GetEnvironmentVariable("GAME_GIFT_KEY_URL") ?? "http://127.0.0.1:19090/gift/packs/requestPack.action";
 
 	public static WWWManager Instance{
 		get;
