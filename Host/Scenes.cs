@@ -89,13 +89,37 @@ namespace Host
             Make("VersionManager", sdk.transform, typeof(VersionManager)).SetActive(true);
             Make("TalkingData", sdk.transform, typeof(Engin_TalkingDataGA)).SetActive(true);
             Make("RoleInfoManager", sdk.transform, typeof(RoleInfoManager)).SetActive(true);
-            Make("MissionManager", sdk.transform, typeof(MissionManager)).SetActive(true);
             sdk.SetActive(true);
         }
 
+        // The scene view at Prefabs/MainUI/NAME, as an object of the scene (named as in the view).
+        public static GameObject View(string name, Transform parent)
+        {
+            GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/MainUI/" + name), parent);
+            go.name = name;
+            return go;
+        }
+
+        // The home screen: the background, the top bar, the mission notice and panel, the help and
+        // purchase prompts; UIManagers opens ManiInterfaceUI under itself at Start.
         static void BuildMainUIScene()
         {
-            UIRootObject().SetActive(true);
+            GameObject uiRoot = UIRootObject();
+            Transform root = uiRoot.transform;
+            Label<UITexture>("Bg", root);
+            Make("MaskBg", root, typeof(UISprite)).SetActive(true);
+            Make("UIManagers", root, typeof(UIManagers)).SetActive(true);
+            View("TopBar", root);
+            GameObject missions = Make("MissionManager", root, typeof(MissionManager));
+            missions.GetComponent<MissionManager>().MissionIDList.AddRange(new string[] { "2001", "2002", "2006", "2000" });
+            missions.SetActive(true);
+            View("MissionNoticePanel", root);
+            View("MissionPanel", root);
+            View("HelpPanel", root);
+            View("JFPanel", root);
+            View("PopupText", root);
+            Make("JumpScenes", root, typeof(JumpScenes)).SetActive(true);
+            uiRoot.SetActive(true);
         }
 
         static void BuildGameScene()
