@@ -735,7 +735,7 @@ public class LoginManager : MonoBehaviour
 
     void DeleteLockUser(string username)
     {
-        string userName = LoginManager.Instance.userInfo.userName;
+        string userName = username;
 
 
 
