@@ -90,6 +90,7 @@ namespace Host
             Make("TalkingData", sdk.transform, typeof(Engin_TalkingDataGA)).SetActive(true);
             Make("RoleInfoManager", sdk.transform, typeof(RoleInfoManager)).SetActive(true);
             sdk.SetActive(true);
+            Make("GameInit", null, typeof(AudioSource), typeof(GameInitManager), typeof(UIMusicManager)).SetActive(true);
         }
 
         // The scene view at Prefabs/MainUI/NAME, as an object of the scene (named as in the view).

@@ -26,7 +26,7 @@ namespace Game.Tests
                     Score("p" + i, "Nick" + i, 1000 - i * 100);
                 }
                 Score(SocialPlayer.Name, "Me", 450);
-                SocialPlayer.LogIn("Me", typeof(RankManager));
+                SocialPlayer.LogIn("Me");
 
                 UIManagers.Instance.OpenUI(UIType.UserRankPanel);
                 FrameLoop.Run(2f);

@@ -19,7 +19,7 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                SocialPlayer.LogIn("Me", typeof(EmailManager));
+                SocialPlayer.LogIn("Me");
                 // What the admin console's mail page sends: a system mail and a mail to this player.
                 EmailInfo system = new EmailInfo();
                 system.title = "Welcome";

@@ -25,7 +25,7 @@ namespace Game.Tests
             {
                 Notice(2, "Second");
                 Notice(1, "First");
-                SocialPlayer.LogIn("Me", typeof(NoticeManager));
+                SocialPlayer.LogIn("Me");
                 Assert.True(LoginManager.Instance.IsShowAbleToday());
 
                 UIManagers.Instance.OpenUI(UIType.NoticePanel);
@@ -53,7 +53,7 @@ namespace Game.Tests
             using (World world = new World())
             {
                 Notice(1, "First");
-                SocialPlayer.LogIn("Me", typeof(NoticeManager));
+                SocialPlayer.LogIn("Me");
                 UIManagers.Instance.OpenUI(UIType.NoticePanel);
                 FrameLoop.Run(1f);
                 SocialPlayer.Click(Panel + "/Info/CloseBtn");

@@ -66,7 +66,7 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                UserInfo me = SocialPlayer.LogIn("Me", typeof(CodeManager));
+                UserInfo me = SocialPlayer.LogIn("Me");
                 // What the admin console's award and code pages store.
                 AwardInfo pack = new AwardInfo();
                 pack.id = 1;

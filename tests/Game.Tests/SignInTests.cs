@@ -32,7 +32,7 @@ namespace Game.Tests
                 row["signLastTime"] = Date(DateTime.Now.AddDays(-1));
                 row["lastGetPhysicTime"] = Date(DateTime.Now.AddDays(-1));
                 BmobStore.Current.Insert("SignInInfo", row);
-                UserInfo me = SocialPlayer.LogIn("Me", typeof(SignInManager));
+                UserInfo me = SocialPlayer.LogIn("Me");
                 PlayerManager.isSign = false;
 
                 UIManagers.Instance.OpenUI(UIType.SignRewardPopup);

@@ -1,6 +1,5 @@
-// A registered player logged in on the home screen's scene, for the social panels' tests: the player's
-// _User row made by the server's Register function, LoginManager holding the player as the login leaves it,
-// the game managers the panels use, and MainUIScene with its UIManagers.
+// A registered player logged in on the home screen, for the social panels' tests: the player's _User row
+// made by the server's Register function and a role, then the client's own start.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,45 +12,21 @@ namespace Game.Tests
     {
         public const string Name = "device-1";
 
-        public static UserInfo LogIn(string nick, params Type[] managers)
+        public static UserInfo LogIn(string nick)
         {
             Dictionary<string, object> register = new Dictionary<string, object>();
             register["uname"] = Name;
             register["psw"] = "YOUR_GLOBAL_PASSWORD";
             register["nick"] = nick;
             BmobCloud.Register(BmobStore.Current, register);
-
-            FrameLoop.RegisterScene("StartScene", () => { });
-            FrameLoop.RegisterScene("MainUIScene", () =>
-            {
-                GameObject root = Host.Scenes.Make("UI Root", null, typeof(UIRoot));
-                Host.Scenes.Make("UIManagers", root.transform, typeof(UIManagers));
-                root.transform.Find("UIManagers").gameObject.SetActive(true);
-                root.SetActive(true);
-                Host.Scenes.Make("GameInit", null, typeof(AudioSource), typeof(UIMusicManager)).SetActive(true);
-            });
-            FrameLoop.LoadScene("StartScene");
-
-            GameObject sdk = Host.Scenes.Make("LoginManager", null, typeof(BmobUnity), typeof(LoginManager), typeof(VersionManager));
-            LoginManager login = sdk.GetComponent<LoginManager>();
-            login.logBtn = Host.Scenes.Label<UIButton>("logBtn", sdk.transform);
-            sdk.SetActive(true);
-            UserModel user = null;
-            login.FindUser(Name, (name, model) => user = model);
-            FrameLoop.RunUntil(() => user != null, 5f);
-            login.userInfo = UserInfo.GetInfoByModel(user);
-
-            GameObject go = new GameObject("GameManager");
-            go.tag = "GameManager";
-            UnityEngine.Object.DontDestroyOnLoad(go);
-            go.AddComponent<ActivityInfoManager>();
-            foreach (Type t in managers)
-            {
-                go.AddComponent(t);
-            }
-            FrameLoop.LoadScene("MainUIScene");
-            FrameLoop.Run(1f);
-            return login.userInfo;
+            BmobStore.Current.Table("_User")[0]["curTaskId"] = "0";
+            Dictionary<string, object> role = new Dictionary<string, object>();
+            role["userName"] = Name;
+            role["id"] = 1001L;
+            role["level"] = 1L;
+            role["grade"] = 1L;
+            BmobStore.Current.Insert("RoleInfo", role);
+            return World.StartAtHome();
         }
 
         // Exceptions thrown inside frames (callbacks, coroutines, messages) during the test.

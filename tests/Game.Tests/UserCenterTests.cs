@@ -35,7 +35,7 @@ namespace Game.Tests
                 Dictionary<string, object> file = BmobStore.Current.Table("ConfigFile").First(r => (string)r["fileName"] == "filterwords");
                 ((Dictionary<string, object>)file["configFile"])["url"] = words;
 
-                UserInfo me = SocialPlayer.LogIn("Me", typeof(ConfigManager));
+                UserInfo me = SocialPlayer.LogIn("Me");
                 UIManagers.Instance.OpenUI(UIType.UserCenterPanel);
                 FrameLoop.Run(1f);
                 Assert.Equal("Me", World.Label(Panel + "Info/Nick"));

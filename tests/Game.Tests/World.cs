@@ -1,6 +1,7 @@
 // Test fixture: a fresh engine world with its own GAME_DATA folder for each test.
 using System;
 using System.IO;
+using System.Linq;
 using cn.bmob.api;
 using UnityEngine;
 
@@ -26,6 +27,16 @@ namespace Game.Tests
         public void StartGame(bool admin = false)
         {
             Host.Scenes.Start(admin);
+        }
+
+        // Starts the client and waits for the home screen; answers the logged-in player.
+        public static UserInfo StartAtHome()
+        {
+            Host.Scenes.Start(false);
+            bool ok = FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "MainUIScene" && !string.IsNullOrEmpty(Label("UI Root/TopBar/PlayerInfo/RoleName")), 120f);
+            Xunit.Assert.True(ok, string.Join("\n", FrameLoop.Errors) + string.Join("\n", Debug.Lines.Where(l => !l.Contains("onfig"))));
+            FrameLoop.Run(1f);
+            return LoginManager.Instance.userInfo;
         }
 
         public static string Label(string path)
