@@ -68,8 +68,7 @@ namespace Host
             info.SetActive(true);
             Label<UILabel>("msgTxt", info.transform);
             GameObject load = Make("LoadWarm", uiRoot.transform);
-            GameObject adminLogin = Make("AdminLogin", uiRoot.transform);
-            adminLogin.SetActive(true);
+            AdminView("AdminLogin", uiRoot.transform);
             uiRoot.SetActive(true);
 
             // The persistent root and the managers under it, as the start scene holds them.
@@ -103,9 +102,25 @@ namespace Host
             UIRootObject().SetActive(true);
         }
 
+        // The admin console: the panels that FunctionBtns switches, the shop config and channel panels
+        // beside them, and the side menu last (its Awake looks the panels up and opens the user panel).
         static void BuildAdminScene()
         {
-            UIRootObject().SetActive(true);
+            GameObject uiRoot = UIRootObject();
+            string[] panels = { "UserPanel", "CodePanel", "AwardPanel", "NoticePanel", "ActivityPanel", "EmailPanel", "MarketPanel", "ChannelPanel", "FunctionBtns" };
+            foreach (string panel in panels)
+            {
+                AdminView(panel, uiRoot.transform);
+            }
+            uiRoot.SetActive(true);
+        }
+
+        // An admin view (Prefabs/Admin/NAME) placed under parent with the view's own name.
+        static GameObject AdminView(string name, Transform parent)
+        {
+            GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Admin/" + name), parent);
+            go.name = name;
+            return go;
         }
     }
 }
