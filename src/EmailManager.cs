@@ -711,7 +711,6 @@ public class EmailManager : MonoBehaviour
         if (!LoginManager.Instance)
             return;
 
-        var userName = LoginManager.Instance.userInfo.userName;
         EmailModel2 updateMdel = EmailInfo.TransformToModel(info);
 
         print("AddEmailInfoByCloud>>" + updateMdel.title);
@@ -873,8 +872,6 @@ public class EmailManager : MonoBehaviour
     {
         if (!LoginManager.Instance)
             return;
-
-        var userName = LoginManager.Instance.userInfo.userName;
 
         EmailUserModel2 updateMdel = EmailUserInfo.TransformToModel(info);
 

@@ -1,0 +1,235 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using cn.bmob.api;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The admin console (--admin): login against the seeded adminInfo row, then each panel's own buttons.
+    public class AdminTests
+    {
+        static void Type(string path, string text)
+        {
+            Host.Commands.Type("UI Root/" + path, text, TextWriter.Null);
+        }
+
+        static void Click(string path)
+        {
+            Host.Commands.Click("UI Root/" + path, TextWriter.Null);
+        }
+
+        static string Log(string panel)
+        {
+            return World.Label("UI Root/" + panel + "/Info/msgWin/NoticeArea");
+        }
+
+        static List<Dictionary<string, object>> Rows(string table)
+        {
+            return BmobStore.Current.Table(table);
+        }
+
+        static void LogIn(World world, string password)
+        {
+            world.StartGame(true);
+            FrameLoop.Run(1f);
+            Type("AdminLogin/AccountInput", "admin");
+            Type("AdminLogin/PswInput", password);
+            Click("AdminLogin/LoginBtn");
+        }
+
+        static void OpenConsole(World world)
+        {
+            LogIn(world, "admin123");
+            Assert.True(FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "AdminScene" && GameObject.Find("UI Root/FunctionBtns") != null, 30f));
+        }
+
+        [Fact]
+        public void AdminLoginOpensTheConsoleAndTheMenuSwitchesPanels()
+        {
+            using (World world = new World())
+            {
+                OpenConsole(world);
+                Assert.NotNull(GameObject.Find("UI Root/UserPanel"));
+                Click("FunctionBtns/codeBtn");
+                Assert.NotNull(GameObject.Find("UI Root/CodePanel"));
+                Assert.Null(GameObject.Find("UI Root/UserPanel"));
+                Assert.NotNull(GameObject.Find("UI Root/FunctionBtns/codeBtn/selectedImg"));
+                string reason = null;
+                FrameLoop.QuitHandler = r => reason = r ?? "quit";
+                Click("FunctionBtns/quitBtn");
+                Assert.NotNull(reason);
+            }
+        }
+
+        [Fact]
+        public void WrongPasswordIsRefused()
+        {
+            using (World world = new World())
+            {
+                LogIn(world, "wrong");
+                FrameLoop.Run(20f);
+                Assert.Contains("密码错误", Debug.Lines);
+                Assert.Null(GameObject.Find("GameManager"));
+                Assert.Equal("StartScene", FrameLoop.ActiveScene);
+                Assert.NotNull(GameObject.Find("UI Root/AdminLogin"));
+            }
+        }
+
+        [Fact]
+        public void MailPanelStoresASystemMailAndAPlayerMail()
+        {
+            using (World world = new World())
+            {
+                OpenConsole(world);
+                Click("FunctionBtns/emailBtn");
+                Type("EmailPanel/Info/contentInput", "hello");
+                Click("EmailPanel/Info/systemEmailToggle");
+                Click("EmailPanel/Info/generateBtn");
+                Click("EmailPanel/Info/systemEmailToggle");
+                Type("EmailPanel/Info/receiverInput", "player-1");
+                Click("EmailPanel/Info/generateBtn");
+                Assert.Equal("system", Rows("EmailInfo").Single()["addresser"]);
+                Assert.Equal("player-1", Rows("EmailUser").Single()["receiver"]);
+                Assert.Single(EmailManager.Instance.EmailInfoDict);
+                Assert.Contains("添加系统邮件完成", Log("EmailPanel"));
+            }
+        }
+
+        [Fact]
+        public void MarketPanelUploadsAndDeletesTheShopTables()
+        {
+            using (World world = new World())
+            {
+                OpenConsole(world);
+                Click("MarketPanel/Info/updateCommodityBtn");
+                Click("MarketPanel/Info/updateMarketBtn");
+                Assert.Equal(3, Rows("CommodityInfo").Count);
+                Assert.Equal(2, Rows("MarketInfo").Count);
+                Assert.Equal(302002, CommodityManager.Instance.GetCommodityInfo(3).propId);
+                Click("MarketPanel/Info/deleteCommodityBtn");
+                Click("MarketPanel/Info/deleteMarketBtn");
+                Assert.Empty(Rows("CommodityInfo"));
+                Assert.Empty(Rows("MarketInfo"));
+                Assert.Empty(CommodityManager.Instance.CommodityDict);
+            }
+        }
+
+        [Fact]
+        public void NoticePanelWritesReadsAndDeletesANotice()
+        {
+            using (World world = new World())
+            {
+                OpenConsole(world);
+                Click("FunctionBtns/noticeBtn");
+                Type("NoticePanel/Info/idInput", "1");
+                Type("NoticePanel/Info/contentInput", "welcome");
+                Click("NoticePanel/Info/updateCloudBtn");
+                Click("NoticePanel/Info/curNoticeBtn");
+                Assert.Contains("1.welcome", Log("NoticePanel"));
+                Type("NoticePanel/Info/clearIdInput", "1");
+                Click("NoticePanel/Info/clearCloudBtn");
+                Assert.Empty(Rows("NoticeInfo"));
+            }
+        }
+
+        [Fact]
+        public void UserPanelLocksAPlayerLooksTheLockUpAndLiftsIt()
+        {
+            using (World world = new World())
+            {
+                OpenConsole(world);
+                BmobStore.Current.Insert("_User", new Dictionary<string, object> { { "username", "player-1" }, { "nickname", "Nick" } });
+                Type("UserPanel/Info/addLockUserInput", "nobody");
+                Click("UserPanel/Info/pemernentToggle");
+                Click("UserPanel/Info/updateCloudBtn");
+                Assert.Contains("用户不存在", Log("UserPanel"));
+                Type("UserPanel/Info/addLockUserInput", "player-1");
+                Click("UserPanel/Info/updateCloudBtn");
+                Type("UserPanel/Info/queryUserLockInput", "player-1");
+                Click("UserPanel/Info/queryUserLockBtn");
+                Assert.Contains("限制用户：player-1,永久封号", Log("UserPanel"));
+                Click("UserPanel/Info/pemernentToggle");
+                Type("UserPanel/Info/yearInput", "2030");
+                Type("UserPanel/Info/monthInput", "1");
+                Type("UserPanel/Info/dayInput", "2");
+                Click("UserPanel/Info/updateCloudBtn");
+                Assert.Equal(false, Rows("LockUserInfo").Single()["isPermanent"]);
+                Type("UserPanel/Info/clearUserInput", "player-1");
+                Click("UserPanel/Info/clearCloudBtn");
+                Assert.Empty(Rows("LockUserInfo"));
+            }
+        }
+
+        [Fact]
+        public void CodePanelGeneratesSavesUploadsAndClearsCodes()
+        {
+            using (World world = new World())
+            {
+                OpenConsole(world);
+                Click("FunctionBtns/codeBtn");
+                Type("CodePanel/Info/codeNumInput", "3");
+                Type("CodePanel/Info/codeLenghtInput", "8");
+                Type("CodePanel/Info/codeNameInput", "spring");
+                Click("CodePanel/Info/generateBtn");
+                Click("CodePanel/Info/saveBtn");
+                string file = Directory.GetFiles(world.DataDir, "spring_*.txt").Single();
+                Assert.Equal(3, File.ReadAllLines(file).Count(l => l.Length == 8));
+                Type("CodePanel/Info/awardIdInput", "7");
+                Type("CodePanel/Info/yearInput", "2030");
+                Type("CodePanel/Info/monthInput", "1");
+                Type("CodePanel/Info/dayInput", "1");
+                Click("CodePanel/Info/saveCloudBtn");
+                Assert.Equal(3, Rows("CodeInfo").Count);
+                Type("CodePanel/Info/clearIdInput", "7");
+                Click("CodePanel/Info/clearCloudBtn");
+                Assert.Empty(Rows("CodeInfo"));
+            }
+        }
+
+        [Fact]
+        public void AwardPanelAddsListsAndClearsAGiftPack()
+        {
+            using (World world = new World())
+            {
+                OpenConsole(world);
+                Click("FunctionBtns/awardBtn");
+                Type("AwardPanel/Info/awardIdInput", "7");
+                Type("AwardPanel/Info/awardNameInput", "pack");
+                Type("AwardPanel/Info/yearInput", "2030");
+                Type("AwardPanel/Info/monthInput", "1");
+                Type("AwardPanel/Info/dayInput", "1");
+                Type("AwardPanel/Info/awardListInput", "302001:100");
+                Click("AwardPanel/Info/generateBtn");
+                Click("AwardPanel/Info/updateCloudBtn");
+                Assert.Contains("7, 302001:100", Log("AwardPanel"));
+                Type("AwardPanel/Info/clearIdInput", "7");
+                Click("AwardPanel/Info/clearCloudBtn");
+                Assert.Empty(Rows("AwardInfo"));
+            }
+        }
+
+        [Fact]
+        public void ActivityPanelWritesListsAndClearsAnActivity()
+        {
+            using (World world = new World())
+            {
+                OpenConsole(world);
+                Click("FunctionBtns/activityBtn");
+                string[] fields = { "activityIdInput", "5", "activityNameInput", "spring", "beginYearInput", "2024", "beginMonthInput", "1", "beginDayInput", "1",
+                    "endYearInput", "2030", "endMonthInput", "1", "endDayInput", "1", "awardListInput", "302001:100" };
+                for (int i = 0; i < fields.Length; i += 2)
+                {
+                    Type("ActivityPanel/Info/" + fields[i], fields[i + 1]);
+                }
+                Click("ActivityPanel/Info/generateBtn");
+                Click("ActivityPanel/Info/getAllBtn");
+                Assert.Contains("活动信息:5, spring, 302001:100", Log("ActivityPanel"));
+                Type("ActivityPanel/Info/clearIdInput", "5");
+                Click("ActivityPanel/Info/clearCloudBtn");
+                Assert.Empty(Rows("ActivityInfo"));
+            }
+        }
+    }
+}
