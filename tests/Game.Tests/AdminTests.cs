@@ -46,7 +46,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AdminLoginOpensTheConsoleAndTheMenuSwitchesPanels()
+        public void AdminLoginOpensTheConsoleWhoseMenuSwitchesPanels()
         {
             using (World world = new World())
             {
@@ -56,6 +56,10 @@ namespace Game.Tests
                 Assert.NotNull(GameObject.Find("UI Root/CodePanel"));
                 Assert.Null(GameObject.Find("UI Root/UserPanel"));
                 Assert.NotNull(GameObject.Find("UI Root/FunctionBtns/codeBtn/selectedImg"));
+                Type("ChannelPanel/Info/beginDtInput", "2024-01-01");
+                Type("ChannelPanel/Info/endDtInput", "2024-02-01");
+                Click("ChannelPanel/Info/saveBtn");
+                Assert.Contains(Debug.Lines, l => l.StartsWith("et:"));
                 string reason = null;
                 FrameLoop.QuitHandler = r => reason = r ?? "quit";
                 Click("FunctionBtns/quitBtn");
