@@ -107,13 +107,15 @@ namespace Game.Tests
             using (World world = new World())
             {
                 OpenConsole(world);
+                int seeded = Rows("CommodityInfo").Count;
                 Click("MarketPanel/Info/updateCommodityBtn");
                 Click("MarketPanel/Info/updateMarketBtn");
-                Assert.Equal(3, Rows("CommodityInfo").Count);
+                Assert.Equal(seeded + 3, Rows("CommodityInfo").Count);
                 Assert.Equal(2, Rows("MarketInfo").Count);
                 Assert.Equal(302002, CommodityManager.Instance.GetCommodityInfo(3).propId);
                 Click("MarketPanel/Info/deleteCommodityBtn");
                 Click("MarketPanel/Info/deleteMarketBtn");
+                FrameLoop.Run(seeded * 0.3f);
                 Assert.Empty(Rows("CommodityInfo"));
                 Assert.Empty(Rows("MarketInfo"));
                 Assert.Empty(CommodityManager.Instance.CommodityDict);
