@@ -25,9 +25,11 @@ namespace Game.Tests
             return World.Label("UI Root/" + panel + "/Info/msgWin/NoticeArea");
         }
 
-        static List<Dictionary<string, object>> Rows(string table)
+        // The rows of a table whose column holds the value (other areas seed rows of their own).
+        static List<Dictionary<string, object>> Rows(string table, string column, object value)
         {
-            return BmobStore.Current.Table(table);
+            return BmobStore.Current.Table(table).Where(r => r.ContainsKey(column) && r[column] != null
+                && System.Convert.ToString(r[column]) == System.Convert.ToString(value)).ToList();
         }
 
         static void LogIn(World world, string password)
@@ -94,9 +96,9 @@ namespace Game.Tests
                 Click("EmailPanel/Info/systemEmailToggle");
                 Type("EmailPanel/Info/receiverInput", "player-1");
                 Click("EmailPanel/Info/generateBtn");
-                Assert.Equal("system", Rows("EmailInfo").Single()["addresser"]);
-                Assert.Equal("player-1", Rows("EmailUser").Single()["receiver"]);
-                Assert.Single(EmailManager.Instance.EmailInfoDict);
+                Assert.Equal("system", Rows("EmailInfo", "content", "hello").Single()["addresser"]);
+                Assert.Equal("hello", Rows("EmailUser", "receiver", "player-1").Single()["content"]);
+                Assert.Contains(EmailManager.Instance.EmailInfoDict.Values, m => m.content == "hello");
                 Assert.Contains("添加系统邮件完成", Log("EmailPanel"));
             }
         }
@@ -107,17 +109,18 @@ namespace Game.Tests
             using (World world = new World())
             {
                 OpenConsole(world);
-                int seeded = Rows("CommodityInfo").Count;
+                int seeded = BmobStore.Current.Table("CommodityInfo").Count;
                 Click("MarketPanel/Info/updateCommodityBtn");
                 Click("MarketPanel/Info/updateMarketBtn");
-                Assert.Equal(seeded + 3, Rows("CommodityInfo").Count);
-                Assert.Equal(2, Rows("MarketInfo").Count);
+                Assert.Single(Rows("CommodityInfo", "cargoId", 3));
+                Assert.Equal(seeded + 3, BmobStore.Current.Table("CommodityInfo").Count);
+                Assert.Single(Rows("MarketInfo", "cargoId", 2));
                 Assert.Equal(302002, CommodityManager.Instance.GetCommodityInfo(3).propId);
                 Click("MarketPanel/Info/deleteCommodityBtn");
                 Click("MarketPanel/Info/deleteMarketBtn");
                 FrameLoop.Run(seeded * 0.3f);
-                Assert.Empty(Rows("CommodityInfo"));
-                Assert.Empty(Rows("MarketInfo"));
+                Assert.Empty(BmobStore.Current.Table("CommodityInfo"));
+                Assert.Empty(Rows("MarketInfo", "cargoId", 2));
                 Assert.Empty(CommodityManager.Instance.CommodityDict);
             }
         }
@@ -136,7 +139,7 @@ namespace Game.Tests
                 Assert.Contains("1.welcome", Log("NoticePanel"));
                 Type("NoticePanel/Info/clearIdInput", "1");
                 Click("NoticePanel/Info/clearCloudBtn");
-                Assert.Empty(Rows("NoticeInfo"));
+                Assert.Empty(Rows("NoticeInfo", "index", 1));
             }
         }
 
@@ -161,10 +164,10 @@ namespace Game.Tests
                 Type("UserPanel/Info/monthInput", "1");
                 Type("UserPanel/Info/dayInput", "2");
                 Click("UserPanel/Info/updateCloudBtn");
-                Assert.Equal(false, Rows("LockUserInfo").Single()["isPermanent"]);
+                Assert.Equal(false, Rows("LockUserInfo", "userName", "player-1").Single()["isPermanent"]);
                 Type("UserPanel/Info/clearUserInput", "player-1");
                 Click("UserPanel/Info/clearCloudBtn");
-                Assert.Empty(Rows("LockUserInfo"));
+                Assert.Empty(Rows("LockUserInfo", "userName", "player-1"));
             }
         }
 
@@ -187,10 +190,10 @@ namespace Game.Tests
                 Type("CodePanel/Info/monthInput", "1");
                 Type("CodePanel/Info/dayInput", "1");
                 Click("CodePanel/Info/saveCloudBtn");
-                Assert.Equal(3, Rows("CodeInfo").Count);
+                Assert.Equal(3, Rows("CodeInfo", "awardId", 7).Count);
                 Type("CodePanel/Info/clearIdInput", "7");
                 Click("CodePanel/Info/clearCloudBtn");
-                Assert.Empty(Rows("CodeInfo"));
+                Assert.Empty(Rows("CodeInfo", "awardId", 7));
             }
         }
 
@@ -212,7 +215,7 @@ namespace Game.Tests
                 Assert.Contains("7, 302001:100", Log("AwardPanel"));
                 Type("AwardPanel/Info/clearIdInput", "7");
                 Click("AwardPanel/Info/clearCloudBtn");
-                Assert.Empty(Rows("AwardInfo"));
+                Assert.Empty(Rows("AwardInfo", "id", 7));
             }
         }
 
@@ -234,7 +237,7 @@ namespace Game.Tests
                 Assert.Contains("活动信息:5, spring, 302001:100", Log("ActivityPanel"));
                 Type("ActivityPanel/Info/clearIdInput", "5");
                 Click("ActivityPanel/Info/clearCloudBtn");
-                Assert.Empty(Rows("ActivityInfo"));
+                Assert.Empty(Rows("ActivityInfo", "id", 5));
             }
         }
     }
