@@ -116,7 +116,7 @@ namespace Host
             View("MissionNoticePanel", root);
             View("MissionPanel", root);
             View("HelpPanel", root);
-            View("JFPanel", root);
+            View("JFPanelUI", root);
             View("PopupText", root);
             Make("JumpScenes", root, typeof(JumpScenes)).SetActive(true);
             uiRoot.SetActive(true);
