@@ -16,6 +16,12 @@ public class AudioManager : MonoBehaviour
 
     private float effectVolume = 1f;
 
+    private float musicTime;
+
+    private bool musicPlaying;
+
+    private bool musicPaused;
+
     void Awake()
     {
         Instance = this;
@@ -44,11 +50,13 @@ public class AudioManager : MonoBehaviour
 
     public void PauseBackGroundMusic()
     {
+        musicPaused = true;
         backGroundMusic.Pause();
     }
 
     public void ResumeBackGroundMusic()
     {
+        musicPaused = false;
         backGroundMusic.UnPause();
     }
 
@@ -57,9 +65,39 @@ public class AudioManager : MonoBehaviour
         backGroundMusic.pitch = scale;
     }
 
+    /// <summary>
+    /// Starts the current clip and the music clock from 0.
+    /// </summary>
+    public void PlayBackGroundMusic()
+    {
+        musicTime = 0f;
+        musicPlaying = true;
+        musicPaused = false;
+        backGroundMusic.Play();
+    }
+
+    public void StopBackGroundMusic()
+    {
+        musicPlaying = false;
+        backGroundMusic.Stop();
+    }
+
+    /// <summary>
+    /// Seconds of music played since PlayBackGroundMusic: the clock runs in game time at the
+    /// music's pitch while the music is not paused, on past the end of a short clip.
+    /// </summary>
     public float GetBackGroundMusicTime()
     {
-        return backGroundMusic.time;
+        return musicTime;
+    }
+
+    void Update()
+    {
+        if (!musicPlaying || musicPaused)
+        {
+            return;
+        }
+        musicTime += Time.deltaTime * backGroundMusic.pitch;
     }
 
     public float GetCurrentMusicLength()

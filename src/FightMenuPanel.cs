@@ -1,22 +1,171 @@
+using System.Collections.Generic;
+using DYUnityLib;
+using FormulaBase;
+using GameLogic;
 using UnityEngine;
 
 /// <summary>
-/// The battle's menu bar: pausing opens the pause panel.
+/// The battle's menu bar: the score, combo, last result and hit points while playing, the ready-go
+/// start (StartUI's start layer), pausing, restarting, the permanent buff icons and the fever gauge.
 /// </summary>
-public class FightMenuPanel : MonoBehaviour
+public class FightMenuPanel : UIBaseMono
 {
     public static FightMenuPanel Instance { get; private set; }
+
+    /// <summary>
+    /// True from the panel's start until the game starts.
+    /// </summary>
+    public static bool IsInReadyGoIng;
+
+    /// <summary>
+    /// True when the panel comes back after a revive.
+    /// </summary>
+    public static bool IsComeFornRevival;
+
+    private static readonly string[] RESULT_NAMES = { "", "Miss", "Cool", "Great", "Perfect" };
+
+    public AudioSource ReadyAudioSource;
+
+    public GameObject m_ReGoAni;
+
+    public GameObject readyGoAnm;
+
+    public List<GameObject> ForeverBuffObjList = new List<GameObject>();
+
+    public ParticleSystem ferverEffect;
+
+    public GameObject m_UI_FerverPlayerLife;
+
+    public UILabel scoreLabel;
+
+    public UILabel comboLabel;
+
+    public UILabel resultLabel;
+
+    public UILabel additionLabel;
+
+    public UISlider hpBar;
+
+    /// <summary>
+    /// The stage-clear banner, shown when the music ends (the result panel hides it).
+    /// </summary>
+    public GameObject endPanel;
 
     void Awake()
     {
         Instance = this;
     }
 
+    void Start()
+    {
+        StageBattleComponent.Instance.endPanelObj = endPanel;
+        refleashHP();
+        UpdateAddition();
+        IsInReadyGoIng = true;
+        StageBattleComponent component = StageBattleComponent.Instance;
+        if (StartUI.Instance != null)
+        {
+            StartUI.Instance.ShowUi((uint)component.GetCurrentStageId(), component.GetStageName());
+        }
+    }
+
+    void Update()
+    {
+        if (IsInReadyGoIng && GameGlobal.gGameMusic.IsRunning())
+        {
+            IsInReadyGoIng = false;
+        }
+        if (scoreLabel != null)
+        {
+            scoreLabel.text = GameKernel.Instance.GetWholeScore().ToString();
+        }
+        if (comboLabel != null)
+        {
+            comboLabel.text = GameGlobal.gGameTouchPlay.GetCombo().ToString();
+        }
+    }
+
+    public override void OnDestroy()
+    {
+        if (Instance == this)
+        {
+            Instance = null;
+        }
+    }
+
+    protected override UIType GetUIType()
+    {
+        return UIType.FightMenuPanel;
+    }
+
+    public void ShowPlayResult(uint result)
+    {
+        if (resultLabel != null && result < RESULT_NAMES.Length)
+        {
+            resultLabel.text = RESULT_NAMES[result];
+        }
+    }
+
     public void ClickPauseButton()
     {
         Time.timeScale = 0f;
         AudioManager.Instance.PauseBackGroundMusic();
-        DYUnityLib.FixUpdateTimer.PauseTimer();
+        FixUpdateTimer.PauseTimer();
         UIManagers.Instance.OpenUI(UIType.PausePanel);
+    }
+
+    /// <summary>
+    /// Plays the stage again from the start, for the stamina it costs.
+    /// </summary>
+    public void ReStart()
+    {
+        if (!LoginManager.Instance.OnUpdateUserInfo(UserInfoType.physical, -GameGlobal.GamePhysicalCount))
+        {
+            PopupInfo.Instance.PopupInfoShow(1, "1", string.Empty, string.Empty);
+            return;
+        }
+        StageBattleComponent.Instance.ReEnter();
+    }
+
+    public void ShowFightUI()
+    {
+        gameObject.SetActive(true);
+    }
+
+    public void RegoFinish()
+    {
+        IsInReadyGoIng = false;
+        IsComeFornRevival = false;
+    }
+
+    public void SetHp(float rate)
+    {
+        if (hpBar != null)
+        {
+            hpBar.value = rate;
+        }
+    }
+
+    public void refleashHP()
+    {
+        BattleRoleAttributeComponent role = BattleRoleAttributeComponent.Instance;
+        SetHp(role.GetMaxHp() <= 0f ? 0f : role.GetHp() / role.GetMaxHp());
+    }
+
+    public void UpdateAddition()
+    {
+        if (additionLabel != null)
+        {
+            float addition = StageBattleComponent.Instance.coinAddition + StageBattleComponent.Instance.propAddition;
+            additionLabel.text = "+" + Mathf.RoundToInt(addition * 100f) + "%";
+        }
+    }
+
+    /// <summary>
+    /// Takes the presses away (a teaching step waits for its button).
+    /// </summary>
+    public void ForceCannotPress()
+    {
+        TouchControlCenter.Instance.UnFocusOnTouch();
     }
 }

@@ -1,12 +1,19 @@
+using System.Collections;
+using DYUnityLib;
+using GameLogic;
 using UnityEngine;
 
 namespace FormulaBase
 {
     /// <summary>
-    /// The stage being played: its id and mode, entering the battle scene and leaving it.
+    /// The stage being played: its id and mode, its notes (the chart named by config "stage"),
+    /// entering the battle scene, the end of the music (result or fail screen) and leaving.
     /// </summary>
     public class StageBattleComponent
     {
+        private const string STAGE_CONFIG = "stage";
+        private const string GAME_SCENE = "GameScene";
+
         private static StageBattleComponent instance = null;
 
         public static StageBattleComponent Instance
@@ -23,11 +30,33 @@ namespace FormulaBase
 
         private uint stageId;
 
-        private int changeId;
-
         private bool isGameEnd;
 
+        private uint playResultLock;
+
+        private ArrayList musicData = new ArrayList();
+
         public StageMode stageMode { get; private set; }
+
+        /// <summary>
+        /// The fight-song slot played in Pass and Occupy modes.
+        /// </summary>
+        public int currentFightId;
+
+        /// <summary>
+        /// Coin addition of the permanent gold buff (added to the rank's addition).
+        /// </summary>
+        public float coinAddition { get; set; }
+
+        /// <summary>
+        /// Score addition of the permanent score buff.
+        /// </summary>
+        public float propAddition;
+
+        /// <summary>
+        /// The stage-clear banner of the fight menu; the result panel hides it.
+        /// </summary>
+        public GameObject endPanelObj;
 
         public void SetStageId(uint id)
         {
@@ -42,7 +71,7 @@ namespace FormulaBase
         public void SetStageMode(StageMode mode, int changeId)
         {
             stageMode = mode;
-            this.changeId = changeId;
+            currentFightId = changeId;
         }
 
         public bool IsGameEnd()
@@ -50,19 +79,197 @@ namespace FormulaBase
             return isGameEnd;
         }
 
+        /// <summary>
+        /// The stage's name: config "stage" column "name".
+        /// </summary>
+        public string GetStageName()
+        {
+            LitJson.JsonData name = GetStageConfig("name");
+            return name == null ? stageId.ToString() : name.ToString();
+        }
+
+        public ArrayList GetMusicData()
+        {
+            return musicData;
+        }
+
+        public string GetNodeBossAnimationByIdx(int idx)
+        {
+            if (idx < 0 || idx >= musicData.Count)
+            {
+                return null;
+            }
+            MusicData md = (MusicData)musicData[idx];
+            return md.nodeData == null ? null : md.nodeData.bossHitAnimation;
+        }
+
+        /// <summary>
+        /// The result a held press scores with (0 when none is locked).
+        /// </summary>
+        public uint GetPlayResultLock()
+        {
+            return playResultLock;
+        }
+
+        public void SetPlayResultLock(uint result, int lockType)
+        {
+            playResultLock = result;
+        }
+
+        public void UnLockPlayResult()
+        {
+            playResultLock = 0;
+        }
+
+        /// <summary>
+        /// Enters the stage: reads its notes, clears the battle's counts and sets its rank table,
+        /// fills the girl's hit points and loads the battle scene.
+        /// </summary>
         public void Enter(uint id)
         {
             stageId = id;
             isGameEnd = false;
+            playResultLock = 0;
+            GameGlobal.gGameMusic.Stop();
+            LoadMusicData();
+            GameKernel.Instance.ResetBattleData();
+            GameKernel.Instance.InitGameKernel();
+            GameKernel.Instance.InitRankTable();
+            GameKernel.Instance.mTempMaxPerfectCombo = 0;
+            GameKernel.IsLastComboPerfect = false;
+            BattleRoleAttributeComponent.Instance.Revive(false);
             Time.timeScale = 1f;
-            UnityEngine.SceneManagement.SceneManager.LoadScene("GameScene");
+            FixUpdateTimer.ResumeTimer();
+            Debug.Log("StageBattleComponent>> enter stage " + id + " (" + stageMode + "), notes " + musicData.Count);
+            UnityEngine.SceneManagement.SceneManager.LoadScene(GAME_SCENE);
+        }
+
+        public void ReEnter()
+        {
+            Enter(stageId);
         }
 
         public void Exit(string sceneName)
         {
             isGameEnd = true;
+            GameGlobal.gGameMusic.Stop();
             Time.timeScale = 1f;
+            FixUpdateTimer.ResumeTimer();
             UnityEngine.SceneManagement.SceneManager.LoadScene(sceneName);
+        }
+
+        /// <summary>
+        /// The music is over with the girl standing: the stage-clear banner, then the result panel.
+        /// </summary>
+        public void OnMusicEnd()
+        {
+            if (isGameEnd)
+            {
+                return;
+            }
+            isGameEnd = true;
+            Debug.Log("StageBattleComponent>> stage " + stageId + " cleared, rank " + GameKernel.Instance.GetFinalRank());
+            if (TouchControlCenter.Instance != null)
+            {
+                TouchControlCenter.Instance.UnFocusOnTouch();
+            }
+            if (endPanelObj != null)
+            {
+                endPanelObj.SetActive(true);
+            }
+            UIManagers.Instance.OpenUI(UIType.SuccessPanel);
+        }
+
+        /// <summary>
+        /// The girl is down: the music stops and the fail panel (with its revive offer) opens.
+        /// </summary>
+        public void OnRoleDead()
+        {
+            if (isGameEnd)
+            {
+                return;
+            }
+            isGameEnd = true;
+            GameGlobal.gGameMusic.Stop();
+            TouchControlCenter.Instance.UnFocusOnTouch();
+            Debug.Log("StageBattleComponent>> stage " + stageId + " failed");
+            UIManagers.Instance.OpenUI(UIType.FailPanel);
+        }
+
+        /// <summary>
+        /// The result panel has started: the gains of the stage are settled there.
+        /// </summary>
+        public void OnStartGainEndPanel()
+        {
+            Debug.Log("StageBattleComponent>> result of stage " + stageId + ": score " + GameKernel.Instance.GetWholeScore() + ", gold " + GameKernel.Instance.GetWholeGold());
+        }
+
+        /// <summary>
+        /// Makes an object from the view at this resource path, under the scene's note root.
+        /// </summary>
+        public GameObject AddObj(ref string prefab)
+        {
+            Object res = Resources.Load(prefab);
+            if (res == null)
+            {
+                Debug.LogError("StageBattleComponent>> no view " + prefab);
+                return null;
+            }
+            GameObject obj = Object.Instantiate(res) as GameObject;
+            if (obj != null && GameSceneManager.Instance != null)
+            {
+                obj.transform.SetParent(GameSceneManager.Instance.nodeRoot, false);
+            }
+            return obj;
+        }
+
+        /// <summary>
+        /// Makes the object and readies its controller with this index.
+        /// </summary>
+        public GameObject AddObjWithControllerInit(ref string prefab, int resultId)
+        {
+            GameObject obj = AddObj(ref prefab);
+            if (obj == null)
+            {
+                return null;
+            }
+            BaseSpineObjectController controller = obj.GetComponent<BaseSpineObjectController>();
+            if (controller != null)
+            {
+                controller.SetIdx(resultId);
+                controller.Init();
+            }
+            return obj;
+        }
+
+        private LitJson.JsonData GetStageConfig(string key)
+        {
+            LitJson.JsonData row = ConfigPool.Instance.GetConfigValueById(STAGE_CONFIG, stageId.ToString());
+            if (row == null || !row.IsObject || !row.Keys.Contains(key))
+            {
+                return null;
+            }
+            return row[key];
+        }
+
+        /// <summary>
+        /// Reads the stage's chart: config "stage" column "FileName" names the note file.
+        /// </summary>
+        private void LoadMusicData()
+        {
+            musicData = new ArrayList();
+            LitJson.JsonData file = GetStageConfig("FileName");
+            if (file == null)
+            {
+                Debug.LogError("StageBattleComponent>> stage " + stageId + " has no note file");
+                return;
+            }
+            string fileName = file.ToString();
+            ArrayList data = MusicConfigReader.Instance.GetData(ref fileName);
+            if (data != null)
+            {
+                musicData = new ArrayList(data);
+            }
         }
     }
 }

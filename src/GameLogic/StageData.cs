@@ -1,0 +1,10 @@
+namespace GameLogic
+{
+    /// <summary>
+    /// One row of config "stage".
+    /// </summary>
+    public class StageData
+    {
+        public uint id;
+    }
+}
