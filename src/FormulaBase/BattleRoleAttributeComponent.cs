@@ -3,8 +3,8 @@ using UnityEngine;
 namespace FormulaBase
 {
     /// <summary>
-    /// The battle role's hit points: full when a stage starts, taken by misses, given back by heals
-    /// and revives.
+    /// The battle role: a role host whose BATTLE_HP is the girl's hit points, full when a stage
+    /// starts, taken by misses, given back by heals and revives.
     /// </summary>
     public class BattleRoleAttributeComponent
     {
@@ -12,6 +12,10 @@ namespace FormulaBase
         /// Hit points of a full role.
         /// </summary>
         public const int MAX_HP = 100;
+
+        private const int HOST_IDX = 0;
+
+        private const string HP_KEY = "BATTLE_HP";
 
         private static BattleRoleAttributeComponent instance = null;
 
@@ -27,11 +31,22 @@ namespace FormulaBase
             }
         }
 
-        private int hp = MAX_HP;
+        private FormulaHost battleRole;
+
+        private BattleRoleAttributeComponent()
+        {
+            battleRole = new FormulaHost(HOST_IDX);
+            battleRole.SetDynamicData(HP_KEY, MAX_HP);
+        }
+
+        public FormulaHost GetBattleRole()
+        {
+            return battleRole;
+        }
 
         public bool IsDead()
         {
-            return hp <= 0;
+            return GetHp() <= 0f;
         }
 
         public float GetMaxHp()
@@ -41,12 +56,18 @@ namespace FormulaBase
 
         public float GetHp()
         {
-            return hp;
+            return battleRole.GetDynamicDataByKey(HP_KEY);
         }
 
+        /// <summary>
+        /// Adds (or with a negative value takes) hit points; never below 0, nor above the full
+        /// amount unless a buff has already raised them.
+        /// </summary>
         public void AddHp(int value)
         {
-            hp = Mathf.Clamp(hp + value, 0, MAX_HP);
+            float hp = GetHp();
+            float top = Mathf.Max(MAX_HP, hp);
+            battleRole.SetDynamicData(HP_KEY, Mathf.Clamp(hp + value, 0f, top));
         }
 
         /// <summary>
@@ -54,7 +75,7 @@ namespace FormulaBase
         /// </summary>
         public void Revive(bool showEffect)
         {
-            hp = MAX_HP;
+            battleRole.SetDynamicData(HP_KEY, MAX_HP);
         }
     }
 }

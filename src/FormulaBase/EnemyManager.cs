@@ -4,7 +4,8 @@ using UnityEngine;
 namespace FormulaBase
 {
     /// <summary>
-    /// The objects of the notes that have come in, by note index.
+    /// The objects of the notes that have come in, by note index, and the enemies' hosts (the boss
+    /// first).
     /// </summary>
     public class EnemyManager
     {
@@ -22,11 +23,19 @@ namespace FormulaBase
             }
         }
 
+        private const int HOST_IDX = 4;
+
         private readonly Dictionary<int, GameObject> objects = new Dictionary<int, GameObject>();
 
+        public List<FormulaHost> Enemies = new List<FormulaHost> { new FormulaHost(HOST_IDX) };
+
+        /// <summary>
+        /// A new stage: no note objects, a fresh boss.
+        /// </summary>
         public void Clear()
         {
             objects.Clear();
+            Enemies = new List<FormulaHost> { new FormulaHost(HOST_IDX) };
         }
 
         public void AddObj(int idx, GameObject obj)

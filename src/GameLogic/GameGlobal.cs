@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace GameLogic
 {
     /// <summary>
@@ -8,9 +6,6 @@ namespace GameLogic
     /// </summary>
     public static class GameGlobal
     {
-        private const string MUSIC_STATE_KEY = "GameMusicState";
-        private const string SOUND_STATE_KEY = "GameSoundState";
-
         public static bool IS_DEBUG = false;
 
         /// <summary>
@@ -33,22 +28,9 @@ namespace GameLogic
 
         public static GameMissPlay gGameMissPlay = new GameMissPlay();
 
-        /// <summary>
-        /// Background music on or off, kept in the player's settings.
-        /// </summary>
-        public static bool GameMusicState
-        {
-            get { return PlayerPrefs.GetInt(MUSIC_STATE_KEY, 1) == 1; }
-            set { PlayerPrefs.SetInt(MUSIC_STATE_KEY, value ? 1 : 0); }
-        }
+        // Settings panel switches; both start on.
+        public static bool GameMusicState = true;
 
-        /// <summary>
-        /// Sound effects on or off, kept in the player's settings.
-        /// </summary>
-        public static bool GameSoundState
-        {
-            get { return PlayerPrefs.GetInt(SOUND_STATE_KEY, 1) == 1; }
-            set { PlayerPrefs.SetInt(SOUND_STATE_KEY, value ? 1 : 0); }
-        }
+        public static bool GameSoundState = true;
     }
 }
