@@ -98,9 +98,27 @@ namespace Host
             UIRootObject().SetActive(true);
         }
 
+        // The battle: the UI manager (it opens the fight menu and the result panels), the debug overlay,
+        // and the stage with the girl and the root of the notes, driven by GameSceneManager.
         static void BuildGameScene()
         {
-            UIRootObject().SetActive(true);
+            GameObject uiRoot = UIRootObject();
+            Make("UIManagers", uiRoot.transform, typeof(UIManagers)).SetActive(true);
+            Make("UserUI", uiRoot.transform, typeof(UserUI)).SetActive(true);
+            uiRoot.SetActive(true);
+
+            GameObject stage = Make("demo_scene_model", null, typeof(GameLogic.GameSceneManager));
+            GameObject girlLayer = Make("GirlLayer", stage.transform);
+            GameObject girl = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Battle/Girl")) as GameObject;
+            girl.name = "Girl";
+            girl.transform.SetParent(girlLayer.transform, false);
+            girlLayer.SetActive(true);
+            GameObject nodes = Make("Nodes", stage.transform);
+            nodes.SetActive(true);
+            GameLogic.GameSceneManager manager = stage.GetComponent<GameLogic.GameSceneManager>();
+            manager.SecneObject = stage;
+            manager.nodeRoot = nodes.transform;
+            stage.SetActive(true);
         }
 
         static void BuildAdminScene()

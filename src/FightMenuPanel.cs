@@ -44,7 +44,15 @@ public class FightMenuPanel : UIBaseMono
 
     public UILabel additionLabel;
 
+    public UILabel stageNameLabel;
+
     public UISlider hpBar;
+
+    /// <summary>
+    /// The start layer: its "StartLayer2" state shows the stage, and leaving it starts the game
+    /// (StartLayerController).
+    /// </summary>
+    public GameObject startLayer;
 
     /// <summary>
     /// The stage-clear banner, shown when the music ends (the result panel hides it).
@@ -62,10 +70,16 @@ public class FightMenuPanel : UIBaseMono
         refleashHP();
         UpdateAddition();
         IsInReadyGoIng = true;
-        StageBattleComponent component = StageBattleComponent.Instance;
-        if (StartUI.Instance != null)
+        if (stageNameLabel != null)
         {
-            StartUI.Instance.ShowUi((uint)component.GetCurrentStageId(), component.GetStageName());
+            stageNameLabel.text = StageBattleComponent.Instance.GetStageName();
+        }
+        if (startLayer != null)
+        {
+            startLayer.SetActive(true);
+            Animator animator = startLayer.GetComponent<Animator>();
+            animator.Rebind();
+            animator.Play("StartLayer2");
         }
     }
 
