@@ -94,9 +94,8 @@ public class RechargePanel2 : MonoBehaviour
 
         FormulaBase.StageBattleComponent.Instance.endPanelObj.SetActive(false);
 
-        // Clearing once makes the following SetScore only arm the flag; the score animates from
-        // the next SetScore call.
-        once = false;
+        // Setting once lets the following SetScore count the final score up.
+        once = true;
         // The whole score is read before InitGameKernel is called.
         SetScore(GameKernel.Instance.GetWholeScore());
         GameKernel.Instance.InitGameKernel();
