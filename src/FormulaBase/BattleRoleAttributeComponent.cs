@@ -1,10 +1,22 @@
+using UnityEngine;
+
 namespace FormulaBase
 {
     /// <summary>
-    /// The battle role's hit points.
+    /// The battle role: a role host whose BATTLE_HP is the girl's hit points, full when a stage
+    /// starts, taken by misses, given back by heals and revives.
     /// </summary>
     public class BattleRoleAttributeComponent
     {
+        /// <summary>
+        /// Hit points of a full role.
+        /// </summary>
+        public const int MAX_HP = 100;
+
+        private const int HOST_IDX = 0;
+
+        private const string HP_KEY = "BATTLE_HP";
+
         private static BattleRoleAttributeComponent instance = null;
 
         public static BattleRoleAttributeComponent Instance
@@ -19,11 +31,51 @@ namespace FormulaBase
             }
         }
 
-        private int hp = 1;
+        private FormulaHost battleRole;
+
+        private BattleRoleAttributeComponent()
+        {
+            battleRole = new FormulaHost(HOST_IDX);
+            battleRole.SetDynamicData(HP_KEY, MAX_HP);
+        }
+
+        public FormulaHost GetBattleRole()
+        {
+            return battleRole;
+        }
 
         public bool IsDead()
         {
-            return hp <= 0;
+            return GetHp() <= 0f;
+        }
+
+        public float GetMaxHp()
+        {
+            return MAX_HP;
+        }
+
+        public float GetHp()
+        {
+            return battleRole.GetDynamicDataByKey(HP_KEY);
+        }
+
+        /// <summary>
+        /// Adds (or with a negative value takes) hit points; never below 0, nor above the full
+        /// amount unless a buff has already raised them.
+        /// </summary>
+        public void AddHp(int value)
+        {
+            float hp = GetHp();
+            float top = Mathf.Max(MAX_HP, hp);
+            battleRole.SetDynamicData(HP_KEY, Mathf.Clamp(hp + value, 0f, top));
+        }
+
+        /// <summary>
+        /// Full hit points again.
+        /// </summary>
+        public void Revive(bool showEffect)
+        {
+            battleRole.SetDynamicData(HP_KEY, MAX_HP);
         }
     }
 }
