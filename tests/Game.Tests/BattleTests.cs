@@ -10,9 +10,7 @@ namespace Game.Tests
         // Enters stage 1 (4 notes at 3, 5, 7 and 9 s of music) as SongManager does once the song is loaded.
         static void EnterStage(World world)
         {
-            world.StartGame();
-            GameObject audio = new GameObject("AudioManager", typeof(AudioManager));
-            UnityEngine.Object.DontDestroyOnLoad(audio);
+            World.StartAtHome();
             GameGlobal.CurBattleId = 1;
             StageBattleComponent.Instance.SetStageId(1);
             StageBattleComponent.Instance.SetStageMode(StageMode.Free, -1);
