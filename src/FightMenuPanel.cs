@@ -19,4 +19,12 @@ public class FightMenuPanel : MonoBehaviour
         DYUnityLib.FixUpdateTimer.PauseTimer();
         UIManagers.Instance.OpenUI(UIType.PausePanel);
     }
+
+    /// <summary>
+    /// Plays the current stage again from its start.
+    /// </summary>
+    public void ReStart()
+    {
+        FormulaBase.StageBattleComponent.Instance.Enter((uint)FormulaBase.StageBattleComponent.Instance.GetCurrentStageId());
+    }
 }
