@@ -112,8 +112,10 @@ namespace Game.Tests
                 int seeded = BmobStore.Current.Table("CommodityInfo").Count;
                 Click("MarketPanel/Info/updateCommodityBtn");
                 Click("MarketPanel/Info/updateMarketBtn");
-                Assert.Single(Rows("CommodityInfo", "cargoId", 3));
-                Assert.Equal(seeded + 3, BmobStore.Current.Table("CommodityInfo").Count);
+                for (int cargo = 1; cargo <= 3; cargo++)
+                {
+                    Assert.Single(Rows("CommodityInfo", "cargoId", cargo));
+                }
                 Assert.Single(Rows("MarketInfo", "cargoId", 2));
                 Assert.Equal(302002, CommodityManager.Instance.GetCommodityInfo(3).propId);
                 Click("MarketPanel/Info/deleteCommodityBtn");

@@ -16,7 +16,7 @@ namespace Game.Tests
         {
             BmobStore.Current.Insert("_User", new Dictionary<string, object>
             {
-                { "username", "device-1" }, { "password", "YOUR_GLOBAL_PASSWORD" }, { "nickname", "tester" },
+                { "username", "device-1" }, { "password", "YOUR_GLOBAL_PASSWORD" }, { "nickname", "tester" }, { "curTaskId", "0" },
                 { "star", 0L }, { "vipLevel", 0L }, { "prestige", 0L }, { "hp", 30L }, { "physical", 30L },
                 { "coin", (long)coin }, { "diamond", (long)diamond }, { "roleType", 1001L }, { "petId", 0L },
                 { "instrumentId", 0L }, { "currentFightSongId", 0L },
@@ -34,15 +34,16 @@ namespace Game.Tests
             FrameLoop.Run(3f);
             Transform uiRoot = GameObject.Find("UI Root").transform;
             Object.Instantiate(Resources.Load("Prefabs/MainUI/BuyGoodsPopup"), uiRoot).name = "BuyGoodsPopup";
-            // The shop screen's market index, built after the first inventory transfer as in the game.
-            new GameObject("Market", typeof(MarketManager)).transform.SetParent(uiRoot);
+            // The main scene's UIInfo creates the screens (the pet and instrument managers load their data);
+            // the shop screen's market index is built after the first inventory transfer as in the game.
+            UIManager.Instance.SetVisible("UIScene_Market", false);
             InventoryTransfer.Instance.Execute(false);
-            // The main scene's UIInfo creates the screens (the pet and instrument managers load their data).
             new GameObject("UIInfo", typeof(UIInfo));
             FrameLoop.Run(2f);
             new GameObject("GiftActivity", typeof(GiftActivity)).transform.SetParent(uiRoot);
             FrameLoop.Run(1f);
             UIManager.Instance.SetVisible("UIScene_RoleSystem", false);
+            Assert.True(FrameLoop.Errors.Count == 0, string.Join("\n", FrameLoop.Errors));
         }
 
         public static void Click(string path)
