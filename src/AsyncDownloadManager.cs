@@ -10,9 +10,9 @@ public class RequestState
     //储存路径
     public string savePath;
     //web请求对象
-    public HttpWebRequest request;
+    public WebRequest request;
     //web响应对象
-    public HttpWebResponse response;
+    public WebResponse response;
     //响应流
     public Stream responseStream;
     //文件流
@@ -27,7 +27,7 @@ public class RequestState
 public class AsyncDownloadManager : MonoBehaviour
 {
     private SongDownloadManager.DownloadProgress downloadProgressCallback;
-    private HttpWebRequest myHttpWebRequest;
+    private WebRequest myHttpWebRequest;
     IAsyncResult myAsynResult;
     private bool isStop;
     long downloadRead;//已经下载的字节长度
@@ -66,9 +66,9 @@ public class AsyncDownloadManager : MonoBehaviour
 
             // This request is only stored and never sent; the download uses the second request
             // created below.
-            myHttpWebRequest = (HttpWebRequest)WebRequest.Create(url);
+            myHttpWebRequest = WebRequest.Create(url);
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(url);
+            WebRequest request = WebRequest.Create(url);
             RequestState rs = new RequestState();
             rs.bufferSize = 1024 * 4;//4K缓冲区
             rs.bufferRead = new byte[rs.bufferSize];
@@ -102,8 +102,8 @@ public class AsyncDownloadManager : MonoBehaviour
         try
         {
             RequestState rs = result.AsyncState as RequestState;
-            HttpWebRequest request = rs.request;
-            rs.response = (HttpWebResponse)request.EndGetResponse(result);
+            WebRequest request = rs.request;
+            rs.response = request.EndGetResponse(result);
             // ContentLength is -1 when the server sends no length, which makes the percentage
             // negative.
             totalBytes = rs.response.ContentLength;

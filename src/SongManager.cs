@@ -290,7 +290,7 @@ public class SongManager : MonoBehaviour {
                 AddSongUserInfo(info1);
             }
 
-            for (int i = 1; i <= totalSongCount; i++)
+            for (int i = 1; i <= ConfigPool.Instance.GetCount("FreemodeHard_Base"); i++)
             {
                 SongUserInfo info1 = new SongUserInfo();
 
@@ -334,14 +334,14 @@ public class SongManager : MonoBehaviour {
                 info1.value3 = (int)ConfigPool.Instance.GetConfigValue("FreemodeHard_Base", i.ToString(), "Value3");
 
 
-                info1.imgID = ConfigPool.Instance.GetConfigValue("FreemodeEasy_Base", i.ToString(), "ImgID").ToString();
+                info1.imgID = ConfigPool.Instance.GetConfigValue("FreemodeHard_Base", i.ToString(), "ImgID").ToString();
 
-                info1.section = (int)ConfigPool.Instance.GetConfigValue("FreemodeEasy_Base", i.ToString(), "Section");
-                info1.num = (int)ConfigPool.Instance.GetConfigValue("FreemodeEasy_Base", i.ToString(), "Serial");
-                info1.soundId = (int)ConfigPool.Instance.GetConfigValue("FreemodeEasy_Base", i.ToString(), "SoundNumber");
-                info1.bpm = (int)ConfigPool.Instance.GetConfigValue("FreemodeEasy_Base", i.ToString(), "BPM");
-                info1.dropItem1 = (int)ConfigPool.Instance.GetConfigValue("FreemodeEasy_Base", i.ToString(), "DropItem1");
-                info1.dropItem2 = (int)ConfigPool.Instance.GetConfigValue("FreemodeEasy_Base", i.ToString(), "DropItem2");
+                info1.section = (int)ConfigPool.Instance.GetConfigValue("FreemodeHard_Base", i.ToString(), "Section");
+                info1.num = (int)ConfigPool.Instance.GetConfigValue("FreemodeHard_Base", i.ToString(), "Serial");
+                info1.soundId = (int)ConfigPool.Instance.GetConfigValue("FreemodeHard_Base", i.ToString(), "SoundNumber");
+                info1.bpm = (int)ConfigPool.Instance.GetConfigValue("FreemodeHard_Base", i.ToString(), "BPM");
+                info1.dropItem1 = (int)ConfigPool.Instance.GetConfigValue("FreemodeHard_Base", i.ToString(), "DropItem1");
+                info1.dropItem2 = (int)ConfigPool.Instance.GetConfigValue("FreemodeHard_Base", i.ToString(), "DropItem2");
 
                 AddSongUserInfo(info1);
             }

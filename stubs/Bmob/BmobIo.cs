@@ -291,13 +291,13 @@ namespace cn.bmob.io
                 BmobInput input = new BmobInput(file);
                 BmobFile result = new BmobFile();
                 result.filename = input.getString("filename");
-                result.url = input.getString("url");
+                result.url = BmobFileHost.Resolve(input.getString("url"));
                 return result;
             }
             if (value is string)
             {
                 BmobFile result = new BmobFile();
-                result.url = (string)value;
+                result.url = BmobFileHost.Resolve((string)value);
                 return result;
             }
             return null;
