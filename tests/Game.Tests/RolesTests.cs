@@ -10,8 +10,8 @@ namespace Game.Tests
     public class RolesTests
     {
         // A returning player (the device account) with these coins and diamonds and role 1001 owned;
-        // the client starts, logs in and loads the player's data through its own code. The home
-        // screen's prompt and buy popup are put under the UI root as the main scene holds them.
+        // the client starts, logs in, loads the player's data through its own code and shows the home
+        // screen. The buy popup is put under the UI root as the main scene holds it.
         public static void LogIn(World world, int coin, int diamond, Dictionary<string, object> extraRole = null)
         {
             BmobStore.Current.Insert("_User", new Dictionary<string, object>
@@ -30,11 +30,9 @@ namespace Game.Tests
                 BmobStore.Current.Insert("RoleInfo", extraRole);
             }
             world.StartGame();
-            Assert.True(FrameLoop.RunUntil(() => LoginManager.Instance != null && LoginManager.Instance.userInfo != null
-                && PetInfoManager.Instance != null && InstrumentInfoManager.Instance != null, 30f));
+            Assert.True(FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "MainUIScene" && UIManagers.Instance != null, 120f));
             FrameLoop.Run(3f);
             Transform uiRoot = GameObject.Find("UI Root").transform;
-            Object.Instantiate(Resources.Load("Prefabs/MainUI/PopupText"), uiRoot).name = "PopupText";
             Object.Instantiate(Resources.Load("Prefabs/MainUI/BuyGoodsPopup"), uiRoot).name = "BuyGoodsPopup";
             // The shop screen's market index, built after the first inventory transfer as in the game.
             new GameObject("Market", typeof(MarketManager)).transform.SetParent(uiRoot);

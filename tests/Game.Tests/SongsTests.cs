@@ -8,75 +8,36 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The logged-in client as LoginManager leaves it on the home screen: the player's row, the managers
-    // that InitGameMangers adds, the song data loaded and merged, then the main scene with the objects
-    // that the song screens reach (UIManagers, the prompt popup, floating texts, the purchase prompt).
+    // A returning player with these stars and diamonds starts the client and reaches the home screen
+    // through the game's own login; the prompt popup is put under the UI root as the main scene holds it.
     static class Songs
     {
-        public const string User = "songs-player";
+        public static string User { get { return SystemInfo.deviceUniqueIdentifier; } }
 
-        public static void LoggedIn(int star, int diamond, int physical = 30)
+        public static void LoggedIn(World world, int star, int diamond)
         {
             BmobStore.Current.Insert("_User", new Dictionary<string, object>
             {
                 { "username", User }, { "password", "YOUR_GLOBAL_PASSWORD" }, { "nickname", "乐手" },
-                { "star", star }, { "diamond", diamond }, { "physical", physical }, { "coin", 0 }
+                { "star", (long)star }, { "vipLevel", 0L }, { "prestige", 0L }, { "hp", 30L }, { "physical", 30L },
+                { "coin", 0L }, { "diamond", (long)diamond }, { "roleType", 1001L }, { "petId", 0L },
+                { "instrumentId", 0L }, { "currentFightSongId", 0L },
             });
-            PlayerPrefs.SetInt("OneDSP", 1);
-            PlayerPrefs.SetInt("OneCS", 1);
-            FrameLoop.RegisterScene("StartScene", () => { });
-            FrameLoop.RegisterScene("MainUIScene", BuildMainScene);
-
-            GameObject sdk = Host.Scenes.Make("LoginManager", null, typeof(BmobUnity), typeof(LoginManager));
-            LoginManager login = sdk.GetComponent<LoginManager>();
-            login.logBtn = Host.Scenes.Label<UIButton>("logBtn", null);
-            sdk.SetActive(true);
-            login.userInfo = new UserInfo { userName = User, nickName = "乐手", star = star, diamond = diamond, physical = physical };
-
-            GameObject managers = Host.Scenes.Make("GameManager", null, typeof(ThreadManager), typeof(DownloadManager),
-                typeof(AudioManager), typeof(SongDownloadManager), typeof(AsyncDownloadManager), typeof(MissionManager),
-                typeof(ActivityInfoManager), typeof(Engin_TalkingDataGA), typeof(ChannelManager));
-            managers.SetActive(true);
-            // Their tables and channel rows belong to the home screen; only their Instance is reached here.
-            managers.GetComponent<ChannelManager>().enabled = false;
-            managers.GetComponent<MissionManager>().enabled = false;
-            Object.DontDestroyOnLoad(managers);
-            managers.AddComponent<SongManager>();
-            Assert.True(FrameLoop.RunUntil(() => login.isSongInited, 20f));
-            SongManager.Instance.InitUserSong();
-            FrameLoop.LoadScene("MainUIScene");
-            FrameLoop.Run(0.5f);
-        }
-
-        static void BuildMainScene()
-        {
-            GameObject root = Host.Scenes.Make("UI Root", null, typeof(UIRoot));
-            Host.Scenes.Make("MaskBg", root.transform).SetActive(true);
-            Host.Scenes.Make("UIManagers", root.transform, typeof(UIManagers)).SetActive(true);
-
-            GameObject jf = Host.Scenes.Make("JFPanel", root.transform, typeof(JFPanelUI));
-            Host.Scenes.Make("JFJiemian1", jf.transform);
-            Host.Scenes.Make("JFJiemian2", jf.transform);
-            jf.SetActive(true);
-            root.SetActive(true);
-
-            GameObject popup = Host.Scenes.Make("PopupInfo", root.transform, typeof(TweenPosition));
-            GameObject box = Host.Scenes.Make("Popup", popup.transform);
-            Host.Scenes.Label<UILabel>("PopupName", box.transform);
-            Host.Scenes.Label<UILabel>("PopupDes", box.transform);
-            Host.Scenes.Label<UIButton>("PopupCancelBtn", box.transform);
-            Host.Scenes.Label<UIButton>("PopupGotoBtn", box.transform);
-            box.SetActive(true);
-            popup.SetActive(true);
-            popup.AddComponent<PopupInfo>();
-            popup.SetActive(false);
-
-            GameObject templates = Host.Scenes.Make("Templates", null);
-            GameObject floating = Host.Scenes.Make("Text", templates.transform, typeof(UILabel), typeof(TweenAlpha), typeof(TweenPosition), typeof(LabelText));
-            floating.SetActive(true);
-            GameObject text = Host.Scenes.Make("PopupText", root.transform, typeof(PopupText));
-            text.GetComponent<PopupText>().textGo = floating;
-            text.SetActive(true);
+            BmobStore.Current.Insert("RoleInfo", new Dictionary<string, object>
+            {
+                { "userName", User }, { "id", 1001L }, { "level", 1L }, { "grade", 1L },
+            });
+            // The selection and the return-to-free-mode flag are statics; a fresh process starts them so.
+            SongManager.chapterSongId = 0;
+            SongManager.difficultyType = DifficultyType.Easy;
+            SongManager.ModeChapterId = 1;
+            SongManager.isGoto = false;
+            world.StartGame();
+            bool home = FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "MainUIScene" && Object.FindObjectOfType<ManiInterfaceUI>() != null, 120f);
+            Assert.True(home);
+            FrameLoop.Run(2f);
+            Host.Scenes.View("PopupInfo", GameObject.Find("UI Root").transform);
+            FrameLoop.Errors.Clear();
         }
 
         public static Dictionary<string, object> UserRow()
@@ -137,7 +98,7 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                Songs.LoggedIn(0, 0);
+                Songs.LoggedIn(world, 0, 0);
                 SongManager songs = SongManager.Instance;
                 Assert.Equal(9, songs.songInfoDict.Count);
                 Assert.True(songs.GetSongInfo(1).isDownLoad);
@@ -146,10 +107,10 @@ namespace Game.Tests
                 Assert.False(songs.GetSongInfo(4).isLock);
                 Assert.NotNull(Songs.Unlock(25));
                 Assert.Equal(17, songs.songUserInfoDict.Count);
-                Assert.Equal(8800, songs.GetSongUserInfo(1100001).highScores);
-                Assert.Equal(100, songs.GetSongUserInfo(1100001).bpm);
-                Assert.Equal(150, songs.GetSongUserInfo(1200001).bpm);
-                Assert.Equal("hard1", songs.GetSongUserInfo(1200001).imgID);
+                Assert.Equal(8800, songs.GetSongUserInfo(4).highScores);
+                Assert.Equal(100, songs.GetSongUserInfo(4).bpm);
+                Assert.Equal(150, songs.GetSongUserInfo(1200004).bpm);
+                Assert.Equal("song_3", songs.GetSongUserInfo(1200004).imgID);
             }
         }
 
@@ -158,7 +119,7 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                Songs.LoggedIn(5, 0);
+                Songs.LoggedIn(world, 5, 0);
                 DownloadSoundInfoItem[] rows = Songs.OpenLibrary(1);
                 Assert.Equal(8, rows.Length);
                 DownloadSoundInfoItem row = rows[3];
@@ -176,7 +137,7 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                Songs.LoggedIn(5, 100);
+                Songs.LoggedIn(world, 5, 100);
                 DownloadSoundInfoItem row = Songs.OpenLibrary(1)[4];
                 Songs.Click(row, "SoundUnlockBtn");
                 PopupInfo popup = PopupInfo.Instance;
@@ -193,7 +154,7 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                Songs.LoggedIn(5, 10);
+                Songs.LoggedIn(world, 5, 10);
                 DownloadSoundInfoItem row = Songs.OpenLibrary(1)[4];
                 Songs.Click(row, "SoundUnlockBtn");
                 Debug.Lines.Clear();
@@ -210,7 +171,7 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                Songs.LoggedIn(0, 0);
+                Songs.LoggedIn(world, 0, 0);
                 DownloadSoundInfoItem row = Songs.OpenLibrary(1)[2];
                 Songs.Click(row, "DownloadSoundBtn");
                 DownloadPopup popup = DownloadPopup.Instance;
@@ -235,7 +196,7 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                Songs.LoggedIn(0, 0);
+                Songs.LoggedIn(world, 0, 0);
                 DownloadSoundInfoItem row = Songs.OpenLibrary(1)[2];
                 row.transform.Find("DownloadSoundBtn").gameObject.SendMessage("OnClick");
                 DownloadPopup popup = DownloadPopup.Instance;
@@ -251,7 +212,7 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                Songs.LoggedIn(0, 0);
+                Songs.LoggedIn(world, 0, 0);
                 Songs.OpenLibrary(1);
                 DownloadSoundPopup library = DownloadSoundPopup.Instance;
                 Songs.Click(library, "DownloadSoundInfo/DownloadBtns/Chapter2/DownloadBtn");
@@ -266,13 +227,18 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                Songs.LoggedIn(0, 0);
+                Songs.LoggedIn(world, 0, 0);
                 ChoiceSongInfo choice = Songs.OpenSongSelect(DifficultyType.Easy, 1);
                 List<SongSelectItem> items = ChoiceSongInfo.myItemList;
                 Assert.True(items.All(i => i.isOpen));
-                Assert.Equal("分数达到5000", Songs.Text(items[0], "SongSelectBg/SongConditionBg/Value1"));
-                Assert.Equal("评价达到A", Songs.Text(items[0], "SongSelectBg/SongConditionBg/Value2"));
-                Assert.Equal("100", Songs.Text(items[0], "DifficultyAndBPM/BPMValue"));
+                Assert.Equal("分数达到5000", Songs.Text(items[3], "SongSelectBg/SongConditionBg/Value1"));
+                Assert.Equal("评价达到A", Songs.Text(items[3], "SongSelectBg/SongConditionBg/Value2"));
+                Assert.Equal("100", Songs.Text(items[3], "DifficultyAndBPM/BPMValue"));
+                for (int i = 0; i < 3; i++)
+                {
+                    Songs.Click(choice, "SongSelectBtn/SongSelectRBtn");
+                }
+                Assert.Equal(3, SongManager.chapterSongId);
                 Assert.Equal("8800", Songs.Text(choice, "SongConditionBg/SongConditionShow/FullServiceHideScores"));
                 Assert.Equal("乐手", Songs.Text(choice, "SongConditionBg/SongConditionShow/FullServiceHideName"));
                 InterfaceButtons buttons = Object.FindObjectOfType<InterfaceButtons>();
@@ -281,12 +247,12 @@ namespace Game.Tests
 
                 Songs.Click(chapters[1], ".");
                 Assert.Equal(1, items.Count(i => i.isOpen));
-                Assert.Equal("180", Songs.Text(items[0], "DifficultyAndBPM/BPMValue"));
+                Assert.Equal("150", Songs.Text(items[0], "DifficultyAndBPM/BPMValue"));
 
                 Songs.Click(chapters[0], ".");
                 Songs.Click(buttons, "DifficultyChoseBg/DiffChoseBtn");
                 Assert.Equal("困难", Songs.Text(buttons, "DifficultyChoseBg/DiffChoseBtn/DiffChoseLabel"));
-                Assert.Equal("150", Songs.Text(items[0], "DifficultyAndBPM/BPMValue"));
+                Assert.Equal("150", Songs.Text(items[3], "DifficultyAndBPM/BPMValue"));
             }
         }
 
@@ -295,14 +261,14 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                Songs.LoggedIn(5, 0);
+                Songs.LoggedIn(world, 5, 0);
                 Songs.OpenSongSelect(DifficultyType.Easy, 1);
-                SongSelectItem cheap = ChoiceSongInfo.myItemList[3];
+                SongSelectItem cheap = ChoiceSongInfo.myItemList[4];
                 Songs.Click(cheap, "SongSelectBg/LockAndDownload/LockBtn");
                 Assert.NotNull(Songs.Unlock(4));
                 Assert.True(Songs.Active(cheap, "SongSelectBg/LockAndDownload/DownloadBtn"));
 
-                Songs.Click(ChoiceSongInfo.myItemList[4], "SongSelectBg/LockAndDownload/LockBtn");
+                Songs.Click(ChoiceSongInfo.myItemList[5], "SongSelectBg/LockAndDownload/LockBtn");
                 Assert.Null(Songs.Unlock(5));
                 Assert.NotNull(DownloadSoundPopup.Instance);
                 Assert.True(DownloadSoundPopup.Instance.gameObject.activeInHierarchy);
@@ -314,25 +280,26 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                Songs.LoggedIn(0, 0, 30);
+                Songs.LoggedIn(world, 0, 0);
                 Songs.OpenSongSelect(DifficultyType.Easy, 1);
                 InterfaceButtons buttons = Object.FindObjectOfType<InterfaceButtons>();
                 UIButton start = buttons.transform.Find("StartGameBtn").GetComponent<UIButton>();
+                ChoiceSongInfo choice = Object.FindObjectOfType<ChoiceSongInfo>();
                 Assert.True(start.isEnabled);
-                ChoiceSongInfo.myItemList[2].isCenter = false;
-                Object.FindObjectOfType<ChoiceSongInfo>().transform.Find("SongSelectBtn/SongSelectRBtn").gameObject.SendMessage("OnClick");
-                Object.FindObjectOfType<ChoiceSongInfo>().transform.Find("SongSelectBtn/SongSelectRBtn").gameObject.SendMessage("OnClick");
-                FrameLoop.Run(0.5f);
-                Assert.Equal(2, SongManager.chapterSongId);
+                for (int i = 0; i < 3; i++)
+                {
+                    Songs.Click(choice, "SongSelectBtn/SongSelectRBtn");
+                }
                 Assert.False(start.isEnabled);
-
-                Object.FindObjectOfType<ChoiceSongInfo>().transform.Find("SongSelectBtn/SongSelectLBtn").gameObject.SendMessage("OnClick");
-                Object.FindObjectOfType<ChoiceSongInfo>().transform.Find("SongSelectBtn/SongSelectLBtn").gameObject.SendMessage("OnClick");
-                FrameLoop.Run(0.5f);
+                for (int i = 0; i < 3; i++)
+                {
+                    Songs.Click(choice, "SongSelectBtn/SongSelectLBtn");
+                }
                 Assert.True(start.isEnabled);
                 Debug.Lines.Clear();
-                Songs.Click(buttons, "StartGameBtn");
-                Assert.Contains(Debug.Lines, l => l.Contains("StartGame>>> dgId=0, _id=1100001"));
+                start.gameObject.SendMessage("OnClick");
+                FrameLoop.Run(1f);
+                Assert.Contains(Debug.Lines, l => l.Contains("StartGame>>> dgId=0, _id=1"));
                 Assert.Equal(25, Songs.Int(Songs.UserRow(), "physical"));
             }
         }
