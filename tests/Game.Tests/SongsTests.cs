@@ -157,9 +157,9 @@ namespace Game.Tests
                 Songs.LoggedIn(world, 5, 10);
                 DownloadSoundInfoItem row = Songs.OpenLibrary(1)[4];
                 Songs.Click(row, "SoundUnlockBtn");
-                Debug.Lines.Clear();
                 Songs.Click(PopupInfo.Instance, "Popup/PopupGotoBtn");
-                Assert.Contains(Debug.Lines, l => l.Contains("BuyDiamondPopup"));
+                GameObject shop = UIManagers.Instance.GetUIObject(UIType.BuyDiamondPopup);
+                Assert.True(shop != null && shop.activeInHierarchy);
                 Assert.Equal(10, Songs.Int(Songs.UserRow(), "diamond"));
                 Assert.Null(Songs.Unlock(5));
                 Assert.True(Songs.Active(row, "SoundUnlockBtn"));
