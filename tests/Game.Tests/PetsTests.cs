@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using System.Linq;
+using cn.bmob.api;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class PetsTests
+    {
+        const string Screen = "_UIManager/UIScene_Pet/PanelContainer/";
+        const string Parts = Screen + "ComponentContainer/Grid/";
+
+        // Pet 401001 owned at star 1 with parts 1-5 bought and worn and part 6 not bought.
+        static void OwnPet(int boughtSixth, int wornSixth)
+        {
+            BmobStore.Current.Insert("PetInfo", new Dictionary<string, object>
+            {
+                { "userName", "device-1" }, { "id", 401001L }, { "Starts", 1L },
+                { "BuyPart1", 1L }, { "EqpPart1", 1L }, { "BuyPart2", 1L }, { "EqpPart2", 1L },
+                { "BuyPart3", 1L }, { "EqpPart3", 1L }, { "BuyPart4", 1L }, { "EqpPart4", 1L },
+                { "BuyPart5", 1L }, { "EqpPart5", 1L }, { "BuyPart6", (long)boughtSixth }, { "EqpPart6", (long)wornSixth },
+            });
+        }
+
+        static Dictionary<string, object> PetRow()
+        {
+            return BmobStore.Current.Table("PetInfo").Single();
+        }
+
+        static void OpenPets()
+        {
+            new GameObject("ShowPet", typeof(ShowPet)).SendMessage("OnClick");
+            FrameLoop.Run(1f);
+        }
+
+        [Fact]
+        public void EquipThePetAndBuyAPartWithCoins()
+        {
+            using (World world = new World())
+            {
+                ZzTrace.On();
+                OwnPet(0, 0);
+                RolesTests.LogIn(world, 150, 0);
+                OpenPets();
+                Assert.Equal("喵喵", World.Label(Screen + "PetsContainer/Scroll View/Grid/PetItem(Clone)/_nameValue"));
+                RolesTests.Click(Screen + "PetsContainer/_eqpButton");
+                Assert.Equal(401001, LoginManager.Instance.userInfo.petId);
+                Assert.Equal(401001L, BmobStore.Current.Table("_User")[0]["petId"]);
+
+                RolesTests.Click(Parts + "Part6");
+                Assert.Equal("100", World.Label("_UIManager/PopupManager/OptionalArgOnePopup/Container/_count"));
+                RolesTests.Click("_UIManager/PopupManager/OptionalArgOnePopup/_confirmButton");
+                Assert.Equal(1L, PetRow()["BuyPart6"]);
+                Assert.Equal(50, LoginManager.Instance.userInfo.coin);
+            }
+        }
+
+        [Fact]
+        public void CraftAndWearTheLastPartThenRaiseAStar()
+        {
+            using (World world = new World())
+            {
+                ZzTrace.On();
+                OwnPet(1, 0);
+                BmobStore.Current.Insert("BackpackInfo", new Dictionary<string, object>
+                {
+                    { "username", "device-1" }, { "id", 403001L }, { "count", 5L },
+                });
+                RolesTests.LogIn(world, 0, 0);
+                OpenPets();
+                RolesTests.Click(Parts + "Part6");
+                RolesTests.Click("_UIManager/UIScene_PropertyBlend/PanelContainer/PropBlendContainer/ScrollRoot/Grid/BlendItem(Clone)/_blendButton");
+                Assert.Equal(0L, BmobStore.Current.Table("BackpackInfo").Single(r => System.Convert.ToInt32(r["id"]) == 403001)["count"]);
+                Assert.Equal(1L, BmobStore.Current.Table("BackpackInfo").Single(r => System.Convert.ToInt32(r["id"]) == 402006)["count"]);
+
+                RolesTests.Click(Parts + "Part6");
+                Assert.Equal(1L, PetRow()["EqpPart6"]);
+                Assert.Equal(0L, BmobStore.Current.Table("BackpackInfo").Single(r => System.Convert.ToInt32(r["id"]) == 402006)["count"]);
+
+                RolesTests.Click(Screen + "ComponentContainer/_updatebutton");
+                Assert.Equal(2L, PetRow()["Starts"]);
+                Assert.Equal(0L, PetRow()["EqpPart1"]);
+                Assert.Equal("满星", World.Label(Screen + "ComponentContainer/_updatebutton/Label"));
+            }
+        }
+    }
+}
