@@ -167,14 +167,13 @@ public class PetController : MonoBehaviour
     }
     public void RefreshEqpStatus()
     {
-        // If the equipped pet is no longer owned, the badge is hidden and the user's equipped pet
-        // is reset to 0.
+        // An equipped pet not (yet) known as owned only hides the badge: the card may be drawn
+        // before the pet data has arrived, so the user's equipped pet is left as it is.
         if (LoginManager.Instance.userInfo.petId == PetBaseInfo.Id)
         {
             if(!PetBaseInfo.IsHave)
             {
                 _eqp.SetActive(false);
-                LoginManager.Instance.userInfo.ChangePet(0, null);
             }
             else
             {

@@ -39,7 +39,6 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                ZzTrace.On();
                 OwnPet(0, 0);
                 RolesTests.LogIn(world, 150, 0);
                 OpenPets();
@@ -61,7 +60,6 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                ZzTrace.On();
                 OwnPet(1, 0);
                 BmobStore.Current.Insert("BackpackInfo", new Dictionary<string, object>
                 {
@@ -82,6 +80,51 @@ namespace Game.Tests
                 Assert.Equal(2L, PetRow()["Starts"]);
                 Assert.Equal(0L, PetRow()["EqpPart1"]);
                 Assert.Equal("满星", World.Label(Screen + "ComponentContainer/_updatebutton/Label"));
+            }
+        }
+
+        [Fact]
+        public void TooFewCoinsForAPartGivesThePrompt()
+        {
+            using (World world = new World())
+            {
+                OwnPet(0, 0);
+                RolesTests.LogIn(world, 50, 0);
+                OpenPets();
+                RolesTests.Click(Parts + "Part6");
+                RolesTests.Click("_UIManager/PopupManager/OptionalArgOnePopup/_confirmButton");
+                Assert.Contains("金币不足", RolesTests.Prompts());
+                Assert.Equal(0L, PetRow()["BuyPart6"]);
+                Assert.Equal(50, LoginManager.Instance.userInfo.coin);
+            }
+        }
+
+        [Fact]
+        public void OpeningThePetScreenFirstKeepsTheEquippedPet()
+        {
+            using (World world = new World())
+            {
+                OwnPet(1, 1);
+                BmobStore.Current.Insert("_User", new Dictionary<string, object>
+                {
+                    { "username", "device-1" }, { "password", "YOUR_GLOBAL_PASSWORD" }, { "nickname", "tester" },
+                    { "star", 0L }, { "vipLevel", 0L }, { "prestige", 0L }, { "hp", 30L }, { "physical", 30L },
+                    { "coin", 0L }, { "diamond", 0L }, { "roleType", 1001L }, { "petId", 401001L },
+                    { "instrumentId", 0L }, { "currentFightSongId", 0L },
+                });
+                BmobStore.Current.Insert("RoleInfo", new Dictionary<string, object>
+                {
+                    { "userName", "device-1" }, { "id", 1001L }, { "level", 1L }, { "grade", 1L },
+                });
+                world.StartGame();
+                Assert.True(FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "MainUIScene" && UIManagers.Instance != null, 120f));
+                FrameLoop.Run(3f);
+                // The screen is made on this click and its pet data arrives a frame later.
+                OpenPets();
+                Assert.Equal(401001, LoginManager.Instance.userInfo.petId);
+                Assert.Equal(401001L, BmobStore.Current.Table("_User")[0]["petId"]);
+                OpenPets();
+                Assert.NotNull(GameObject.Find(Screen + "PetsContainer/Scroll View/Grid/PetItem(Clone)/_eqp"));
             }
         }
     }

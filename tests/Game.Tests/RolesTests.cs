@@ -12,12 +12,12 @@ namespace Game.Tests
         // A returning player (the device account) with these coins and diamonds and role 1001 owned;
         // the client starts, logs in, loads the player's data through its own code and shows the home
         // screen. The buy popup is put under the UI root as the main scene holds it.
-        public static void LogIn(World world, int coin, int diamond, Dictionary<string, object> extraRole = null)
+        public static void LogIn(World world, int coin, int diamond, Dictionary<string, object> extraRole = null, int prestige = 0)
         {
             BmobStore.Current.Insert("_User", new Dictionary<string, object>
             {
                 { "username", "device-1" }, { "password", "YOUR_GLOBAL_PASSWORD" }, { "nickname", "tester" },
-                { "star", 0L }, { "vipLevel", 0L }, { "prestige", 0L }, { "hp", 30L }, { "physical", 30L },
+                { "star", 0L }, { "vipLevel", 0L }, { "prestige", (long)prestige }, { "hp", 30L }, { "physical", 30L },
                 { "coin", (long)coin }, { "diamond", (long)diamond }, { "roleType", 1001L }, { "petId", 0L },
                 { "instrumentId", 0L }, { "currentFightSongId", 0L },
             });
@@ -103,7 +103,7 @@ namespace Game.Tests
         }
         const string Buy = "UI Root/BuyGoodsPopup/BuyGoods/BuyGoodsInfo/";
 
-        static string[] Prompts()
+        public static string[] Prompts()
         {
             return GameObject.Find("UI Root/PopupText").GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
         }
