@@ -119,11 +119,11 @@ namespace Game.Tests
                 world.StartGame();
                 Assert.True(FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "MainUIScene" && UIManagers.Instance != null, 120f));
                 FrameLoop.Run(3f);
-                // The screen is made on this click and its pet data arrives a frame later.
-                OpenPets();
+                // The home screen's pet button makes the screen on this click; its pet data arrives a frame later.
+                RolesTests.Click("UI Root/UIManagers/ManiInterfaceUI(Clone)/FunctionInfo/functionBtns/PetBtn");
                 Assert.Equal(401001, LoginManager.Instance.userInfo.petId);
                 Assert.Equal(401001L, BmobStore.Current.Table("_User")[0]["petId"]);
-                OpenPets();
+                RolesTests.Click("UI Root/UIManagers/ManiInterfaceUI(Clone)/FunctionInfo/functionBtns/PetBtn");
                 Assert.NotNull(GameObject.Find(Screen + "PetsContainer/Scroll View/Grid/PetItem(Clone)/_eqp"));
             }
         }
