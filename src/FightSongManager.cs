@@ -991,8 +991,8 @@ public class FightSongManager : MonoBehaviour
         info.isRobbed = false;
         info.awardCount = 0;
         info.beginTime = System.DateTime.Now;
-        info.beginTime = System.DateTime.Now;
-        info.beginTime = System.DateTime.Now;
+        info.endTime = System.DateTime.Now;
+        info.lastTime = System.DateTime.Now;
         info.roundAward = 0;
         info.awardLimit = 0;
         info.goodsId = 0;

@@ -15,6 +15,9 @@ namespace cn.bmob.api
         // Number of rows the "Rank" function answers (RankManager.rankCount).
         public const int RankSize = 100;
 
+        // Seconds of a fight-song output round (FightSongManager: goodsNeedTime = 120).
+        public const int OutputRoundSeconds = 120;
+
         public static readonly Dictionary<string, Func<BmobStore, IDictionary<string, object>, object>> Functions =
             new Dictionary<string, Func<BmobStore, IDictionary<string, object>, object>>
             {
@@ -111,10 +114,10 @@ namespace cn.bmob.api
             return answer;
         }
 
-        // FightSongManager.OccupyFightSongByEndpoit: userName, userNick, id, score, roleId, equipId, award (reward per
-        // second held), awardLimit, goodsId, all as text. The place is taken when it is free or the score beats the
+        // FightSongManager.OccupyFightSongByEndpoit: userName, userNick, id, score, roleId, equipId, award (output of
+        // a round held), awardLimit, goodsId, all as text. The place is taken when it is free or the score beats the
         // holder's. The holder loses it (isRobbed), the taker's earlier place is given up, and each place given up
-        // books its reward: award += seconds held * roundAward, capped at awardLimit when that is above 0.
+        // books its output up to now (see BookHeldOutput).
         public static object OccupyFightSong(BmobStore store, IDictionary<string, object> p)
         {
             string userName = Text(p, "userName");
@@ -136,7 +139,7 @@ namespace cn.bmob.api
             {
                 foreach (Dictionary<string, object> row in store.Select("FightSongUser", Where("userName", holder).And(Where("id", id))))
                 {
-                    GiveUp(store, row, now, true);
+                    GiveUp(store, row, true);
                 }
             }
 
@@ -148,7 +151,7 @@ namespace cn.bmob.api
                 {
                     continue;
                 }
-                GiveUp(store, row, now, false);
+                GiveUp(store, row, false);
                 foreach (Dictionary<string, object> oldPlace in store.Select("FightSong", Where("id", oldId).And(Where("userName", userName))))
                 {
                     store.Merge("FightSong", (string)oldPlace["objectId"], Columns("isOccupy", false));
@@ -233,28 +236,47 @@ namespace cn.bmob.api
             return answer;
         }
 
-        // A FightSongUser place is left: its reward so far is booked into award.
-        private static void GiveUp(BmobStore store, Dictionary<string, object> row, string now, bool robbed)
+        // A FightSongUser place is left: its output so far is booked into award.
+        private static void GiveUp(BmobStore store, Dictionary<string, object> row, bool robbed)
         {
-            long award = Int(row, "award");
-            string begin = BmobValues.IsoOf(BmobStore.Column(row, "beginTime"));
-            DateTime from;
-            if (begin != null && DateTime.TryParseExact(begin, BmobDate.Format, CultureInfo.InvariantCulture, DateTimeStyles.None, out from))
-            {
-                double seconds = Math.Max(0, (BmobStore.Clock() - from).TotalSeconds);
-                award += (long)Math.Floor(seconds) * Int(row, "roundAward");
-            }
-            int limit = Int(row, "awardLimit");
-            if (limit > 0 && award > limit)
-            {
-                award = limit;
-            }
-            Dictionary<string, object> columns = Columns("isOccupy", false, "award", award, "lastTime", Date(now));
+            Dictionary<string, object> columns = Output(row);
+            columns["isOccupy"] = false;
             if (robbed)
             {
                 columns["isRobbed"] = true;
             }
             store.Merge("FightSongUser", (string)row["objectId"], columns);
+        }
+
+        // The service's timed job, run before FightSongUser is read: every held place books its output up to now.
+        public static void BookHeldOutput(BmobStore store)
+        {
+            foreach (Dictionary<string, object> row in store.Select("FightSongUser", Where("isOccupy", true)))
+            {
+                store.Merge("FightSongUser", (string)row["objectId"], Output(row));
+            }
+        }
+
+        // A held place yields roundAward for each full round (FightSongInfoLocal.goodsNeedTime) since lastTime
+        // (beginTime when unset); award stops at awardLimit when that is above 0. Answers award and the new lastTime.
+        private static Dictionary<string, object> Output(Dictionary<string, object> row)
+        {
+            DateTime now = DateTime.ParseExact(BmobStore.Now(), BmobDate.Format, CultureInfo.InvariantCulture);
+            string last = BmobValues.IsoOf(BmobStore.Column(row, "lastTime")) ?? BmobValues.IsoOf(BmobStore.Column(row, "beginTime"));
+            DateTime from;
+            if (last == null || !DateTime.TryParseExact(last, BmobDate.Format, CultureInfo.InvariantCulture, DateTimeStyles.None, out from) || from > now)
+            {
+                from = now;
+            }
+            long rounds = (long)Math.Floor((now - from).TotalSeconds / OutputRoundSeconds);
+            long award = Int(row, "award") + rounds * Int(row, "roundAward");
+            int limit = Int(row, "awardLimit");
+            if (limit > 0 && award > limit)
+            {
+                award = limit;
+            }
+            string booked = from.AddSeconds(rounds * OutputRoundSeconds).ToString(BmobDate.Format, CultureInfo.InvariantCulture);
+            return Columns("award", award, "lastTime", Date(booked));
         }
 
         private static BmobQuery Where(string column, object value)

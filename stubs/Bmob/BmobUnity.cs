@@ -20,6 +20,10 @@ namespace cn.bmob.api
             BmobQuery sent = query == null ? new BmobQuery() : query.Clone();
             Answer(callback, () =>
             {
+                if (tableName == "FightSongUser")
+                {
+                    BmobCloud.BookHeldOutput(BmobStore.Current);
+                }
                 int total;
                 List<Dictionary<string, object>> rows = BmobStore.Current.Select(tableName, sent, out total);
                 QueryCallbackData<T> data = new QueryCallbackData<T>();

@@ -1,0 +1,286 @@
+// Fight-song mode from the home screen: regions and slots, pass and seize into the battle, the calls
+// the result screen makes after it, the failed seize and its panel, and the held slot's output.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using cn.bmob.api;
+using cn.bmob.io;
+using FormulaBase;
+using GameLogic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class FightSongTests
+    {
+        const string Me = SocialPlayer.Name;
+        const string ModeButton = "UI Root/UIManagers/ManiInterfaceUI(Clone)/ExhibitionWindow/FightSongModeItemBtn";
+
+        static Dictionary<string, object> Row(string table, string user, int id)
+        {
+            return BmobStore.Current.Table(table).FirstOrDefault(r => (string)r["userName"] == user && Convert.ToInt32(r["id"]) == id);
+        }
+
+        static Dictionary<string, object> Date(DateTime t)
+        {
+            return new Dictionary<string, object> { { "__type", "Date" }, { "iso", t.ToString(BmobDate.Format) } };
+        }
+
+        // A new player at home (slot 57 unlocked at the first login); passed slot 57 when asked, and slot 57
+        // held by a rival with this score; the manager reads the rows again as the regions do.
+        static void Start(bool passed, int rivalScore)
+        {
+            FightSongManager.isFSGoto = false;
+            FightSongManager.nowRegion = 3;
+            World.StartAtHome();
+            HomeWithRoleScreens();
+            Assert.True(FrameLoop.RunUntil(() => Row("FightSongUser", Me, 57) != null, 10f));
+            if (passed)
+            {
+                BmobStore.Current.Merge("FightSongUser", (string)Row("FightSongUser", Me, 57)["objectId"], new Dictionary<string, object> { { "isPass", true } });
+            }
+            if (rivalScore > 0)
+            {
+                BmobStore.Current.Insert("FightSong", new Dictionary<string, object> { { "id", 57L }, { "userName", "rival" }, { "userNick", "对手" },
+                    { "roleId", 1001L }, { "equipId", 0L }, { "score", (long)rivalScore }, { "isOccupy", true }, { "beginTime", Date(DateTime.Now) } });
+                BmobStore.Current.Insert("FightSongUser", new Dictionary<string, object> { { "id", 57L }, { "userName", "rival" }, { "isPass", true },
+                    { "isOccupy", true }, { "isRobbed", false }, { "award", 0L }, { "roundAward", 5L }, { "awardLimit", 100L }, { "lastTime", Date(DateTime.Now) } });
+            }
+            FightSongManager.Instance.GetAllFightSongInfoByCloud(() => FightSongManager.Instance.GetAllFightSongUserInfoByCloud());
+            FrameLoop.Run(1f);
+        }
+
+        // The game's home scene also holds the role screens (UIInfo makes them, hidden): the slots read their
+        // holders' roles from CharUpdateManager on the role screen. The host's home builder does not make them.
+        static void HomeWithRoleScreens()
+        {
+            MethodInfo build = typeof(Host.Scenes).GetMethod("BuildMainUIScene", BindingFlags.NonPublic | BindingFlags.Static);
+            FrameLoop.RegisterScene("MainUIScene", () =>
+            {
+                build.Invoke(null, null);
+                RoleScreens();
+            });
+            RoleScreens();
+        }
+
+        static void RoleScreens()
+        {
+            DevelopEngine.MonoSingleton<UIManager>.Instance.GetUI<CharUpdateManager>(UIName.RoleSystem);
+        }
+
+        static void OpenMode()
+        {
+            SocialPlayer.Click(ModeButton);
+            FrameLoop.Run(1f);
+            Assert.True(FightSongModePopup.Instance != null && FightSongModePopup.Instance.gameObject.activeInHierarchy);
+            SocialPlayer.NoErrors();
+        }
+
+        static FightSongItem Slot(int id)
+        {
+            return UnityEngine.Object.FindObjectsOfType<FightSongItem>().First(i => i.transform.Find("ShowObject/ItemNumBg/ItemNum").GetComponent<UILabel>().text == id.ToString());
+        }
+
+        static Transform Popup(string path)
+        {
+            return FightSongModePopup.Instance.transform.Find("FightSongItemPopup/" + path);
+        }
+
+        static string Text(string path)
+        {
+            return Popup(path).GetComponent<UILabel>().text;
+        }
+
+        static void Click(Component c)
+        {
+            c.gameObject.SendMessage("OnClick");
+            FrameLoop.Run(0.5f);
+        }
+
+        // Clicks the popup's button, then plays stage 1 (notes at 3, 5, 7, 9 s), pressing every note when asked.
+        static void Battle(string button, StageMode mode, bool play)
+        {
+            Click(Popup(button));
+            Assert.True(FightSongManager.isFSGoto);
+            Assert.True(FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "GameScene" && GameGlobal.gGameMusic.IsRunning(), 10f));
+            Assert.Equal(mode, StageBattleComponent.Instance.stageMode);
+            Assert.Equal(57, StageBattleComponent.Instance.currentFightId);
+            foreach (decimal at in new decimal[] { 2.97m, 4.97m, 6.97m, 8.97m })
+            {
+                Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.GetMusicTime() >= at, 20f));
+                if (play)
+                {
+                    Input.PressKey(KeyCode.Space);
+                }
+                FrameLoop.Step();
+            }
+            Assert.True(FrameLoop.RunUntil(() => StageBattleComponent.Instance.IsGameEnd(), 20f));
+        }
+
+        static void BackToMode(Action leave)
+        {
+            leave();
+            Assert.True(FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "MainUIScene" && FightSongModePopup.Instance != null, 20f));
+            FrameLoop.Run(1f);
+            Assert.True(FightSongModePopup.Instance.gameObject.activeInHierarchy);
+            Assert.False(FightSongManager.isFSGoto);
+        }
+
+        [Fact]
+        public void RegionsShowHoldersAndLockedSlots()
+        {
+            using (new World())
+            {
+                Start(false, 300);
+                OpenMode();
+                Assert.Equal("C", FightSongModePopup.Instance.transform.Find("FightSongOther/listShowBg/ListNum").GetComponent<UILabel>().text);
+                Assert.Equal(57, UnityEngine.Object.FindObjectsOfType<FightSongItem>().Length);
+                Assert.False(Slot(57).transform.Find("LockBig").gameObject.activeSelf);
+                Assert.Equal("对手", Slot(57).transform.Find("UserInfoBg/UserName").GetComponent<UILabel>().text);
+                Assert.True(Slot(56).transform.Find("LockBig").gameObject.activeSelf);
+                Assert.Equal("56", Slot(56).transform.Find("UserInfoBg/UserName").GetComponent<UILabel>().text);
+
+                // The first login's row carries real times (UnlockFightSong).
+                Dictionary<string, object> mine = Row("FightSongUser", Me, 57);
+                Assert.StartsWith(DateTime.Now.ToString("yyyy-"), (string)((Dictionary<string, object>)mine["lastTime"])["iso"]);
+                Assert.StartsWith(DateTime.Now.ToString("yyyy-"), (string)((Dictionary<string, object>)mine["endTime"])["iso"]);
+                Assert.Equal(5L, Convert.ToInt64(mine["roundAward"]));
+
+                Click(Slot(57));
+                Assert.Equal("57", Text("ItemNum"));
+                Assert.Equal("100", Text("ScoreAndPrestigeInit/TargetScore"));
+                Assert.Equal("对手", Text("UserSeizeInit/SeizeName"));
+                Assert.Equal("300", Text("UserSeizeInit/SeizeScore"));
+                Assert.False(Popup("UserSeizeInit/SeizeBtn").GetComponent<UIButton>().isEnabled);
+
+                Click(Slot(56));
+                Assert.True(Popup("LockFightSong").gameObject.activeSelf);
+                Assert.Equal("通关57号区域解锁", Text("LockFightSong/Tgqy"));
+                Assert.Equal("无", Text("UserSeizeInit/SeizeName"));
+                SocialPlayer.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void PassUnlocksTheNextSlotAndReturnsToTheMode()
+        {
+            using (new World())
+            {
+                Start(false, 0);
+                OpenMode();
+                Click(Slot(57));
+                Battle("ScoreAndPrestigeInit/PassThroughBtn", StageMode.Pass, true);
+                Assert.Equal(25, LoginManager.Instance.userInfo.physical);
+
+                // What the result screen does in Pass mode.
+                FightSongManager.Instance.PassFightSong(StageBattleComponent.Instance.currentFightId);
+                Assert.True(FrameLoop.RunUntil(() => Row("FightSongUser", Me, 56) != null, 10f));
+                Assert.Equal(true, Row("FightSongUser", Me, 57)["isPass"]);
+                Assert.Equal(false, Row("FightSongUser", Me, 56)["isPass"]);
+
+                BackToMode(() => StageBattleComponent.Instance.Exit("MainUIScene"));
+                Assert.False(Slot(56).transform.Find("LockBig").gameObject.activeSelf);
+                Assert.True(Slot(55).transform.Find("LockBig").gameObject.activeSelf);
+                SocialPlayer.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void SeizeTakesTheSlotFromItsHolder()
+        {
+            using (new World())
+            {
+                Start(true, 50);
+                OpenMode();
+                Click(Slot(57));
+                Assert.Equal("抢占", Text("UserSeizeInit/SeizeBtn/Label"));
+                Battle("UserSeizeInit/SeizeBtn", StageMode.Occupy, true);
+
+                // What the result screen does in Occupy mode, with the battle's score.
+                bool? taken = null;
+                FightSongManager.Instance.OccupyFightSong(57, GameKernel.Instance.GetWholeScore(), ok => taken = ok);
+                Assert.True(FrameLoop.RunUntil(() => taken.HasValue, 10f));
+                Assert.True(taken.Value);
+                Dictionary<string, object> place = BmobStore.Current.Table("FightSong").Single();
+                Assert.Equal(Me, place["userName"]);
+                Assert.Equal(400L, Convert.ToInt64(place["score"]));
+                Assert.Equal(true, Row("FightSongUser", Me, 57)["isOccupy"]);
+                Assert.Equal(false, Row("FightSongUser", "rival", 57)["isOccupy"]);
+                Assert.Equal(true, Row("FightSongUser", "rival", 57)["isRobbed"]);
+                Assert.True(FrameLoop.RunUntil(() => LoginManager.Instance.userInfo.currentFightSongId == 57, 10f));
+                Assert.Equal(57L, Convert.ToInt64(Home.UserRow()["currentFightSongId"]));
+                SocialPlayer.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void FailedSeizeKeepsTheHolderAndOffersRetryOrBack()
+        {
+            using (new World())
+            {
+                Start(true, 50);
+                // The rival scored 500 meanwhile; the client still knows 50, the server decides.
+                BmobStore.Current.Merge("FightSong", (string)BmobStore.Current.Table("FightSong")[0]["objectId"], new Dictionary<string, object> { { "score", 500L } });
+                OpenMode();
+                Click(Slot(57));
+                Battle("UserSeizeInit/SeizeBtn", StageMode.Occupy, true);
+
+                bool? taken = null;
+                FightSongManager.Instance.OccupyFightSong(57, GameKernel.Instance.GetWholeScore(), ok => taken = ok);
+                Assert.True(FrameLoop.RunUntil(() => taken.HasValue, 10f));
+                Assert.False(taken.Value);
+                Assert.Equal("rival", BmobStore.Current.Table("FightSong")[0]["userName"]);
+                Assert.Equal(true, Row("FightSongUser", "rival", 57)["isOccupy"]);
+                Assert.Equal(false, Row("FightSongUser", Me, 57)["isOccupy"]);
+                Assert.Equal(0L, Convert.ToInt64(Home.UserRow()["currentFightSongId"]));
+
+                // The fail panel: retry costs stamina and plays again; back returns to the mode.
+                UIManagers.Instance.OpenUI(UIType.OccupyFailPanel);
+                FrameLoop.Run(1f);
+                Assert.Equal("57号区域", OccupyFailPanel.Instance.danceId2.text);
+                Assert.Equal("50", OccupyFailPanel.Instance.targetScoreLabel.text);
+                Click(OccupyFailPanel.Instance.continueBtn);
+                Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.IsRunning() && !StageBattleComponent.Instance.IsGameEnd(), 10f));
+                Assert.Equal(20, LoginManager.Instance.userInfo.physical);
+                Assert.True(FrameLoop.RunUntil(() => StageBattleComponent.Instance.IsGameEnd(), 30f));
+                UIManagers.Instance.OpenUI(UIType.OccupyFailPanel);
+                FrameLoop.Run(1f);
+                BackToMode(() => Click(OccupyFailPanel.Instance.backBtn));
+                Assert.Equal("对手", Slot(57).transform.Find("UserInfoBg/UserName").GetComponent<UILabel>().text);
+                SocialPlayer.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void HeldSlotOutputIsCollectedOnce()
+        {
+            using (new World())
+            {
+                Start(true, 0);
+                // Slot 57 (5 coins a 120-s round, up to 100) held for 250 s: two rounds.
+                BmobStore.Current.Merge("FightSongUser", (string)Row("FightSongUser", Me, 57)["objectId"], new Dictionary<string, object>
+                    { { "isOccupy", true }, { "lastTime", Date(DateTime.Now.AddSeconds(-250)) } });
+                FightSongManager.Instance.SetCurrentFightSongId(57);
+                Assert.True(FrameLoop.RunUntil(() => Convert.ToInt64(Home.UserRow()["currentFightSongId"]) == 57, 10f));
+                FightSongModeItemBtn button = GameObject.Find(ModeButton).GetComponent<FightSongModeItemBtn>();
+                FightSongManager.Instance.GetCurrentFightSongUser(button.UpdateInfo);
+                FrameLoop.Run(1f);
+                Assert.Equal("10/100", GameObject.Find(ModeButton + "/OutGoodsInfo/OutGoodsCount").GetComponent<UILabel>().text);
+                long coin = Convert.ToInt64(Home.UserRow()["coin"]);
+
+                SocialPlayer.Click(ModeButton + "/OutGoodsInfo/OutGoodsBtn");
+                FrameLoop.Run(2f);
+                Assert.Equal(coin + 10, Convert.ToInt64(Home.UserRow()["coin"]));
+                Assert.Equal(0L, Convert.ToInt64(Row("FightSongUser", Me, 57)["award"]));
+                Assert.Equal("0/100", GameObject.Find(ModeButton + "/OutGoodsInfo/OutGoodsCount").GetComponent<UILabel>().text);
+
+                SocialPlayer.Click(ModeButton + "/OutGoodsInfo/OutGoodsBtn");
+                FrameLoop.Run(2f);
+                Assert.Equal(coin + 10, Convert.ToInt64(Home.UserRow()["coin"]));
+                SocialPlayer.NoErrors();
+            }
+        }
+    }
+}
