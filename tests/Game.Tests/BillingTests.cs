@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
 using System.Threading;
 using cn.bmob.api;
 using UnityEngine;
@@ -12,36 +14,81 @@ using ZenleRex;
 
 namespace Game.Tests
 {
-    // Billing (Migu, the channels, the older carrier managers), the pay prompt, analytics, the
-    // gift-code key of activity 1007 and the log capture, each against its stand-in.
+    // Billing (the diamond shop and Migu, the channels, the older carrier managers), the pay prompt,
+    // analytics, the gift-code key of activity 1007 and the log capture, each against its stand-in.
     public class BillingTests
     {
-        // The floating-text popup that the pay panels answer with; returns its root.
-        static Transform MakePopupText()
-        {
-            GameObject text = Host.Scenes.Make("Text", null, typeof(UILabel), typeof(TweenAlpha), typeof(TweenPosition), typeof(LabelText));
-            GameObject popup = Host.Scenes.Make("PopupText", null, typeof(PopupText));
-            popup.GetComponent<PopupText>().textGo = text;
-            text.SetActive(true);
-            popup.SetActive(true);
-            return popup.transform;
-        }
-
         static List<string> Texts(Transform popup)
         {
             return popup.GetComponentsInChildren<UILabel>(true).Select(l => l.text).ToList();
         }
 
-        static T Paid<T>(Func<T> run)
+        // A fresh world with the client started.
+        static World Started()
+        {
+            World world = new World();
+            world.StartGame();
+            FrameLoop.Step();
+            return world;
+        }
+
+        // Runs with billing answering paid (this test's own call), then back to unpaid.
+        static void Paid(Action run)
         {
             BillingStandIn.AnswerPaid = true;
             try
             {
-                return run();
+                run();
             }
             finally
             {
                 BillingStandIn.AnswerPaid = false;
+            }
+        }
+
+        static long DiamondRow()
+        {
+            return Convert.ToInt64(BmobStore.Current.Table("_User").First(r => (string)r["username"] == "device-1")["diamond"]);
+        }
+
+        // The diamond shop from the home screen's top bar: BuyGridItem -> BillManager -> MiguManager -> the SDK.
+        [Fact]
+        public void DiamondShopFromHomeAnswersUnpaidThenAPaidAnswerDeliversOnce()
+        {
+            using (World world = new World())
+            {
+                int before = World.StartAtHome().diamond;
+                int lines = Debug.Lines.Count;
+                Host.Commands.Click("UI Root/TopBar/DiamondBG/DiamondBtn", TextWriter.Null);
+                FrameLoop.Run(1f);
+                const string item = "UI Root/UIManagers/BuyDiamondPopup(Clone)/BuyDiamond/BuyDiamondScrollView/BuyDiamondGrid/BuyGridItem(Clone)/SpriteBtn";
+                Host.Commands.Click(item, TextWriter.Null);
+                FrameLoop.Run(2f);
+                Assert.Contains("[BillManager] BillingResult=001|2|failed", Debug.Lines.Skip(lines));
+                Assert.Equal(before, LoginManager.Instance.userInfo.diamond);
+                Assert.Equal(before, DiamondRow());
+
+                Paid(() => Host.Commands.Click(item, TextWriter.Null));
+                Assert.True(FrameLoop.RunUntil(() => DiamondRow() != before, 5f));
+                FrameLoop.Run(3f);
+                Assert.Equal(1, Debug.Lines.Skip(lines).Count(l => l == "[BillManager] Billing success"));
+                Assert.Equal(before + 60, DiamondRow());
+                Assert.Equal(before + 60, LoginManager.Instance.userInfo.diamond);
+                Assert.Equal((before + 60).ToString(), World.Label("UI Root/TopBar/DiamondBG/DiamondNum"));
+                Assert.Equal(1, Texts(GameObject.Find("UI Root/PopupText").transform).Count(t => t == "充值成功，获得60钻石"));
+            }
+        }
+
+        // ZenleRex.InitializeOnLoad's hook (run by the host before the first scene) hands error logs to DebugHelper.
+        [Fact]
+        public void LogCaptureHooksRunAtStart()
+        {
+            using (World world = Started())
+            {
+                Assert.NotNull(GameObject.Find("Instance"));
+                Debug.LogError("captured at start");
+                StringBuilder captured = (StringBuilder)typeof(DebugHelper).GetField("_LogContents", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                Assert.Contains("<color=red>captured at start\n", captured.ToString());
             }
         }
 
@@ -50,15 +97,12 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                world.StartGame();
-                FrameLoop.Step();
-                Transform popup = MakePopupText();
+                World.StartAtHome();
+                Transform popup = GameObject.Find("UI Root/PopupText").transform;
                 GameObject panel = Host.Scenes.Make("PayConfirmPanel", null);
                 PayConfirmPanel pay = panel.AddComponent<PayConfirmPanel>();
-                pay.mPayConfirmBtn = Host.Scenes.Make("ConfirmBtn", panel.transform);
-                pay.mCloseBtn = Host.Scenes.Make("CloseBtn", panel.transform);
-                pay.mPayConfirmBtn.SetActive(true);
-                pay.mCloseBtn.SetActive(true);
+                pay.mPayConfirmBtn = Host.Scenes.Label<UIButton>("ConfirmBtn", panel.transform).gameObject;
+                pay.mCloseBtn = Host.Scenes.Label<UIButton>("CloseBtn", panel.transform).gameObject;
                 panel.SetActive(true);
                 FrameLoop.Step();
                 panel.SetActive(true);
@@ -67,7 +111,7 @@ namespace Game.Tests
                 Assert.Equal(new[] { "充值失败" }, Texts(popup));
                 Assert.Contains("[BillManager] BillingResult=001|2|failed", Debug.Lines);
 
-                Paid(() => { Host.Commands.Click("PayConfirmPanel/ConfirmBtn", TextWriter.Null); return 0; });
+                Paid(() => Host.Commands.Click("PayConfirmPanel/ConfirmBtn", TextWriter.Null));
                 Assert.Equal(1, Texts(popup).Count(t => t == "充值成功"));
                 Assert.True(panel.activeSelf);
 
@@ -79,10 +123,8 @@ namespace Game.Tests
         [Fact]
         public void MiguResultStringsMoreGamesAndExit()
         {
-            using (World world = new World())
+            using (World world = Started())
             {
-                world.StartGame();
-                FrameLoop.Step();
                 string seen = "";
                 BillManager.Instance.SetBillingCancel(() => seen += "C");
                 BillManager.Instance.BillingWithIndex("002", () => seen += "S", () => seen += "F");
@@ -128,10 +170,8 @@ namespace Game.Tests
         [InlineData(typeof(MobileBaseAndroidChannel))]
         public void ChannelStartsAndBillsUnpaidThenPaidOnce(Type channel)
         {
-            using (World world = new World())
+            using (World world = Started())
             {
-                world.StartGame();
-                FrameLoop.Step();
                 TalkingDataGA.Recorded.Clear();
                 List<string> seen = new List<string>();
                 YijieSDKInterface sdk = StartChannel(channel, seen);
@@ -141,7 +181,7 @@ namespace Game.Tests
                 FrameLoop.Run(0.2f);
                 Assert.Equal(new[] { "init ok", "fail" }, seen);
 
-                Paid(() => { sdk.BillingWithIndex("001"); FrameLoop.Run(0.2f); return 0; });
+                Paid(() => { sdk.BillingWithIndex("001"); FrameLoop.Run(0.2f); });
                 Assert.Equal(new[] { "init ok", "fail", "paid" }, seen);
                 Assert.Equal(2, TalkingDataGA.Recorded.Count(r => r.StartsWith("TDGAVirtualCurrency.OnChargeRequest(") && r.Contains(", 60个钻石, 6, CNY, 60, Android)")));
                 Assert.Equal(1, TalkingDataGA.Recorded.Count(r => r == "TDGAVirtualCurrency.OnChargeSuccess(001)"));
@@ -151,10 +191,8 @@ namespace Game.Tests
         [Fact]
         public void StoreChannelAnswersNotBoughtAndTheEmptyChannelPaysAtOnce()
         {
-            using (World world = new World())
+            using (World world = Started())
             {
-                world.StartGame();
-                FrameLoop.Step();
                 List<string> seen = new List<string>();
                 YijieSDKInterface sdk = StartChannel(typeof(AppStoreChannel), seen);
                 sdk.BillingWithIndex("001");
@@ -187,7 +225,8 @@ namespace Game.Tests
                 UnipayManager.Instance.UnipayOffline("002", r => seen.Add("uni " + r));
                 OppoPayManager.Instance.OppoBillWithIndex("004", r => seen.Add("oppo " + r));
                 FrameLoop.Step();
-                Paid(() => { OppoPayManager.Instance.OppoBillWithIndex("001", r => seen.Add("oppo " + r)); FrameLoop.Step(); return 0; });
+                Paid(() => OppoPayManager.Instance.OppoBillWithIndex("001", r => seen.Add("oppo " + r)));
+                FrameLoop.Step();
                 Assert.Equal(new[] { "tel init", "tel TOOL10|2|failed", "uni 002|2|failed", "oppo OPPO|月卡|2|failed", "oppo OPPO|60个钻石|1|success" }, seen);
                 Assert.Throws<KeyNotFoundException>(() => OppoPayManager.Instance.OppoBillWithIndex("011", null));
             }
@@ -234,7 +273,7 @@ namespace Game.Tests
                 Assert.Equal(1, started);
 
                 JFPanelUI.Instance.ShowJF();
-                Paid(() => { Host.Commands.Click("JFPanelUI/JFJiemian1/maskBtn", TextWriter.Null); return 0; });
+                Paid(() => Host.Commands.Click("JFPanelUI/JFJiemian1/maskBtn", TextWriter.Null));
                 Assert.Contains("[BillManager] BillingResult=006|1|success", Debug.Lines);
                 Assert.Equal(2, started);
                 Assert.False(first.gameObject.activeSelf);
@@ -244,10 +283,8 @@ namespace Game.Tests
         [Fact]
         public void NoPayPromptOnAnOrdinaryChannel()
         {
-            using (World world = new World())
+            using (World world = Started())
             {
-                world.StartGame();
-                FrameLoop.Step();
                 ChannelManager channels = GameObject.Find("LoginManager").AddComponent<ChannelManager>();
                 FrameLoop.Run(0.5f);
                 Assert.Equal("normal", channels.currentChannelInfo.channelName);
@@ -258,10 +295,8 @@ namespace Game.Tests
         [Fact]
         public void AnalyticsRecordsAccountMissionCurrencyAndItems()
         {
-            using (World world = new World())
+            using (World world = Started())
             {
-                world.StartGame();
-                FrameLoop.Step();
                 TalkingDataGA.Recorded.Clear();
                 Engin_TalkingDataGA td = Engin_TalkingDataGA.Instance;
                 td.SetRegisterAccount("u1", "ann");
@@ -271,15 +306,10 @@ namespace Game.Tests
                 td.OnGetInventedBi(60, GetInventedBi_Type.BuyGet);
                 td.OnUseInventedBi(UseInventedBi_Type.BuyGold, 1, 20);
                 td.OnUse("key", 2);
-                string all = string.Join("\n", TalkingDataGA.Recorded);
-                Assert.Contains("TDGAAccount.SetAccount(u1)", all);
-                Assert.Contains("TDGAAccount.SetAccountName(u1, ann)", all);
-                Assert.Contains("TDGAAccount.SetLevel(u1, 999)", all);
-                Assert.Contains("TDGAMission.OnBegin(12)", all);
-                Assert.Contains("TDGAMission.OnFailed(12, dead)", all);
-                Assert.Contains("TDGAVirtualCurrency.OnReward(60, 钻石获取：购买钻石)", all);
-                Assert.Contains("TDGAItem.OnPurchase(钻石消耗：购买金币, 1, 20)", all);
-                Assert.Contains("TDGAItem.OnUse(key, 2)", all);
+                string[] expected = { "TDGAAccount.SetAccount(u1)", "TDGAAccount.SetAccountName(u1, ann)", "TDGAAccount.SetLevel(u1, 999)",
+                    "TDGAMission.OnBegin(12)", "TDGAMission.OnFailed(12, dead)", "TDGAVirtualCurrency.OnReward(60, 钻石获取：购买钻石)",
+                    "TDGAItem.OnPurchase(钻石消耗：购买金币, 1, 20)", "TDGAItem.OnUse(key, 2)" };
+                Assert.Empty(expected.Except(TalkingDataGA.Recorded));
             }
         }
 
@@ -350,10 +380,8 @@ namespace Game.Tests
         [Fact]
         public void ReviewAnswersBothHandlersAndVersionFollowsTheChannelRow()
         {
-            using (World world = new World())
+            using (World world = Started())
             {
-                world.StartGame();
-                FrameLoop.Step();
                 string seen = "";
                 ReviewController review = new GameObject("Review").AddComponent<ReviewController>();
                 review.Review(() => seen += "ok", () => seen += "fail");
