@@ -130,6 +130,8 @@ namespace Host
             Make("UIManagers", uiRoot.transform, typeof(UIManagers)).SetActive(true);
             Make("UserUI", uiRoot.transform, typeof(UserUI)).SetActive(true);
             uiRoot.SetActive(true);
+            View("PopupInfo", uiRoot.transform).SetActive(false);
+            View("PopupText", uiRoot.transform);
 
             GameObject stage = Make("demo_scene_model", null, typeof(GameLogic.GameSceneManager));
             GameObject girlLayer = Make("GirlLayer", stage.transform);
