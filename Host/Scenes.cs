@@ -133,7 +133,7 @@ namespace Host
             View("PopupInfo", uiRoot.transform).SetActive(false);
             View("PopupText", uiRoot.transform);
 
-            GameObject stage = Make("demo_scene_model", null, typeof(GameLogic.GameSceneManager));
+            GameObject stage = Make("demo_scene_model", null, typeof(GameLogic.GameSceneManager), typeof(ReviveUI));
             GameObject girlLayer = Make("GirlLayer", stage.transform);
             GameObject girl = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Battle/Girl")) as GameObject;
             girl.name = "Girl";

@@ -28,6 +28,11 @@ public class FightMenuPanel : UIBaseMono
 
     public GameObject m_ReGoAni;
 
+    /// <summary>
+    /// The count under m_ReGoAni after a revive; the game goes on when it ends.
+    /// </summary>
+    public DownCounterController reviveCounter;
+
     public GameObject readyGoAnm;
 
     public List<GameObject> ForeverBuffObjList = new List<GameObject>();
@@ -62,6 +67,31 @@ public class FightMenuPanel : UIBaseMono
     void Awake()
     {
         Instance = this;
+    }
+
+    void OnEnable()
+    {
+        if (IsComeFornRevival && reviveCounter != null)
+        {
+            m_ReGoAni.SetActive(true);
+            reviveCounter.ActiveDownCounter(null, OnReviveCountEnd);
+        }
+    }
+
+    /// <summary>
+    /// The count after a revive is over (or the scene goes): the music and the girl go on.
+    /// </summary>
+    void OnReviveCountEnd()
+    {
+        RegoFinish();
+        if (m_ReGoAni != null)
+        {
+            m_ReGoAni.SetActive(false);
+        }
+        if (ReviveUI.Instance != null)
+        {
+            ReviveUI.Instance.Revive();
+        }
     }
 
     void Start()

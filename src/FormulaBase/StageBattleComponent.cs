@@ -181,12 +181,19 @@ namespace FormulaBase
         }
 
         /// <summary>
-        /// The girl is down: the music stops and the fail panel (with its revive offer) opens.
+        /// The girl is down: the scene slows down and the fail panel (with its revive offer) opens
+        /// (ReviveUI); without ReviveUI the music stops and the fail panel opens at once.
         /// </summary>
         public void OnRoleDead()
         {
             if (isGameEnd)
             {
+                return;
+            }
+            if (ReviveUI.Instance != null)
+            {
+                TouchControlCenter.Instance.UnFocusOnTouch();
+                ReviveUI.Instance.ShowUi();
                 return;
             }
             isGameEnd = true;

@@ -89,5 +89,72 @@ namespace Game.Tests
                 Assert.NotNull(GameObject.Find("UI Root/PopupInfo"));
             }
         }
+        const string Fail = "UI Root/UIManagers/FailPanel(Clone)/";
+
+        // Stage 1 with the girl at 10 hit points: the first note passing her puts her down.
+        static UserInfo FailStage(int diamond)
+        {
+            UserInfo user = EnterStage();
+            user.diamond = diamond;
+            BattleRoleAttributeComponent.Instance.AddHp(-90);
+            Assert.True(FrameLoop.RunUntil(() => GameObject.Find(Fail + "Black") != null, 10f));
+            FrameLoop.Step();
+            Assert.Equal(0f, Time.timeScale);
+            Assert.False(GameObject.Find("UI Root/UIManagers/FightMenuPanel(Clone)") != null);
+            return user;
+        }
+
+        [Fact]
+        public void ReviveForDiamondsResumesTheMusicWithInvincibleTime()
+        {
+            using (new World())
+            {
+                FailStage(100);
+                decimal at = GameGlobal.gGameMusic.GetMusicTime();
+                Click(Fail + "Black/continueBtn");
+                FrameLoop.Run(1f);
+                Assert.Equal(70L, UserField("diamond"));
+                Assert.NotNull(GameObject.Find("UI Root/UIManagers/FightMenuPanel(Clone)/ReGo/DownCounter"));
+                Assert.Equal(at, GameGlobal.gGameMusic.GetMusicTime());
+
+                Assert.True(FrameLoop.RunUntil(() => Time.timeScale == 1f, 5f));
+                Assert.Equal(100f, BattleRoleAttributeComponent.Instance.GetHp());
+                Assert.Equal("角色无敌", World.Label("UI Root/UIManagers/FightMenuPanel(Clone)/TimingBuffTabel/Row1/Label"));
+                // The note at 7 s passes the girl in her invincible time, the one at 9 s hurts.
+                Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.GetMusicTime() >= 8m, 10f));
+                Assert.Equal(100f, BattleRoleAttributeComponent.Instance.GetHp());
+                Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.GetMusicTime() >= 9.5m, 10f));
+                Assert.Equal(90f, BattleRoleAttributeComponent.Instance.GetHp());
+                Assert.Equal("", string.Join("\n", FrameLoop.Errors));
+            }
+        }
+
+        [Fact]
+        public void ReviveWithoutDiamondsPromptsAndTheCountLeavesToTheMenu()
+        {
+            using (new World())
+            {
+                FailStage(10);
+                Click(Fail + "Black/continueBtn");
+                Assert.NotNull(GameObject.Find(Fail + "WarmPanel"));
+                Click(Fail + "Black/payBtn");
+                FrameLoop.Run(1f);
+                Assert.Equal(10, LoginManager.Instance.userInfo.diamond);
+                Assert.Equal("GameScene", FrameLoop.ActiveScene);
+                Assert.True(FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "MainUIScene", 12f));
+            }
+        }
+
+        [Fact]
+        public void GivingUpLeavesToTheMenu()
+        {
+            using (new World())
+            {
+                FailStage(100);
+                Click(Fail + "Black/refuseBtn");
+                Assert.True(FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "MainUIScene", 5f));
+                Assert.Equal(1f, Time.timeScale);
+            }
+        }
     }
 }
