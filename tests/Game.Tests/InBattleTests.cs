@@ -156,5 +156,72 @@ namespace Game.Tests
                 Assert.Equal(1f, Time.timeScale);
             }
         }
+        const string Pay = "UI Root/UIManagers/payPanel(Clone)/";
+
+        // The buff shop as it opens over the battle before the start, with this many diamonds.
+        static UserInfo OpenBuffShop(int diamond)
+        {
+            UserInfo user = World.StartAtHome();
+            user.diamond = diamond;
+            StageBattleComponent.Instance.SetStageId(1);
+            StageBattleComponent.Instance.SetStageMode(StageMode.Free, -1);
+            StageBattleComponent.Instance.Enter(1);
+            Assert.True(FrameLoop.RunUntil(() => FightMenuPanel.Instance != null, 10f));
+            UIManagers.Instance.OpenUI(UIType.payPanel);
+            FrameLoop.Step();
+            Assert.Equal(0f, Time.timeScale);
+            return user;
+        }
+
+        static long Backpack(int id)
+        {
+            foreach (var row in BmobStore.Current.Table("BackpackInfo"))
+            {
+                if (System.Convert.ToInt64(row["id"]) == id)
+                {
+                    return System.Convert.ToInt64(row["count"]);
+                }
+            }
+            return -1;
+        }
+
+        [Fact]
+        public void ALifeBuffBoughtForDiamondsRaisesHitPointsInTheBattle()
+        {
+            using (new World())
+            {
+                OpenBuffShop(20);
+                Click(Pay + "Tools/AddLiftAdditionForeverBuff");
+                Assert.Equal("5", World.Label(Pay + "BuyConfirmPanel/Price"));
+                Click(Pay + "BuyConfirmPanel/BuyConfirmBtn");
+                FrameLoop.Run(1f);
+                Assert.Equal(15L, UserField("diamond"));
+                Assert.Equal(1L, Backpack(101002));
+                Assert.Equal("1", World.Label(Pay + "Tools/AddLiftAdditionForeverBuff/Number"));
+
+                Click(Pay + "ReadyBtn");
+                FrameLoop.Run(1f);
+                Assert.Equal(1f, Time.timeScale);
+                Assert.Equal(120f, BattleRoleAttributeComponent.Instance.GetHp(), 3);
+                Assert.Equal(0L, Backpack(101002));
+                Assert.Equal("PowerRes", GameObject.Find("UI Root/UIManagers/FightMenuPanel(Clone)/Buffs/Buff1/Sprite").GetComponent<UISprite>().spriteName);
+                Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.IsRunning(), 10f));
+            }
+        }
+
+        [Fact]
+        public void ABuffWithoutEnoughDiamondsOffersTheShop()
+        {
+            using (new World())
+            {
+                OpenBuffShop(2);
+                Click(Pay + "Tools/AddScoreAdditionForeverBuff");
+                Click(Pay + "BuyConfirmPanel/BuyConfirmBtn");
+                FrameLoop.Run(1f);
+                Assert.NotNull(GameObject.Find(Pay + "PayConfirm"));
+                Assert.Equal(-1L, Backpack(101001));
+                Assert.Equal(2, LoginManager.Instance.userInfo.diamond);
+            }
+        }
     }
 }
