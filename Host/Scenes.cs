@@ -130,8 +130,10 @@ namespace Host
             Make("UIManagers", uiRoot.transform, typeof(UIManagers)).SetActive(true);
             Make("UserUI", uiRoot.transform, typeof(UserUI)).SetActive(true);
             uiRoot.SetActive(true);
+            View("PopupInfo", uiRoot.transform).SetActive(false);
+            View("PopupText", uiRoot.transform);
 
-            GameObject stage = Make("demo_scene_model", null, typeof(GameLogic.GameSceneManager));
+            GameObject stage = Make("demo_scene_model", null, typeof(GameLogic.GameSceneManager), typeof(ReviveUI));
             GameObject girlLayer = Make("GirlLayer", stage.transform);
             GameObject girl = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Battle/Girl")) as GameObject;
             girl.name = "Girl";
