@@ -417,7 +417,7 @@ public class MissionManager : MonoBehaviour
                     this.MissionCheck(mCurMissionID, tempSongCount1);
                     break;
                 case "2053":
-                    int tempEveryTotalScoAdd1 = (int)CharUpdateManager.Instance.GetEveryTotalScoAdd() * 100;
+                    int tempEveryTotalScoAdd1 = (int)(CharUpdateManager.Instance.GetEveryTotalScoAdd() * 100);
                     this.MissionCheck(mCurMissionID, tempEveryTotalScoAdd1);
                     break;
 

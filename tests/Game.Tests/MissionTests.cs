@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using System.Linq;
+using cn.bmob.api;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MissionTests
+    {
+        const string Panel = "UI Root/MissionPanel/";
+        const string Notice = "UI Root/MissionNoticePanel/MissionNoticePanel/";
+
+        static Dictionary<string, object> Task()
+        {
+            return BmobStore.Current.Table("UserTask").Single();
+        }
+
+        [Fact]
+        public void BuyingASecondRoleCompletesTheFirstMissionItsRewardIsPaidAndTheNextStarts()
+        {
+            using (World world = new World())
+            {
+                // The row that the player's first start made (TaskUserManager.InitDefaultTaskUser).
+                BmobStore.Current.Insert("UserTask", new Dictionary<string, object>
+                {
+                    { "userName", SocialPlayer.Name }, { "nick", "tester" }, { "curTaskId", "2001" }, { "status", 0L },
+                });
+                RolesTests.LogIn(world, 0, 150);
+                Assert.Equal("2001", MissionManager.mCurMissionID);
+                Assert.Equal("拥有2个角色", World.Label(Notice + "MissionDesc/Label"));
+                SocialPlayer.Click(Notice + "MissionDescBtn");
+                FrameLoop.Run(1f);
+                Assert.Equal("1 / 2", World.Label(Panel + "MissionInfo/Label/MissionProgress"));
+                // Not complete yet: the reward button pays nothing.
+                SocialPlayer.Click(Panel + "GetRewardBtn");
+                FrameLoop.Run(1f);
+                Assert.Equal(0, LoginManager.Instance.userInfo.coin);
+                SocialPlayer.Click(Panel + "CloseBtn");
+
+                new GameObject("ShowRole", typeof(ShowRole)).SendMessage("OnClick");
+                FrameLoop.Run(1f);
+                GameObject.Find("_UIManager/UIScene_RoleSystem/PanelContainer/RoleList/ScrollRoot/Grid").transform.GetChild(1).Find("_updateButton").gameObject.SendMessage("OnClick");
+                FrameLoop.Run(1f);
+                SocialPlayer.Click("UI Root/BuyGoodsPopup/BuyGoods/BuyGoodsInfo/BuyGoodsBuyBtn");
+                FrameLoop.Run(3f);
+                Assert.True(MissionManager.mCurMissionState);
+                Assert.Equal(2L, Task()["status"]);
+                Assert.NotNull(Host.Commands.Find(Notice + "MissionStateBtn"));
+
+                SocialPlayer.Click(Notice + "MissionStateBtn");
+                FrameLoop.Run(1f);
+                Assert.Equal("2 / 2", World.Label(Panel + "MissionInfo/Label/MissionProgress"));
+                SocialPlayer.Click(Panel + "GetRewardBtn");
+                FrameLoop.Run(2f);
+                Assert.Equal(500, LoginManager.Instance.userInfo.coin);
+                Assert.Equal(500L, BmobStore.Current.Table("_User")[0]["coin"]);
+                Assert.Equal("2002", Task()["curTaskId"]);
+                Assert.Equal(0L, Task()["status"]);
+                Assert.Equal("1", BmobStore.Current.Table("_User")[0]["curTaskId"]);
+                Assert.Equal("0 / 100", World.Label(Panel + "MissionInfo/Label/MissionProgress"));
+                Assert.Equal("一局击中100个音符", World.Label(Notice + "MissionDesc/Label"));
+                // A report for another mission or below the target leaves it open.
+                MissionManager.Instance.MissionCheck("2006", 20000);
+                MissionManager.Instance.MissionCheck("2002", 99);
+                Assert.False(MissionManager.mCurMissionState);
+                MissionManager.Instance.MissionCheck("2002", 120);
+                Assert.True(MissionManager.mCurMissionState);
+                SocialPlayer.NoErrors();
+            }
+        }
+    
+        [Fact]
+        public void AScoreBonusMissionStartsWithTheBonusInWholePercent()
+        {
+            using (World world = new World())
+            {
+                BmobStore.Current.Insert("UserTask", new Dictionary<string, object>
+                {
+                    { "userName", SocialPlayer.Name }, { "nick", "tester" }, { "curTaskId", "2001" }, { "status", 0L },
+                });
+                RolesTests.LogIn(world, 0, 0);
+                // A later stretch of the chain: the score bonus mission follows the first.
+                MissionManager.Instance.MissionIDList.Insert(1, "2053");
+                MissionManager.Instance.MissionCheck("2001", 2);
+                SocialPlayer.Click(Notice + "MissionStateBtn");
+                SocialPlayer.Click(Panel + "GetRewardBtn");
+                FrameLoop.Run(2f);
+                Assert.Equal("2053", Task()["curTaskId"]);
+                int bonus = (int)(CharUpdateManager.Instance.GetEveryTotalScoAdd() * 100);
+                Assert.True(bonus >= 20, bonus.ToString());
+                Assert.Equal(bonus + " / 20", World.Label(Panel + "MissionInfo/Label/MissionProgress"));
+                Assert.True(MissionManager.mCurMissionState);
+                SocialPlayer.NoErrors();
+            }
+        }
+    }
+}
