@@ -76,5 +76,55 @@ namespace Game.Tests
                 SocialPlayer.NoErrors();
             }
         }
+    
+        [Fact]
+        public void WithNoDrawsLeftTheDrawIsRefusedAndAnExtraDrawCostsThirtyDiamonds()
+        {
+            using (World world = new World())
+            {
+                RolesTests.LogIn(world, 0, 40);
+                GameObject info = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/MainUI/PopupInfo"), GameObject.Find("UI Root").transform);
+                info.name = "PopupInfo";
+                PopupInfo.Instance.PopupInfoHide();
+                PlayerManager.isSign = false;
+                UIManagers.Instance.OpenUI(UIType.SignRewardPopup);
+                FrameLoop.Run(1f);
+                // The first day of signing gives one draw.
+                SocialPlayer.Click(Right + "SignRightBtn");
+                FrameLoop.Run(1f);
+                Assert.Equal("1", World.Label(Right + "RewardRightBtn/RewardNumLabel"));
+                SocialPlayer.Click(Right + "RewardRightBtn");
+                FrameLoop.Run(8f);
+                SocialPlayer.Click(Right + "RewardRightBtn");
+                FrameLoop.Run(1f);
+                Assert.Contains("次数不足请购买", RolesTests.Prompts());
+                Assert.Equal("0", World.Label(Right + "RewardRightBtn/RewardNumLabel"));
+
+                int diamond = LoginManager.Instance.userInfo.diamond;
+                SocialPlayer.Click(Right + "BuyRightBtn");
+                FrameLoop.Run(1f);
+                Assert.Equal("30", World.Label("UI Root/BuyGoodsPopup/BuyGoods/BuyGoodsInfo/MasonryNum"));
+                SocialPlayer.Click("UI Root/BuyGoodsPopup/BuyGoods/BuyGoodsInfo/BuyGoodsBuyBtn");
+                FrameLoop.Run(1f);
+                Assert.Equal(diamond - 30, LoginManager.Instance.userInfo.diamond);
+                Assert.Equal((long)(diamond - 30), BmobStore.Current.Table("_User")[0]["diamond"]);
+                Assert.Equal("1", World.Label(Right + "RewardRightBtn/RewardNumLabel"));
+                Assert.Contains("购买成功+1", RolesTests.Prompts());
+
+                // Too few diamonds for another: the prompt offers the diamond shop, nothing is charged.
+                SocialPlayer.Click(Right + "BuyRightBtn");
+                SocialPlayer.Click("UI Root/BuyGoodsPopup/BuyGoods/BuyGoodsInfo/BuyGoodsBuyBtn");
+                FrameLoop.Run(1f);
+                Assert.Equal("钻石不足", World.Label("UI Root/PopupInfo/Popup/PopupName"));
+                Assert.Equal(diamond - 30, LoginManager.Instance.userInfo.diamond);
+                Assert.Equal("1", World.Label(Right + "RewardRightBtn/RewardNumLabel"));
+
+                SocialPlayer.Click(Right + "RewardRightBtn");
+                Assert.Equal("0", World.Label(Right + "RewardRightBtn/RewardNumLabel"));
+                FrameLoop.Run(8f);
+                PlayerManager.isSign = false;
+                SocialPlayer.NoErrors();
+            }
+        }
     }
 }
