@@ -12,6 +12,8 @@ public class UIToggle : MonoBehaviour
     // The value before anything sets it.
     public bool startsActive;
     public List<EventDelegate> onChange = new List<EventDelegate>();
+    // The toggle whose onChange is running.
+    public static UIToggle current;
 
     bool mIsActive;
     bool mValueSet;
@@ -41,7 +43,10 @@ public class UIToggle : MonoBehaviour
                     }
                 }
             }
+            UIToggle previous = UIToggle.current;
+            UIToggle.current = this;
             EventDelegate.Execute(onChange);
+            UIToggle.current = previous;
         }
     }
 
