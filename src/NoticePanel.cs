@@ -240,7 +240,6 @@ public class NoticePanel : UIBaseMono {
     private void OnHideNoticeFinish() {
         // The hook is removed so it fires only once per hide.
         tweenScale.RemoveOnFinished(hideNoticeDel);
-        UIManagers.Instance.CloseUI(UIType.UserCenterPanel);
     }
 
 

@@ -62,5 +62,25 @@ namespace Game.Tests
                 SocialPlayer.NoErrors();
             }
         }
+    
+        [Fact]
+        public void OpeningTheNoticeAgainLeavesTheUserCentreOpen()
+        {
+            using (World world = new World())
+            {
+                Notice(1, "First");
+                SocialPlayer.LogIn("Me");
+                UIManagers.Instance.OpenUI(UIType.UserCenterPanel);
+                UIManagers.Instance.OpenUI(UIType.NoticePanel);
+                FrameLoop.Run(1f);
+                SocialPlayer.Click(Panel + "/Info/CloseBtn");
+                FrameLoop.Run(1f);
+                UIManagers.Instance.OpenUI(UIType.NoticePanel);
+                FrameLoop.Run(2f);
+                Assert.NotNull(Host.Commands.Find(Panel));
+                Assert.NotNull(Host.Commands.Find("UI Root/UIManagers/UserCenterPanel(Clone)"));
+                SocialPlayer.NoErrors();
+            }
+        }
     }
 }
