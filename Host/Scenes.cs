@@ -118,6 +118,11 @@ namespace Host
             View("HelpPanel", root);
             View("JFPanelUI", root);
             View("PopupText", root);
+            // The role and pet on the home screen, the role purchase popup, and UIInfo, which creates
+            // the role, pet, instrument, shop and popup screens (hidden) once the scene runs.
+            View("BodiPanel", root);
+            View("BuyGoodsPopup", root);
+            Make("UIInfo", root, typeof(UIInfo)).SetActive(true);
             Make("JumpScenes", root, typeof(JumpScenes)).SetActive(true);
             uiRoot.SetActive(true);
         }

@@ -114,6 +114,7 @@ public class BuyGoodsPopup : MonoBehaviour
 
 		private void OnBuyGoodsCloseClick ()
 		{
+				BuyObjectIsOkDe = null;
 				buyGoodsTwe.PlayReverse ();
 		}
 	

@@ -82,9 +82,9 @@ public class GiftActivity : MonoBehaviour {
         {
             return;
         }
-        // Diamonds are granted only from the popup's cancel callback, using _diaCountToGive as
-        // computed just before.
-        PopupManager.Instance.PopupWithId(5,callBackCancel:GiveFund,_additionItemId:InventoryTransfer.DiaId,_additionItemCount:_diaCountToGive);
+        // Diamonds are granted from the popup's confirm callback (its only button), using
+        // _diaCountToGive as computed just before.
+        PopupManager.Instance.PopupWithId(5,callBackConfirm:GiveFund,_additionItemId:InventoryTransfer.DiaId,_additionItemCount:_diaCountToGive);
     }
 
     private void GiveFund()

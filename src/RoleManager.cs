@@ -263,8 +263,8 @@ public class RoleManager : MonoBehaviour
                 // or full price from the last refresh.
                 if (CheckDiscount())
                 {
-                    // Each click adds PurchaseRole to the static popup event again, so
-                    // PurchaseRole is subscribed once more every time.
+                    // The popup clears its static event on confirm and on cancel, so only this
+                    // role's PurchaseRole runs on the next confirm.
                     BuyGoodsPopup.BuyObjectIsOkDe += new BuyGoodsPopup.BuyObjectIsOkDelegate(PurchaseRole);
                     BuyGoodsPopup.Instance.BuyGoodsInit("goumaijiaose", UserInfoType.roleType, cost, "zuanshi", "此角色", false);
                 }

@@ -39,11 +39,15 @@ public class UIManager : MonoSingleton<UIManager>
     }
 
     /// <summary>
-    /// Shows or hides the role screen (UIScene_RoleSystem).
+    /// Shows or hides the role and pet shown on the home screen (the scene's BodiPanel).
     /// </summary>
     public void SetRoleVisible(bool visible)
     {
-        SetVisible(UIName.RoleSystem, visible);
+        BodiPanel panel = FindObjectOfType<BodiPanel>();
+        if (panel != null)
+        {
+            panel.gameObject.SetActive(visible);
+        }
     }
 
     /// <summary>

@@ -9,4 +9,12 @@ public class UIScene : MonoBehaviour
     {
         gameObject.SetActive(visible);
     }
+
+    /// <summary>
+    /// Hides the screen (its back button).
+    /// </summary>
+    public void Close()
+    {
+        SetVisible(false);
+    }
 }

@@ -46,6 +46,8 @@ namespace Game.Tests
                 RolesTests.Click(Screen + "PetsContainer/_eqpButton");
                 Assert.Equal(401001, LoginManager.Instance.userInfo.petId);
                 Assert.Equal(401001L, BmobStore.Current.Table("_User")[0]["petId"]);
+                // The home screen's role display shows the equipped pet.
+                Assert.NotNull(GameObject.Find("UI Root/BodiPanel/PetParent/pet_401001"));
 
                 RolesTests.Click(Parts + "Part6");
                 Assert.Equal("100", World.Label("_UIManager/PopupManager/OptionalArgOnePopup/Container/_count"));

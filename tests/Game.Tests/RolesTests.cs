@@ -11,7 +11,7 @@ namespace Game.Tests
     {
         // A returning player (the device account) with these coins and diamonds and role 1001 owned;
         // the client starts, logs in, loads the player's data through its own code and shows the home
-        // screen. The buy popup is put under the UI root as the main scene holds it.
+        // screen.
         public static void LogIn(World world, int coin, int diamond, Dictionary<string, object> extraRole = null, int prestige = 0)
         {
             BmobStore.Current.Insert("_User", new Dictionary<string, object>
@@ -31,18 +31,8 @@ namespace Game.Tests
             }
             world.StartGame();
             Assert.True(FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "MainUIScene" && UIManagers.Instance != null, 120f));
+            // The main scene's UIInfo has created the screens (hidden) and the role purchase popup is in the scene.
             FrameLoop.Run(3f);
-            Transform uiRoot = GameObject.Find("UI Root").transform;
-            Object.Instantiate(Resources.Load("Prefabs/MainUI/BuyGoodsPopup"), uiRoot).name = "BuyGoodsPopup";
-            // The main scene's UIInfo creates the screens (the pet and instrument managers load their data);
-            // the shop screen's market index is built after the first inventory transfer as in the game.
-            UIManager.Instance.SetVisible("UIScene_Market", false);
-            InventoryTransfer.Instance.Execute(false);
-            new GameObject("UIInfo", typeof(UIInfo));
-            FrameLoop.Run(2f);
-            new GameObject("GiftActivity", typeof(GiftActivity)).transform.SetParent(uiRoot);
-            FrameLoop.Run(1f);
-            UIManager.Instance.SetVisible("UIScene_RoleSystem", false);
             Assert.True(FrameLoop.Errors.Count == 0, string.Join("\n", FrameLoop.Errors));
         }
 
@@ -177,6 +167,122 @@ namespace Game.Tests
                 Click("_UIManager/UIScene_RoleProperty/PanelContainer/_updateButton");
                 Assert.Equal(2L, Row("RoleInfo", 2002)["grade"]);
                 Assert.Equal(0L, Row("BackpackInfo", 306002)["count"]);
+            }
+        }
+
+        const string Home = "UI Root/UIManagers/ManiInterfaceUI(Clone)";
+        const string Body = "UI Root/BodiPanel/";
+
+        // The role screen opened from the home screen's role button takes the home screen's place; buying
+        // a role puts its model on the home screen and its animation on its list item; the back button
+        // brings the home screen back.
+        [Fact]
+        public void TheRoleScreenReplacesTheHomeScreenAndItsChoiceIsShownThere()
+        {
+            using (World world = new World())
+            {
+                LogIn(world, 0, 150);
+                Assert.NotNull(GameObject.Find(Body + "RoleParent/role_1001_0"));
+                Click(Home + "/FunctionInfo/functionBtns/RoleBtn");
+                Assert.Null(GameObject.Find(Home));
+                Assert.NotNull(GameObject.Find("_UIManager/UIScene_RoleSystem/RoleBG"));
+                Assert.False(PlayerManager.isShow);
+                Assert.NotNull(Item(0).Find("_portraitSprite/bodi_show(Clone)"));
+                Assert.False(Item(0).Find("_portraitSprite").GetComponent<UISprite>().enabled);
+
+                ClickOn(Item(1).Find("_updateButton"));
+                Click(Buy + "BuyGoodsBuyBtn");
+                FrameLoop.Run(3f);
+                Assert.Equal(2002, LoginManager.Instance.userInfo.roleType);
+                Assert.NotNull(GameObject.Find(Body + "RoleParent/role_2002_0"));
+                Assert.Null(GameObject.Find(Body + "RoleParent/role_1001_0"));
+                Assert.NotNull(Item(1).Find("_portraitSprite/angeshi_show(Clone)"));
+                Assert.True(Item(0).Find("_portraitSprite").GetComponent<UISprite>().enabled);
+
+                Click("_UIManager/UIScene_RoleSystem/BackBtn");
+                Assert.NotNull(GameObject.Find(Home));
+                Assert.True(PlayerManager.isShow);
+            }
+        }
+
+        // The role on the home screen says one of its own or the shared Talk_Base lines, then the reply,
+        // then falls silent.
+        [Fact]
+        public void TheHomeRoleSaysItsLinesAndTheReply()
+        {
+            using (World world = new World())
+            {
+                LogIn(world, 0, 0);
+                UILabel talk = GameObject.Find(Body + "Talk/Label").GetComponent<UILabel>();
+                Assert.True(FrameLoop.RunUntil(() => talk.text == "", 11f));
+                Assert.True(FrameLoop.RunUntil(() => talk.text != "", 11f));
+                string first = talk.text;
+                Assert.Contains(first, new[] { "今天也要一起唱歌哦", "来挑战新歌吧" });
+                Assert.True(FrameLoop.RunUntil(() => talk.text != first, 4f));
+                Assert.Equal(first == "来挑战新歌吧" ? "加油！" : "准备好了吗？", talk.text);
+                Assert.True(FrameLoop.RunUntil(() => talk.text == "", 4f));
+            }
+        }
+
+        // Coins bought from the top bar while the role screen is open refresh its list: the level-up
+        // that lacked coins becomes available.
+        [Fact]
+        public void CoinsBoughtWithTheRoleScreenOpenRefreshIt()
+        {
+            using (World world = new World())
+            {
+                LogIn(world, 50, 30);
+                OpenRoles();
+                UILabel need = Item(0).Find("_updateButton/_needValue").GetComponent<UILabel>();
+                Assert.Equal(Color.red, need.color);
+                Click("UI Root/TopBar/CoinBG/CoinBtn");
+                Click("UI Root/UIManagers/BuyCoinPopup(Clone)/BuyCoin/BuyCoinScrollView/BuyCoinGrid/BuyGridItem(Clone)/SpriteBtn");
+                Assert.Equal(1050, LoginManager.Instance.userInfo.coin);
+                Assert.Equal(Color.white, need.color);
+                Assert.True(Item(0).Find("_updateButton").GetComponent<UIButton>().isEnabled);
+            }
+        }
+
+        // The dearer role's buy popup cancelled (too few diamonds for it), the cheaper one's confirmed:
+        // only the confirmed role is bought and paid for.
+        [Fact]
+        public void ACancelledBuyPopupBuysNothingLater()
+        {
+            using (World world = new World())
+            {
+                LogIn(world, 0, 150);
+                OpenRoles();
+                ClickOn(Item(2).Find("_updateButton"));
+                Click(Buy + "BuyGoodsCancelBtn");
+                ClickOn(Item(1).Find("_updateButton"));
+                Click(Buy + "BuyGoodsBuyBtn");
+                FrameLoop.Run(3f);
+                Assert.Equal(1L, Row("RoleInfo", 2002)["grade"]);
+                Assert.Null(Row("RoleInfo", 3003));
+                Assert.Equal(50L, BmobStore.Current.Table("_User")[0]["diamond"]);
+            }
+        }
+
+        // A growth-fund owner whose role bonus goes from 25% to 50% (a second role bought) passes the 33%
+        // and 46% steps: the fund's popup offers 120 + 240 diamonds, paid when it is confirmed.
+        [Fact]
+        public void TheGrowthFundPaysWhenTheRoleBonusCrossesAStep()
+        {
+            using (World world = new World())
+            {
+                BmobStore.Current.Insert("BackpackInfo", new Dictionary<string, object>
+                {
+                    { "username", "device-1" }, { "id", 304002L }, { "count", 1L },
+                });
+                LogIn(world, 0, 100);
+                OpenRoles();
+                ClickOn(Item(1).Find("_updateButton"));
+                Click(Buy + "BuyGoodsBuyBtn");
+                FrameLoop.Run(3f);
+                Assert.Equal("360", World.Label("_UIManager/PopupManager/PopupPromptArgOne/Container/_count"));
+                Assert.Equal(0, LoginManager.Instance.userInfo.diamond);
+                Click("_UIManager/PopupManager/PopupPromptArgOne/_confirmButton");
+                Assert.Equal(360L, BmobStore.Current.Table("_User")[0]["diamond"]);
             }
         }
     }
