@@ -107,7 +107,9 @@ namespace Game.Tests
                 LogIn(world, 0, 150);
                 OpenRoles();
                 Assert.Equal("100", Text(Item(1), "_updateButton/_needValue"));
-                // Opened, cancelled, opened again: one confirm buys once.
+                // Opened, cancelled, opened again: one confirm buys once (the log counted from here:
+                // it keeps the lines of earlier tests).
+                int mark = Debug.Lines.Count;
                 ClickOn(Item(1).Find("_updateButton"));
                 Click(Buy + "BuyGoodsCancelBtn");
                 ClickOn(Item(1).Find("_updateButton"));
@@ -115,7 +117,7 @@ namespace Game.Tests
                 FrameLoop.Run(3f);
                 Assert.Equal(50, LoginManager.Instance.userInfo.diamond);
                 Assert.Single(BmobStore.Current.Table("RoleInfo"), r => System.Convert.ToInt32(r["id"]) == 2002);
-                Assert.Single(Debug.Lines, l => l == "角色2002进阶到1");
+                Assert.Single(Debug.Lines.Skip(mark), l => l == "角色2002进阶到1");
                 Assert.Equal(1L, Row("RoleInfo", 2002)["grade"]);
                 Assert.Equal(2002, LoginManager.Instance.userInfo.roleType);
                 Assert.Equal(2002L, BmobStore.Current.Table("_User")[0]["roleType"]);

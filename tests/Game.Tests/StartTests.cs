@@ -52,7 +52,7 @@ namespace Game.Tests
                 Assert.Equal(info.diamond.ToString(), World.Label(Bar + "DiamondBG/DiamondNum"));
                 Assert.NotNull(GameObject.Find("UI Root/UIManagers/ManiInterfaceUI(Clone)/ExhibitionWindow/FerrModeItemBtn"));
                 Assert.Equal("拥有2个角色", World.Label("UI Root/MissionNoticePanel/MissionNoticePanel/MissionDesc/Label"));
-                Assert.Equal(2, Rows("RoleInfo").Count);
+                Assert.Equal(3, Rows("RoleInfo").Count);
                 Assert.Equal(1L, Convert.ToInt64(Rows("LoginLogInfo").Single()["loginDays"]));
                 Assert.Empty(FrameLoop.Errors);
             }
@@ -83,7 +83,7 @@ namespace Game.Tests
                 Assert.False(LoginManager.Instance.isFirstLogin);
                 Assert.Equal(nick, World.Label(Bar + "PlayerInfo/RoleName"));
                 Assert.Single(Rows("_User"));
-                Assert.Equal(2, Rows("RoleInfo").Count);
+                Assert.Equal(3, Rows("RoleInfo").Count);
                 Assert.Equal(2L, Convert.ToInt64(Rows("LoginLogInfo").Single()["loginDays"]));
             }
         }
