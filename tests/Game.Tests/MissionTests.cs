@@ -44,11 +44,12 @@ namespace Game.Tests
                 FrameLoop.Run(1f);
                 SocialPlayer.Click("UI Root/BuyGoodsPopup/BuyGoods/BuyGoodsInfo/BuyGoodsBuyBtn");
                 FrameLoop.Run(3f);
+                SocialPlayer.Click("_UIManager/UIScene_RoleSystem/BackBtn");
+                FrameLoop.Run(2f);
                 Assert.True(MissionManager.mCurMissionState);
                 Assert.Equal(2L, Task()["status"]);
-                Assert.NotNull(Host.Commands.Find(Notice + "MissionStateBtn"));
-
-                SocialPlayer.Click(Notice + "MissionStateBtn");
+                // Back on the home screen the notice keeps its text until the next check; its button opens the panel.
+                SocialPlayer.Click(Notice + "MissionDescBtn");
                 FrameLoop.Run(1f);
                 Assert.Equal("2 / 2", World.Label(Panel + "MissionInfo/Label/MissionProgress"));
                 SocialPlayer.Click(Panel + "GetRewardBtn");

@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using cn.bmob.api;
 using UnityEngine;
 
@@ -20,7 +21,29 @@ namespace Game.Tests
             FrameLoop.DataPath = DataDir;
             FrameLoop.Reset();
             BmobStore.Reset();
+            ForgetDestroyedSingletons();
+            PlayerManager.isShow = true;
             Debug.Quiet = true;
+        }
+
+        // A fresh process starts with no component singletons: the components' static references to
+        // objects of an earlier test's world are cleared.
+        static void ForgetDestroyedSingletons()
+        {
+            foreach (Type t in typeof(LoginManager).Assembly.GetTypes())
+            {
+                if (t.ContainsGenericParameters || !typeof(Component).IsAssignableFrom(t))
+                {
+                    continue;
+                }
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!f.IsInitOnly && !f.IsLiteral && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
+                    {
+                        f.SetValue(null, null);
+                    }
+                }
+            }
         }
 
         // Starts the client (or the admin console) through the host's scene builders.
