@@ -101,7 +101,7 @@ namespace Host
         }
 
         // The home screen: the background, the top bar, the mission notice and panel, the help and
-        // purchase prompts; UIManagers opens ManiInterfaceUI under itself at Start.
+        // purchase prompts, the hidden prompt popup; UIManagers opens ManiInterfaceUI under itself at Start.
         static void BuildMainUIScene()
         {
             GameObject uiRoot = UIRootObject();
@@ -118,12 +118,14 @@ namespace Host
             View("HelpPanel", root);
             View("JFPanelUI", root);
             View("PopupText", root);
+            GameObject prompt = View("PopupInfo", root);
             Make("JumpScenes", root, typeof(JumpScenes)).SetActive(true);
             uiRoot.SetActive(true);
+            prompt.SetActive(false);
         }
 
         // The battle: the UI manager (it opens the fight menu and the result panels), the debug overlay,
-        // and the stage with the girl and the root of the notes, driven by GameSceneManager.
+        // and the stage with the girl, the root of the notes and the hit effects, driven by GameSceneManager.
         static void BuildGameScene()
         {
             GameObject uiRoot = UIRootObject();
@@ -139,6 +141,9 @@ namespace Host
             girlLayer.SetActive(true);
             GameObject nodes = Make("Nodes", stage.transform);
             nodes.SetActive(true);
+            GameObject effects = Make("EffectManager", stage.transform, typeof(EffectManager));
+            Make("atkEffectParent", effects.transform).SetActive(true);
+            effects.SetActive(true);
             GameLogic.GameSceneManager manager = stage.GetComponent<GameLogic.GameSceneManager>();
             manager.SecneObject = stage;
             manager.nodeRoot = nodes.transform;

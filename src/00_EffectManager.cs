@@ -84,8 +84,12 @@ public class EffectManager : MonoBehaviour
     public void SetAtkAttribute(int id)
     {
         InstrumentInfo info = null;
-        InstrumentManager.Instance.InstrumentInfos.TryGetValue(id, out info);
-        // An unknown instrument falls back to set 0 (general).
+        // The instruments' data is kept by the instrument screen; before it has been opened, and
+        // for an unknown instrument, set 0 (general) is used.
+        if (InstrumentManager.Instance != null)
+        {
+            InstrumentManager.Instance.InstrumentInfos.TryGetValue(id, out info);
+        }
         if (info == null)
         {
             roleAttribute = 0;

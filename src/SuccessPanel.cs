@@ -958,22 +958,24 @@ public class SuccessPanel : UIBaseMono
     {
         Debug.Log("ShowStarLevel 1>>> 协程显示动画");
 
+        // The stars earned as SetInfoData recorded them: the tally (RechargePanel2) clears the
+        // score and the max combo once it starts.
         yield return new WaitForSeconds(0.5f);
-        if (CheckStarMissionState(StarLevel1Type, StarLevel1Value, 1) && StarSprite1Object.activeSelf == false)
+        if (Srar1State && StarSprite1Object.activeSelf == false)
         {
             StarSprite1Object.SetActive(true);
             Debug.Log("ShowStarLevel 2>>> 显示星星 1");
         }
 
         yield return new WaitForSeconds(0.5f);
-        if (CheckStarMissionState(StarLevel2Type, StarLevel2Value, 2) && StarSprite2Object.activeSelf == false)
+        if (Srar2State && StarSprite2Object.activeSelf == false)
         {
             StarSprite2Object.SetActive(true);
             Debug.Log("ShowStarLevel 3>>> 显示星星 2");
         }
 
         yield return new WaitForSeconds(0.5f);
-        if (CheckStarMissionState(StarLevel3Type, StarLevel3Value, 3) && StarSprite3Object.activeSelf == false)
+        if (Srar3State && StarSprite3Object.activeSelf == false)
         {
             StarSprite3Object.SetActive(true);
             Debug.Log("ShowStarLevel 4>>> 显示星星 3");

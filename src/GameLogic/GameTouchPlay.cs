@@ -66,6 +66,10 @@ namespace GameLogic
         public void BreakCombo()
         {
             combo = 0;
+            if (EffectManager.Instance != null)
+            {
+                EffectManager.Instance.ShowCombo(0, false);
+            }
         }
 
         /// <summary>
@@ -164,7 +168,7 @@ namespace GameLogic
         {
             if (result < RESULT_COOL)
             {
-                combo = 0;
+                BreakCombo();
                 return;
             }
             combo++;
@@ -172,6 +176,10 @@ namespace GameLogic
             if (combo > GameKernel.Instance.GetMaxCombo())
             {
                 GameKernel.Instance.SetMaxCombo(combo);
+            }
+            if (EffectManager.Instance != null)
+            {
+                EffectManager.Instance.ShowCombo(combo);
             }
         }
 
@@ -190,7 +198,8 @@ namespace GameLogic
         }
 
         /// <summary>
-        /// Shows the result of a hit on the fight menu.
+        /// Shows the result of a hit on the fight menu, and the hit effect of the player's instrument
+        /// for a great or a perfect.
         /// </summary>
         public void ShowPlayResult(int idx, uint actType, uint result)
         {
@@ -198,6 +207,10 @@ namespace GameLogic
             if (FightMenuPanel.Instance != null)
             {
                 FightMenuPanel.Instance.ShowPlayResult(result);
+            }
+            if (result >= RESULT_GREAT && EffectManager.Instance != null)
+            {
+                EffectManager.Instance.ShowPlayResult(result);
             }
         }
     }

@@ -155,13 +155,25 @@ namespace UnityEngine
                 }
             }
 
+            // Objects made by a Start (a scene's first frame opening panels) start in the same
+            // frame, before any Update, as in Unity.
             List<Behaviour> behaviours = ActiveBehaviours();
-            foreach (Behaviour b in behaviours)
+            bool starting = true;
+            while (starting)
             {
-                if (!b.m_started && b.isActiveAndEnabled && !b.m_destroyed)
+                starting = false;
+                foreach (Behaviour b in behaviours)
                 {
-                    b.m_started = true;
-                    Messages.Lifecycle(b, "Start");
+                    if (!b.m_started && b.isActiveAndEnabled && !b.m_destroyed)
+                    {
+                        b.m_started = true;
+                        starting = true;
+                        Messages.Lifecycle(b, "Start");
+                    }
+                }
+                if (starting)
+                {
+                    behaviours = ActiveBehaviours();
                 }
             }
             foreach (Behaviour b in behaviours)

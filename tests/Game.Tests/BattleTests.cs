@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using cn.bmob.api;
 using FormulaBase;
 using GameLogic;
 using UnityEngine;
@@ -56,6 +60,128 @@ namespace Game.Tests
                 Assert.Equal(4, GameKernel.Instance.GetWholeMiss() / 2);
                 Assert.Equal(60f, BattleRoleAttributeComponent.Instance.GetHp());
                 Assert.Equal("C", GameKernel.Instance.GetFinalRank());
+            }
+        }
+
+        // The first song of chapter 1 started from the chapter list as the player does it.
+        static void StartFromChapterList()
+        {
+            Songs.OpenSongSelect(DifficultyType.Easy, 1);
+            Songs.Click(UnityEngine.Object.FindObjectOfType<InterfaceButtons>(), "StartGameBtn");
+        }
+
+        // Plays the stage from the chapter list, pressing on every note or not at all, until the
+        // result panel has shown its info, rank and stars.
+        static SuccessPanel PlayFromChapterList(bool hit)
+        {
+            SocialPlayer.LogIn("乐手");
+            StartFromChapterList();
+            Assert.True(FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "GameScene" && GameGlobal.gGameMusic.IsRunning(), 10f));
+            if (hit)
+            {
+                PressAt(2.97m);
+                PressAt(4.97m);
+                PressAt(6.97m);
+                PressAt(8.97m);
+                Assert.Equal("4", CharPanel.Instance.comboLabel.text);
+            }
+            Assert.True(FrameLoop.RunUntil(() => StageBattleComponent.Instance.IsGameEnd(), 20f));
+            FrameLoop.Run(6f);
+            SocialPlayer.NoErrors();
+            return SuccessPanel.Instance;
+        }
+
+        static Dictionary<string, object> Row(string table, string user, int id = -1)
+        {
+            return BmobStore.Current.Table(table).Single(r => user == (string)(r.ContainsKey("userName") ? r["userName"] : r["username"])
+                && (id < 0 || Convert.ToInt32(r["id"]) == id));
+        }
+
+        static bool Shown(Component panel, string path)
+        {
+            return panel.transform.Find(path).gameObject.activeInHierarchy;
+        }
+
+        [Fact]
+        public void FullHitFromTheChapterListRecordsTheSongAndReturns()
+        {
+            using (World world = new World())
+            {
+                SuccessPanel panel = PlayFromChapterList(true);
+                string user = SocialPlayer.Name;
+                Assert.Equal(25L, Convert.ToInt64(Row("_User", user)["physical"]));
+                Assert.Equal("400", Songs.Text(panel, "Info/Score"));
+                Assert.Equal("4", Songs.Text(panel, "Info/Perfect"));
+                Assert.Equal("0", Songs.Text(panel, "Info/Miss"));
+                Assert.Equal("4", Songs.Text(panel, "Info/Combo"));
+                Assert.Equal("30", Songs.Text(panel, "Info/Money"));
+                Assert.Equal("Stage 1", Songs.Text(panel, "Info/Tally/SongName"));
+                Assert.True(Shown(panel, "Level/SSS"));
+                Assert.False(Shown(panel, "Level/C"));
+                Assert.Equal("分数达到300", Songs.Text(panel, "Info/StarInfoPanel/Star1"));
+                Assert.True(Shown(panel, "Info/StarInfoPanel/Star1/Sprite") && Shown(panel, "Info/StarInfoPanel/Star2/Sprite") && Shown(panel, "Info/StarInfoPanel/Star3/Sprite"));
+                Assert.Equal("key_tong", panel.transform.Find("Info/NormalInfo/AwardList/awardGrid").GetChild(0).name);
+
+                Dictionary<string, object> song = Row("SongUserInfo", user, 1);
+                Assert.Equal(400, Convert.ToInt32(song["userRecord"]));
+                Assert.True((bool)song["levelStar1"] && (bool)song["levelStar2"] && (bool)song["levelStar3"]);
+                Assert.Equal(400, Convert.ToInt32(Row("UserWeekHighScore", user, 1)["weekHighScore"]));
+                Dictionary<string, object> record = BmobStore.Current.Table("SongBaseInfo").Single(r => Convert.ToInt32(r["id"]) == 1);
+                Assert.Equal(400, Convert.ToInt32(record["weekRecordScore"]));
+                Assert.Equal(user, record["weekRecordUserName"]);
+                Assert.Equal(400, Convert.ToInt32(Row("GameScore", user)["score"]));
+                Assert.Equal(1, Convert.ToInt32(BmobStore.Current.Table("BackpackInfo").Single(r => Convert.ToInt32(r["id"]) == 301001)["count"]));
+                Dictionary<string, object> player = Row("_User", user);
+                Assert.Equal(3L, Convert.ToInt64(player["star"]));
+                Assert.Equal(30L, Convert.ToInt64(player["coin"]));
+
+                Songs.Click(panel, "ContinueBtn");
+                Assert.True(FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "MainUIScene" && ChapterSongSelect.Instance != null && ChapterSongSelect.Instance.gameObject.activeInHierarchy, 10f));
+                FrameLoop.Run(1f);
+                SocialPlayer.NoErrors();
+                Assert.Equal(400, SongManager.Instance.GetSongUserInfo(1).userRecord);
+            }
+        }
+
+        [Fact]
+        public void NoPressesFromTheChapterListEndWithMissesAndRankC()
+        {
+            using (World world = new World())
+            {
+                SuccessPanel panel = PlayFromChapterList(false);
+                Assert.Equal("0", Songs.Text(panel, "Info/Score"));
+                Assert.Equal("4", Songs.Text(panel, "Info/Miss"));
+                Assert.Equal("0", Songs.Text(panel, "Info/Money"));
+                Assert.True(Shown(panel, "Level/C"));
+                Assert.False(Shown(panel, "Level/SSS"));
+                Assert.False(Shown(panel, "Info/StarInfoPanel/Star1/Sprite") || Shown(panel, "Info/StarInfoPanel/Star2/Sprite") || Shown(panel, "Info/StarInfoPanel/Star3/Sprite"));
+                Assert.Equal(0, panel.transform.Find("Info/NormalInfo/AwardList/awardGrid").childCount);
+                Dictionary<string, object> song = Row("SongUserInfo", SocialPlayer.Name, 1);
+                Assert.Equal(0, Convert.ToInt32(song["userRecord"]));
+                Assert.False((bool)song["levelStar1"] || (bool)song["levelStar2"] || (bool)song["levelStar3"]);
+                Assert.Equal(0L, Convert.ToInt64(Row("_User", SocialPlayer.Name)["star"]));
+
+                // The tally's continue leaves through its animator's closing state.
+                Songs.Click(panel, "Info/Tally/ContinueBox");
+                Assert.True(FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "MainUIScene" && ChapterSongSelect.Instance != null && ChapterSongSelect.Instance.gameObject.activeInHierarchy, 10f));
+            }
+        }
+
+        [Fact]
+        public void NotEnoughStaminaIsRefused()
+        {
+            using (World world = new World())
+            {
+                SocialPlayer.LogIn("乐手");
+                Assert.True(LoginManager.Instance.OnUpdateUserInfo(UserInfoType.physical, -27));
+                FrameLoop.Run(1f);
+                StartFromChapterList();
+                FrameLoop.Run(2f);
+                Assert.Equal("MainUIScene", FrameLoop.ActiveScene);
+                Assert.True(PopupInfo.Instance.gameObject.activeInHierarchy);
+                Assert.Equal("体力不足", Songs.Text(PopupInfo.Instance, "Popup/PopupName"));
+                Assert.Equal(3L, Convert.ToInt64(Row("_User", SocialPlayer.Name)["physical"]));
+                Assert.False(SongManager.isGoto);
             }
         }
     }
