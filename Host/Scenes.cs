@@ -118,6 +118,11 @@ namespace Host
             View("HelpPanel", root);
             View("JFPanelUI", root);
             View("PopupText", root);
+            // The role and pet on the home screen, the role purchase popup, and UIInfo, which creates
+            // the role, pet, instrument, shop and popup screens (hidden) once the scene runs.
+            View("BodiPanel", root);
+            View("BuyGoodsPopup", root);
+            Make("UIInfo", root, typeof(UIInfo)).SetActive(true);
             GameObject prompt = View("PopupInfo", root);
             Make("JumpScenes", root, typeof(JumpScenes)).SetActive(true);
             uiRoot.SetActive(true);
@@ -132,8 +137,10 @@ namespace Host
             Make("UIManagers", uiRoot.transform, typeof(UIManagers)).SetActive(true);
             Make("UserUI", uiRoot.transform, typeof(UserUI)).SetActive(true);
             uiRoot.SetActive(true);
+            View("PopupInfo", uiRoot.transform).SetActive(false);
+            View("PopupText", uiRoot.transform);
 
-            GameObject stage = Make("demo_scene_model", null, typeof(GameLogic.GameSceneManager));
+            GameObject stage = Make("demo_scene_model", null, typeof(GameLogic.GameSceneManager), typeof(ReviveUI));
             GameObject girlLayer = Make("GirlLayer", stage.transform);
             GameObject girl = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Battle/Girl")) as GameObject;
             girl.name = "Girl";
