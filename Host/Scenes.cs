@@ -118,6 +118,9 @@ namespace Host
             View("HelpPanel", root);
             View("JFPanelUI", root);
             View("PopupText", root);
+            View("PopupInfo", root);
+            View("BuyGoodsPopup", root);
+            View("FourPackagePopup", root);
             Make("JumpScenes", root, typeof(JumpScenes)).SetActive(true);
             uiRoot.SetActive(true);
         }

@@ -1,5 +1,5 @@
-// Test helper: the state a login leaves (the player's _User row, LoginManager with its userInfo,
-// the data managers it adds) and the home scene's UI roots, all made of the game's own classes.
+// Test helper: a returning player with the given balances, started through the client's own start
+// up to the home screen.
 using System;
 using System.Collections.Generic;
 using cn.bmob.api;
@@ -12,7 +12,7 @@ namespace Game.Tests
     {
         public const string UserName = "device-1";
 
-        // Logs the player in with these balances and opens the home scene.
+        // Seeds the player's _User and role rows with these balances, then starts the client.
         public static void Enter(int coin, int diamond, int physical = 30)
         {
             Dictionary<string, object> row = new Dictionary<string, object>();
@@ -32,58 +32,27 @@ namespace Game.Tests
             row["currentFightSongId"] = 0L;
             row["curTaskId"] = "0";
             BmobStore.Current.Insert("_User", row);
-
-            // The start scene's persistent root, as the start scene holds it.
-            GameObject sdk = Host.Scenes.Make("SDK", null);
-            GameObject loginGo = Host.Scenes.Make("LoginManager", sdk.transform, typeof(BmobUnity));
-            Host.Scenes.Make("logBtn", loginGo.transform, typeof(UIButton)).SetActive(true);
-            LoginManager login = loginGo.AddComponent<LoginManager>();
-            login.logBtn = loginGo.transform.Find("logBtn").GetComponent<UIButton>();
-            loginGo.SetActive(true);
-            Host.Scenes.Make("CpManager", sdk.transform, typeof(MiguManager)).SetActive(true);
-            Host.Scenes.Make("BillManager", sdk.transform, typeof(BillManager)).SetActive(true);
-            Host.Scenes.Make("TalkingData", sdk.transform, typeof(Engin_TalkingDataGA)).SetActive(true);
-            Host.Scenes.Make("MissionManager", sdk.transform, typeof(MissionManager)).SetActive(true);
-            sdk.SetActive(true);
-
-            // The login: the user row read back, then the data managers.
-            bool found = false;
-            login.FindUser(UserName, (name, model) =>
-            {
-                login.userInfo = UserInfo.GetInfoByModel(model);
-                found = true;
-            });
-            FrameLoop.RunUntil(() => found, 5f);
-            GameObject managers = new GameObject("GameManager");
-            managers.AddComponent<BackpackInfoMangager>();
-            managers.AddComponent<BoxInfoManager>();
-            managers.AddComponent<DiamondCardManager>();
-            managers.AddComponent<CommodityManager>();
-            managers.AddComponent<ActivityInfoManager>();
-            UnityEngine.Object.DontDestroyOnLoad(managers);
-            FrameLoop.RunUntil(() => login.isBackpackInited && login.isBoxInited && login.isMarketInited, 10f);
-
-            FrameLoop.RegisterScene("MainUIScene", BuildHome);
-            FrameLoop.LoadScene("MainUIScene");
-            FrameLoop.Step();
+            Dictionary<string, object> role = new Dictionary<string, object>();
+            role["userName"] = UserName;
+            role["id"] = 1001L;
+            role["level"] = 1L;
+            role["grade"] = 1L;
+            BmobStore.Current.Insert("RoleInfo", role);
+            World.StartAtHome();
         }
 
-        // The home scene's roots that the shop panels reach: UI Root, UIManagers, prompts and texts.
-        static void BuildHome()
+        // An item row of the player: BackpackInfo, or BoxInfo for keys.
+        public static void Own(string table, int id, int count)
         {
-            GameObject root = Host.Scenes.Make("UI Root", null, typeof(UIRoot));
-            GameObject cam = Host.Scenes.Make("Camera", root.transform, typeof(Camera), typeof(UICamera));
-            cam.tag = "MainCamera";
-            cam.SetActive(true);
-            Host.Scenes.Make("UIManagers", root.transform, typeof(UIManagers)).SetActive(true);
-            string[] views = { "PopupInfo", "PopupText", "HelpPanel" };
-            foreach (string view in views)
+            Dictionary<string, object> row = new Dictionary<string, object>();
+            row[table == "BoxInfo" ? "userName" : "username"] = UserName;
+            row["id"] = (long)id;
+            row["count"] = (long)count;
+            if (table == "BoxInfo")
             {
-                GameObject go = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/MainUI/" + view) as GameObject, root.transform);
-                go.name = view;
+                row["type"] = 0L;
             }
-            root.SetActive(true);
-            PopupInfo.Instance.PopupInfoHide();
+            BmobStore.Current.Insert(table, row);
         }
 
         public static UserInfo User
@@ -108,8 +77,18 @@ namespace Game.Tests
             return -1;
         }
 
+        // The count column of an item's row (-1 when there is none).
+        public static long Count(string table, int id)
+        {
+            return Column(table, "count", r => Convert.ToInt64(r["id"]) == id);
+        }
+
         public static void Click(string path)
         {
+            if (Host.Commands.Find(path) == null)
+            {
+                throw new InvalidOperationException("no active object " + path);
+            }
             Host.Commands.Click(path, System.IO.TextWriter.Null);
             FrameLoop.Step();
         }

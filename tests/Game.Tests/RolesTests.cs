@@ -33,7 +33,6 @@ namespace Game.Tests
             Assert.True(FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "MainUIScene" && UIManagers.Instance != null, 120f));
             FrameLoop.Run(3f);
             Transform uiRoot = GameObject.Find("UI Root").transform;
-            Object.Instantiate(Resources.Load("Prefabs/MainUI/BuyGoodsPopup"), uiRoot).name = "BuyGoodsPopup";
             // The main scene's UIInfo creates the screens (the pet and instrument managers load their data);
             // the shop screen's market index is built after the first inventory transfer as in the game.
             UIManager.Instance.SetVisible("UIScene_Market", false);

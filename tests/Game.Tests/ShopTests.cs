@@ -57,13 +57,15 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
+                // The start refills the stamina that regenerated while away (to 30).
                 Home.Enter(0, 25, 3);
+                Assert.Equal(30, Home.User.physical);
                 UIManagers.Instance.OpenUI(UIType.BuyPhysicalPopup);
                 FrameLoop.Run(1f);
                 Home.Click("UI Root/UIManagers/BuyPhysicalPopup(Clone)/BuyPhysical/BuyPhysicalInfo/BuyPhysicalBuyBtn");
-                Assert.True(FrameLoop.RunUntil(() => Home.User.physical == 33, 5f));
+                Assert.True(FrameLoop.RunUntil(() => Home.User.physical == 60, 5f));
                 Assert.Equal(5, Home.User.diamond);
-                Assert.Equal(33L, (long)Home.UserRow()["physical"]);
+                Assert.Equal(60L, (long)Home.UserRow()["physical"]);
                 Assert.Equal(5L, (long)Home.UserRow()["diamond"]);
 
             }
@@ -80,7 +82,7 @@ namespace Game.Tests
                 Home.Click("UI Root/UIManagers/BuyPhysicalPopup(Clone)/BuyPhysical/BuyPhysicalInfo/BuyPhysicalBuyBtn");
                 FrameLoop.Run(2f);
                 Assert.Equal("钻石不足", World.Label("UI Root/PopupInfo/Popup/PopupName"));
-                Assert.Equal(3L, (long)Home.UserRow()["physical"]);
+                Assert.Equal(30L, (long)Home.UserRow()["physical"]);
                 Assert.Equal(5L, (long)Home.UserRow()["diamond"]);
             }
         }
