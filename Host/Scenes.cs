@@ -120,9 +120,11 @@ namespace Host
             View("PopupText", root);
             View("PopupInfo", root);
             View("BuyGoodsPopup", root);
-            View("FourPackagePopup", root);
+            GameObject packs = View("FourPackagePopup", root);
             Make("JumpScenes", root, typeof(JumpScenes)).SetActive(true);
             uiRoot.SetActive(true);
+            // The pack popup wakes with the scene, then waits hidden until a pack is bought.
+            packs.SetActive(false);
         }
 
         // The battle: the UI manager (it opens the fight menu and the result panels), the debug overlay,

@@ -154,5 +154,58 @@ namespace Game.Tests
                 Assert.Contains("宝箱不足", Texts());
             }
         }
+            const string Blend = "_UIManager/UIScene_PropertyBlend/PanelContainer/PropBlendContainer/ScrollRoot/Grid/BlendItem(Clone)/";
+
+        // From the backpack cell of the product through its detail to the crafting screen.
+        static void OpenCrafting(int product)
+        {
+            OpenBag();
+            Object.FindObjectsOfType<ItemManager>().Single(i => i.InventoryItem.Id == product).gameObject.SendMessage("OnClick");
+            FrameLoop.Run(0.5f);
+            Home.Click("_UIManager/UIScene_InventoryProperty/PanelContainer/_blendButton");
+            FrameLoop.Run(0.5f);
+            SocialPlayer.NoErrors();
+        }
+
+        [Fact]
+        public void MaterialsAreCraftedIntoTheProduct()
+        {
+            using (World world = new World())
+            {
+                Home.Own("BackpackInfo", 603001, 1);
+                Home.Own("BackpackInfo", 603002, 6);
+                Home.Enter(0, 0);
+                OpenCrafting(603001);
+                Assert.Null(GameObject.Find("_UIManager/UIScene_InventoryProperty"));
+                Assert.Equal("6/5", World.Label(Blend + "Grid/Need1/_needCountValue"));
+                Assert.Equal("X 1", World.Label(Blend + "ItemBlend/_countValue"));
+
+                Home.Click(Blend + "_blendButton");
+                FrameLoop.Run(1f);
+                SocialPlayer.NoErrors();
+                Assert.Equal(2L, Home.Count("BackpackInfo", 603001));
+                Assert.Equal(1L, Home.Count("BackpackInfo", 603002));
+                Assert.Equal("X 2", World.Label(Blend + "ItemBlend/_countValue"));
+                Assert.Equal("1/5", World.Label(Blend + "Grid/Need1/_needCountValue"));
+                Assert.NotNull(GameObject.Find(Blend + "_blendButton/_lock"));
+            }
+        }
+
+        [Fact]
+        public void TooFewMaterialsCraftNothing()
+        {
+            using (World world = new World())
+            {
+                Home.Own("BackpackInfo", 603001, 1);
+                Home.Own("BackpackInfo", 603002, 3);
+                Home.Enter(0, 0);
+                OpenCrafting(603001);
+                Assert.Equal("3/5", World.Label(Blend + "Grid/Need1/_needCountValue"));
+                Home.Click(Blend + "_blendButton");
+                FrameLoop.Run(1f);
+                Assert.Equal(1L, Home.Count("BackpackInfo", 603001));
+                Assert.Equal(3L, Home.Count("BackpackInfo", 603002));
+            }
+        }
     }
 }
