@@ -118,15 +118,18 @@ namespace Host
             View("HelpPanel", root);
             View("JFPanelUI", root);
             View("PopupText", root);
-            // The role and pet on the home screen, the role purchase popup, and UIInfo, which creates
-            // the role, pet, instrument, shop and popup screens (hidden) once the scene runs.
+            // The role and pet on the home screen, the purchase popups, and UIInfo, which creates the
+            // role, pet, instrument, shop and popup screens (hidden) once the scene runs.
             View("BodiPanel", root);
             View("BuyGoodsPopup", root);
             Make("UIInfo", root, typeof(UIInfo)).SetActive(true);
             GameObject prompt = View("PopupInfo", root);
+            GameObject packs = View("FourPackagePopup", root);
             Make("JumpScenes", root, typeof(JumpScenes)).SetActive(true);
             uiRoot.SetActive(true);
+            // The prompt and the pack popup wake with the scene, then wait hidden until they are needed.
             prompt.SetActive(false);
+            packs.SetActive(false);
         }
 
         // The battle: the UI manager (it opens the fight menu and the result panels), the debug overlay,
