@@ -120,7 +120,7 @@ namespace Game.Tests
                 Assert.False(Shown(panel, "Level/C"));
                 Assert.Equal("分数达到300", Songs.Text(panel, "Info/StarInfoPanel/Star1"));
                 Assert.True(Shown(panel, "Info/StarInfoPanel/Star1/Sprite") && Shown(panel, "Info/StarInfoPanel/Star2/Sprite") && Shown(panel, "Info/StarInfoPanel/Star3/Sprite"));
-                Assert.Equal("key_tong", panel.transform.Find("Info/NormalInfo/AwardList/awardGrid").GetChild(0).name);
+                Assert.Equal("tongyaoshi", panel.transform.Find("Info/NormalInfo/AwardList/awardGrid").GetChild(0).name);
 
                 Dictionary<string, object> song = Row("SongUserInfo", user, 1);
                 Assert.Equal(400, Convert.ToInt32(song["userRecord"]));
