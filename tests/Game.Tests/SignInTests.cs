@@ -83,9 +83,6 @@ namespace Game.Tests
             using (World world = new World())
             {
                 RolesTests.LogIn(world, 0, 40);
-                GameObject info = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/MainUI/PopupInfo"), GameObject.Find("UI Root").transform);
-                info.name = "PopupInfo";
-                PopupInfo.Instance.PopupInfoHide();
                 PlayerManager.isSign = false;
                 UIManagers.Instance.OpenUI(UIType.SignRewardPopup);
                 FrameLoop.Run(1f);

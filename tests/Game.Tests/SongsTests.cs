@@ -36,7 +36,6 @@ namespace Game.Tests
             bool home = FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "MainUIScene" && Object.FindObjectOfType<ManiInterfaceUI>() != null, 120f);
             Assert.True(home);
             FrameLoop.Run(2f);
-            Host.Scenes.View("PopupInfo", GameObject.Find("UI Root").transform);
             FrameLoop.Errors.Clear();
         }
 

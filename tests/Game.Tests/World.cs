@@ -23,6 +23,7 @@ namespace Game.Tests
             BmobStore.Reset();
             ForgetDestroyedSingletons();
             PlayerManager.isShow = true;
+            UnityEngine.Random.InitState(0);
             Debug.Quiet = true;
         }
 
