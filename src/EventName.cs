@@ -59,6 +59,6 @@ public class EventName
     /// <summary>
     /// great变perfec
     /// </summary>
-    public static readonly string FIGHT_GREAT_TO_PERFEC = "FIGHT_MISS_TO_PERFEC";
+    public static readonly string FIGHT_GREAT_TO_PERFEC = "FIGHT_GREAT_TO_PERFEC";
 
 }

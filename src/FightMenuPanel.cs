@@ -111,6 +111,40 @@ public class FightMenuPanel : UIBaseMono
             animator.Rebind();
             animator.Play("StartLayer2");
         }
+        if (OffersBuffShop())
+        {
+            // The buff shop pauses the start until its Ready (or Close) button.
+            UIManagers.Instance.OpenUI(UIType.payPanel);
+        }
+    }
+
+    /// <summary>
+    /// The buff shop opens before the start for a player who holds a permanent buff (101001 score,
+    /// 101002 hit points, 101003 gold) or has diamonds to buy one.
+    /// </summary>
+    static bool OffersBuffShop()
+    {
+        if (LoginManager.Instance == null || LoginManager.Instance.userInfo == null)
+        {
+            return false;
+        }
+        if (LoginManager.Instance.userInfo.diamond > 0)
+        {
+            return true;
+        }
+        if (BackpackInfoMangager.Instance == null)
+        {
+            return false;
+        }
+        for (int id = 101001; id <= 101003; id++)
+        {
+            BackpackInfo info = BackpackInfoMangager.Instance.GetBackpackInfo(id);
+            if (info != null && info.count > 0)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     void Update()

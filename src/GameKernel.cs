@@ -65,7 +65,16 @@ public class GameKernel
         }
     }
 
-    public void AddWholeGold(int num) { wholeGold += num; }
+    public void AddWholeGold(int num)
+    {
+        // The permanent gold buff raises the gold gathered while the stage plays; the result
+        // screen adds its own bonus once the stage is over.
+        if (ForeverBuffDelegateManager.Instance.GoldAdditionForeverBuffHandle != null && !FormulaBase.StageBattleComponent.Instance.IsGameEnd())
+        {
+            num = ForeverBuffDelegateManager.Instance.GoldAdditionForeverBuffHandle(num);
+        }
+        wholeGold += num;
+    }
     public void SetWholeGold(int num) { wholeGold = num; }
 
     public int GetWholeGold()

@@ -21,9 +21,10 @@ public class GirlManager
     }
 
     /// <summary>
-    /// Highest star level of a pet.
+    /// Stars the equipped pet needs for its skill to work in the battle: the top row of the pets'
+    /// star tables (PetStar_*).
     /// </summary>
-    public static int petStarLimit = 5;
+    public static int petStarLimit = 2;
 
     public GameObject[] Girls = new GameObject[0];
 

@@ -69,7 +69,7 @@ public class SkillInfo
             //2.本局GERAT判定视为PERFECT
         else if (this.skillType == 2)
         {
-            SkillProperty.isMissToPerfec = true;
+            SkillProperty.isGREATToPerfec = true;
             //事件监听： 从SkillManage.EventHandle往这里传事件
             EventProtocol.dispatcher.addEventListener(EventName.FIGHT_GREAT_TO_PERFEC, EventHandle);
         }
@@ -214,7 +214,7 @@ public class SkillInfo
             //2段后
         else if (skillType == 2)
         {
-            SkillProperty.isMissToPerfec = false;
+            SkillProperty.isGREATToPerfec = false;
             EventProtocol.dispatcher.removeEventListener(EventName.FIGHT_GREAT_TO_PERFEC, EventHandle);
         }
             //3

@@ -44,6 +44,13 @@ public class SkillManager : MonoBehaviour
 		EventProtocol.dispatcher.addEventListener (EventName.FIGHT_START, EventHandle);
 	}
 
+	// The battle scene goes: its skills end and it stops waiting for the fight's start.
+	private void OnDestroy ()
+	{
+		EventProtocol.dispatcher.removeEventListener (EventName.FIGHT_START, EventHandle);
+		Destory ();
+	}
+
 	//方法执行：事件回调
 	private void EventHandle (UEvent uEvent)
 	{

@@ -138,6 +138,10 @@ namespace FormulaBase
             GameKernel.Instance.mTempMaxPerfectCombo = 0;
             GameKernel.IsLastComboPerfect = false;
             BattleRoleAttributeComponent.Instance.Revive(false);
+            // Permanent buffs last one play: the buff shop adds them again before the start.
+            ForeverBuffDelegateManager.Instance.ClearAllEvent();
+            coinAddition = 0f;
+            propAddition = 0f;
             Time.timeScale = 1f;
             FixUpdateTimer.ResumeTimer();
             Debug.Log("StageBattleComponent>> enter stage " + id + " (" + stageMode + "), notes " + musicData.Count);

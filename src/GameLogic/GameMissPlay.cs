@@ -30,11 +30,20 @@ namespace GameLogic
         }
 
         /// <summary>
-        /// The note idx passed unhit. False while invincible (nothing counted); else the miss is
-        /// counted, the girl loses hit points, and the stage fails when she is down.
+        /// The note idx passed unhit. False while invincible (nothing counted) or when the pet's skill
+        /// turns misses into perfects; else the miss is counted, the girl loses hit points, and the
+        /// stage fails when she is down.
         /// </summary>
         public bool MissResult(int idx)
         {
+            if (SkillProperty.isMissToPerfec)
+            {
+                // The pet's skill takes the note as a perfect hit.
+                EventProtocol.dispatcher.dispatchEvent(new UEvent(EventName.FIGHT_MISS_TO_PERFEC, idx), this);
+                GameGlobal.gGameTouchPlay.TouchResult(idx, GameTouchPlay.RESULT_PERFECT, 0);
+                GameGlobal.gGameTouchPlay.PlayComboPhaser(GameTouchPlay.RESULT_PERFECT, false);
+                return false;
+            }
             GameGlobal.gGameTouchPlay.BreakCombo();
             if (GameGlobal.gGameMusic.GetMusicTime() < invincibleUntil)
             {

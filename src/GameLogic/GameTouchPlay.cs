@@ -114,6 +114,11 @@ namespace GameLogic
                     continue;
                 }
                 uint result = Judge(md.nodeData, distance);
+                if (result == RESULT_GREAT && SkillProperty.isGREATToPerfec)
+                {
+                    result = RESULT_PERFECT;
+                    EventProtocol.dispatcher.dispatchEvent(new UEvent(EventName.FIGHT_GREAT_TO_PERFEC, i), this);
+                }
                 GameGlobal.gGameMusic.SetJudged(i);
                 TouchResult(i, result, md.nodeData.actType);
                 PlayComboPhaser(result, false);
@@ -152,7 +157,11 @@ namespace GameLogic
             {
                 return;
             }
-            int score = Mathf.RoundToInt(SCORES[result] * GameKernel.Instance.scoreAddition);
+            int score = Mathf.RoundToInt(SCORES[result] * GameKernel.Instance.scoreAddition * (float)SkillProperty.addScorePercent);
+            if (ForeverBuffDelegateManager.Instance.ScoreAdditionForeverBuffHandle != null)
+            {
+                score = ForeverBuffDelegateManager.Instance.ScoreAdditionForeverBuffHandle(score);
+            }
             GameKernel.Instance.AddWholeScore(score);
             GameKernel.Instance.AddWholeHit(1);
             if (CharBehaviour.GirlInstance != null)

@@ -158,7 +158,8 @@ namespace Game.Tests
         }
         const string Pay = "UI Root/UIManagers/payPanel(Clone)/";
 
-        // The buff shop as it opens over the battle before the start, with this many diamonds.
+        // The buff shop as it opens by itself over the battle before the start, with this many
+        // diamonds; it holds the start.
         static UserInfo OpenBuffShop(int diamond)
         {
             UserInfo user = World.StartAtHome();
@@ -166,10 +167,10 @@ namespace Game.Tests
             StageBattleComponent.Instance.SetStageId(1);
             StageBattleComponent.Instance.SetStageMode(StageMode.Free, -1);
             StageBattleComponent.Instance.Enter(1);
-            Assert.True(FrameLoop.RunUntil(() => FightMenuPanel.Instance != null, 10f));
-            UIManagers.Instance.OpenUI(UIType.payPanel);
-            FrameLoop.Step();
+            Assert.True(FrameLoop.RunUntil(() => GameObject.Find(Pay + "ReadyBtn") != null, 10f));
             Assert.Equal(0f, Time.timeScale);
+            FrameLoop.Run(3f);
+            Assert.False(GameGlobal.gGameMusic.IsRunning());
             return user;
         }
 
@@ -206,6 +207,51 @@ namespace Game.Tests
                 Assert.Equal(0L, Backpack(101002));
                 Assert.Equal("PowerRes", GameObject.Find("UI Root/UIManagers/FightMenuPanel(Clone)/Buffs/Buff1/Sprite").GetComponent<UISprite>().spriteName);
                 Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.IsRunning(), 10f));
+            }
+        }
+
+        [Fact]
+        public void AHeldGoldBuffAndABoughtScoreBuffRaiseTheGoldAndTheScore()
+        {
+            using (new World())
+            {
+                BmobStore.Current.Insert("BackpackInfo", new System.Collections.Generic.Dictionary<string, object>
+                {
+                    { "username", "device-1" }, { "id", 101003L }, { "count", 1L },
+                });
+                OpenBuffShop(5);
+                Click(Pay + "Tools/AddGoldAdditionForeverBuff");
+                Click(Pay + "Tools/AddScoreAdditionForeverBuff");
+                Click(Pay + "BuyConfirmPanel/BuyConfirmBtn");
+                FrameLoop.Run(1f);
+                Assert.Equal(0L, UserField("diamond"));
+                Click(Pay + "ReadyBtn");
+                Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.IsRunning(), 10f));
+                FrameLoop.Run(1f);
+                Assert.Equal(0L, Backpack(101001));
+                Assert.Equal(0L, Backpack(101003));
+
+                // Four perfects: 100 points each raised by 10%, 5 gold each doubled.
+                foreach (decimal at in new[] { 2.97m, 4.97m, 6.97m, 8.97m })
+                {
+                    Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.GetMusicTime() >= at, 10f));
+                    Input.PressKey(KeyCode.Space);
+                    FrameLoop.Step();
+                }
+                Assert.Equal(4, GameKernel.Instance.GetWholePerfect());
+                Assert.Equal(440, GameKernel.Instance.GetWholeScore());
+                Assert.Equal(40, GameKernel.Instance.GetWholeGold());
+                Assert.Equal("", string.Join("\n", FrameLoop.Errors));
+            }
+        }
+
+        [Fact]
+        public void APlayerWithNothingToTakeOrBuyStartsWithoutTheShop()
+        {
+            using (new World())
+            {
+                EnterStage();
+                Assert.Null(GameObject.Find("UI Root/UIManagers/payPanel(Clone)"));
             }
         }
 
