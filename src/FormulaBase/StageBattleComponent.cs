@@ -159,7 +159,8 @@ namespace FormulaBase
         }
 
         /// <summary>
-        /// The music is over with the girl standing: the stage-clear banner, then the result panel.
+        /// The music is over with the girl standing: the stage-clear banner, then the result panel, or
+        /// in Pass and Occupy modes the fail panel when the score falls short of the slot's target.
         /// </summary>
         public void OnMusicEnd()
         {
@@ -177,7 +178,27 @@ namespace FormulaBase
             {
                 endPanelObj.SetActive(true);
             }
-            UIManagers.Instance.OpenUI(UIType.SuccessPanel);
+            UIManagers.Instance.OpenUI(IsFightSongFailed() ? UIType.OccupyFailPanel : UIType.SuccessPanel);
+        }
+
+        /// <summary>
+        /// The target as OccupyFailPanel shows it: in Occupy mode the holder's score, which must be
+        /// beaten; otherwise (Pass mode, or a slot nobody holds) the slot's pass score, which must be reached.
+        /// </summary>
+        private bool IsFightSongFailed()
+        {
+            if (stageMode != StageMode.Pass && stageMode != StageMode.Occupy)
+            {
+                return false;
+            }
+            int score = GameKernel.Instance.GetWholeScore();
+            FightSongInfo holder = stageMode == StageMode.Occupy ? FightSongManager.Instance.GetFightSong(currentFightId) : null;
+            if (holder != null)
+            {
+                return score <= holder.score;
+            }
+            FightSongInfoLocal local = FightSongManager.Instance.GetFightSongLocal(currentFightId);
+            return local != null && score < local.passScore;
         }
 
         /// <summary>

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using cn.bmob.api;
 using cn.bmob.io;
 using FormulaBase;
@@ -35,7 +34,6 @@ namespace Game.Tests
             FightSongManager.isFSGoto = false;
             FightSongManager.nowRegion = 3;
             World.StartAtHome();
-            HomeWithRoleScreens();
             Assert.True(FrameLoop.RunUntil(() => Row("FightSongUser", Me, 57) != null, 10f));
             if (passed)
             {
@@ -50,24 +48,6 @@ namespace Game.Tests
             }
             FightSongManager.Instance.GetAllFightSongInfoByCloud(() => FightSongManager.Instance.GetAllFightSongUserInfoByCloud());
             FrameLoop.Run(1f);
-        }
-
-        // The game's home scene also holds the role screens (UIInfo makes them, hidden): the slots read their
-        // holders' roles from CharUpdateManager on the role screen. The host's home builder does not make them.
-        static void HomeWithRoleScreens()
-        {
-            MethodInfo build = typeof(Host.Scenes).GetMethod("BuildMainUIScene", BindingFlags.NonPublic | BindingFlags.Static);
-            FrameLoop.RegisterScene("MainUIScene", () =>
-            {
-                build.Invoke(null, null);
-                RoleScreens();
-            });
-            RoleScreens();
-        }
-
-        static void RoleScreens()
-        {
-            DevelopEngine.MonoSingleton<UIManager>.Instance.GetUI<CharUpdateManager>(UIName.RoleSystem);
         }
 
         static void OpenMode()
@@ -126,6 +106,26 @@ namespace Game.Tests
             FrameLoop.Run(1f);
             Assert.True(FightSongModePopup.Instance.gameObject.activeInHierarchy);
             Assert.False(FightSongManager.isFSGoto);
+            SocialPlayer.NoErrors();
+        }
+
+        // The result screen after its opening animation (it makes the mode's calls as it shows its info).
+        static SuccessPanel Result()
+        {
+            FrameLoop.Run(6f);
+            Assert.Null(OccupyFailPanel.Instance);
+            Assert.True(SuccessPanel.Instance != null && SuccessPanel.Instance.gameObject.activeInHierarchy);
+            SocialPlayer.NoErrors();
+            return SuccessPanel.Instance;
+        }
+
+        static OccupyFailPanel Failed()
+        {
+            FrameLoop.Run(3f);
+            Assert.Null(SuccessPanel.Instance);
+            Assert.True(OccupyFailPanel.Instance != null && OccupyFailPanel.Instance.gameObject.activeInHierarchy);
+            SocialPlayer.NoErrors();
+            return OccupyFailPanel.Instance;
         }
 
         [Fact]
@@ -173,17 +173,35 @@ namespace Game.Tests
                 Click(Slot(57));
                 Battle("ScoreAndPrestigeInit/PassThroughBtn", StageMode.Pass, true);
                 Assert.Equal(25, LoginManager.Instance.userInfo.physical);
+                long prestige = Convert.ToInt64(Home.UserRow()["prestige"]);
 
-                // What the result screen does in Pass mode.
-                FightSongManager.Instance.PassFightSong(StageBattleComponent.Instance.currentFightId);
+                SuccessPanel panel = Result();
+                Assert.Equal("100", Songs.Text(panel, "Info/PassInfo/targetScore"));
+                Assert.Equal("10", Songs.Text(panel, "Info/PassInfo/Award/prestigeLabel"));
                 Assert.True(FrameLoop.RunUntil(() => Row("FightSongUser", Me, 56) != null, 10f));
                 Assert.Equal(true, Row("FightSongUser", Me, 57)["isPass"]);
                 Assert.Equal(false, Row("FightSongUser", Me, 56)["isPass"]);
+                Assert.Equal(prestige + 10, Convert.ToInt64(Home.UserRow()["prestige"]));
 
-                BackToMode(() => StageBattleComponent.Instance.Exit("MainUIScene"));
+                BackToMode(() => Songs.Click(panel, "ContinueBtn"));
                 Assert.False(Slot(56).transform.Find("LockBig").gameObject.activeSelf);
                 Assert.True(Slot(55).transform.Find("LockBig").gameObject.activeSelf);
-                SocialPlayer.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void PassBelowTheTargetShowsTheFailPanel()
+        {
+            using (new World())
+            {
+                Start(false, 0);
+                OpenMode();
+                Click(Slot(57));
+                Battle("ScoreAndPrestigeInit/PassThroughBtn", StageMode.Pass, false);
+                OccupyFailPanel panel = Failed();
+                Assert.Equal("100", panel.targetScoreLabel.text);
+                Assert.Equal(false, Row("FightSongUser", Me, 57)["isPass"]);
+                Assert.Null(Row("FightSongUser", Me, 56));
             }
         }
 
@@ -198,20 +216,19 @@ namespace Game.Tests
                 Assert.Equal("抢占", Text("UserSeizeInit/SeizeBtn/Label"));
                 Battle("UserSeizeInit/SeizeBtn", StageMode.Occupy, true);
 
-                // What the result screen does in Occupy mode, with the battle's score.
-                bool? taken = null;
-                FightSongManager.Instance.OccupyFightSong(57, GameKernel.Instance.GetWholeScore(), ok => taken = ok);
-                Assert.True(FrameLoop.RunUntil(() => taken.HasValue, 10f));
-                Assert.True(taken.Value);
+                SuccessPanel panel = Result();
+                Assert.Equal("50", Songs.Text(panel, "Info/OccupyInfo/occupyScore"));
+                Assert.True(FrameLoop.RunUntil(() => LoginManager.Instance.userInfo.currentFightSongId == 57, 10f));
                 Dictionary<string, object> place = BmobStore.Current.Table("FightSong").Single();
                 Assert.Equal(Me, place["userName"]);
                 Assert.Equal(400L, Convert.ToInt64(place["score"]));
                 Assert.Equal(true, Row("FightSongUser", Me, 57)["isOccupy"]);
                 Assert.Equal(false, Row("FightSongUser", "rival", 57)["isOccupy"]);
                 Assert.Equal(true, Row("FightSongUser", "rival", 57)["isRobbed"]);
-                Assert.True(FrameLoop.RunUntil(() => LoginManager.Instance.userInfo.currentFightSongId == 57, 10f));
                 Assert.Equal(57L, Convert.ToInt64(Home.UserRow()["currentFightSongId"]));
-                SocialPlayer.NoErrors();
+
+                BackToMode(() => Songs.Click(panel, "ContinueBtn"));
+                Assert.Equal(LoginManager.Instance.userInfo.nickName, Slot(57).transform.Find("UserInfoBg/UserName").GetComponent<UILabel>().text);
             }
         }
 
@@ -220,36 +237,31 @@ namespace Game.Tests
         {
             using (new World())
             {
-                Start(true, 50);
-                // The rival scored 500 meanwhile; the client still knows 50, the server decides.
-                BmobStore.Current.Merge("FightSong", (string)BmobStore.Current.Table("FightSong")[0]["objectId"], new Dictionary<string, object> { { "score", 500L } });
+                Start(true, 500);
                 OpenMode();
                 Click(Slot(57));
                 Battle("UserSeizeInit/SeizeBtn", StageMode.Occupy, true);
 
-                bool? taken = null;
-                FightSongManager.Instance.OccupyFightSong(57, GameKernel.Instance.GetWholeScore(), ok => taken = ok);
-                Assert.True(FrameLoop.RunUntil(() => taken.HasValue, 10f));
-                Assert.False(taken.Value);
-                Assert.Equal("rival", BmobStore.Current.Table("FightSong")[0]["userName"]);
-                Assert.Equal(true, Row("FightSongUser", "rival", 57)["isOccupy"]);
+                // 400 does not beat the holder's 500: the fail panel, and the slot stays the holder's.
+                OccupyFailPanel panel = Failed();
+                Assert.Equal("57号区域", panel.danceId2.text);
+                Assert.Equal("500", panel.targetScoreLabel.text);
+                Assert.Equal("400", panel.scoreLabel.text);
+                Assert.Equal("rival", BmobStore.Current.Table("FightSong").Single()["userName"]);
                 Assert.Equal(false, Row("FightSongUser", Me, 57)["isOccupy"]);
                 Assert.Equal(0L, Convert.ToInt64(Home.UserRow()["currentFightSongId"]));
 
-                // The fail panel: retry costs stamina and plays again; back returns to the mode.
-                UIManagers.Instance.OpenUI(UIType.OccupyFailPanel);
-                FrameLoop.Run(1f);
-                Assert.Equal("57号区域", OccupyFailPanel.Instance.danceId2.text);
-                Assert.Equal("50", OccupyFailPanel.Instance.targetScoreLabel.text);
-                Click(OccupyFailPanel.Instance.continueBtn);
+                // Retry costs stamina and plays again; back returns to the mode.
+                Click(panel.continueBtn);
                 Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.IsRunning() && !StageBattleComponent.Instance.IsGameEnd(), 10f));
                 Assert.Equal(20, LoginManager.Instance.userInfo.physical);
+                Assert.Equal(20L, Convert.ToInt64(Home.UserRow()["physical"]));
                 Assert.True(FrameLoop.RunUntil(() => StageBattleComponent.Instance.IsGameEnd(), 30f));
-                UIManagers.Instance.OpenUI(UIType.OccupyFailPanel);
-                FrameLoop.Run(1f);
-                BackToMode(() => Click(OccupyFailPanel.Instance.backBtn));
+                panel = Failed();
+                Assert.Equal("0", panel.scoreLabel.text);
+                BackToMode(() => Click(panel.backBtn));
                 Assert.Equal("对手", Slot(57).transform.Find("UserInfoBg/UserName").GetComponent<UILabel>().text);
-                SocialPlayer.NoErrors();
+                Assert.Equal("rival", BmobStore.Current.Table("FightSong").Single()["userName"]);
             }
         }
 
