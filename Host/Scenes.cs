@@ -154,6 +154,7 @@ namespace Host
             GameObject effects = Make("EffectManager", stage.transform, typeof(EffectManager));
             Make("atkEffectParent", effects.transform).SetActive(true);
             effects.SetActive(true);
+            Make("Weather", stage.transform, typeof(WeatherBehaviour)).SetActive(true);
             GameLogic.GameSceneManager manager = stage.GetComponent<GameLogic.GameSceneManager>();
             manager.SecneObject = stage;
             manager.nodeRoot = nodes.transform;

@@ -137,6 +137,8 @@ namespace FormulaBase
             GameKernel.Instance.InitRankTable();
             GameKernel.Instance.mTempMaxPerfectCombo = 0;
             GameKernel.IsLastComboPerfect = false;
+            // Timed buffs of an earlier battle end with it.
+            TimingBuffDelegateManager.Instance.ClearAllEvent();
             BattleRoleAttributeComponent.Instance.Revive(false);
             Time.timeScale = 1f;
             FixUpdateTimer.ResumeTimer();

@@ -153,11 +153,23 @@ namespace GameLogic
                 return;
             }
             int score = Mathf.RoundToInt(SCORES[result] * GameKernel.Instance.scoreAddition);
+            // A score bottle's timed buff multiplies the hit's score while it lasts.
+            if (TimingBuffDelegateManager.Instance.ScoreAdditionTimingBuffHandle != null)
+            {
+                score = TimingBuffDelegateManager.Instance.ScoreAdditionTimingBuffHandle(score);
+            }
             GameKernel.Instance.AddWholeScore(score);
             GameKernel.Instance.AddWholeHit(1);
+            int perfects = GameKernel.Instance.GetWholePerfect();
             if (CharBehaviour.GirlInstance != null)
             {
                 CharBehaviour.GirlInstance.ShowLabel(result);
+            }
+            // The label counted a perfect (an attack bottle's buff raises a great to one): the
+            // fever gauge fills.
+            if (GameKernel.Instance.GetWholePerfect() > perfects)
+            {
+                EventProtocol.dispatcher.dispatchEvent(new UEvent(EventName.FIGHT_PERFEC, null), this);
             }
         }
 
