@@ -78,6 +78,39 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void ACoolOnABottleGivesNoBuff()
+        {
+            using (new World())
+            {
+                EnterStage(18);
+                PressAt(2.78m);
+                Assert.Equal(1, GameKernel.Instance.GetWholeBad());
+                Assert.Null(Row(1));
+                PressAt(4.97m);
+                Assert.Equal(120, GameKernel.Instance.GetWholeScore());
+            }
+        }
+
+        [Fact]
+        public void ARestartEndsTheTimedBuffs()
+        {
+            using (new World())
+            {
+                EnterStage(18);
+                PressAt(2.97m);
+                Assert.Equal("分数加成", Row(1));
+                Host.Commands.Click(Menu + "PauseBtn", System.IO.TextWriter.Null);
+                FrameLoop.Step();
+                Host.Commands.Click("UI Root/UIManagers/PausePanel(Clone)/Restart", System.IO.TextWriter.Null);
+                Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.IsRunning() && GameGlobal.gGameMusic.GetMusicTime() < 1m, 10f));
+                Assert.Null(Row(1));
+                PressAt(2.97m);
+                PressAt(4.97m);
+                Assert.Equal(600, GameKernel.Instance.GetWholeScore());
+            }
+        }
+
         // Stage 19, the teaching stage: a teacher note at 3 s, then notes at 5 and 7.
         [Fact]
         public void TheTeacherNoteStartsTheTeachingStage()
