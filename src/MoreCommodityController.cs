@@ -121,7 +121,7 @@ public class MoreCommodityController : MonoBehaviour
         foreach (int i in MarketManager.Instance.tagMarketInfo[m_marketInfo.tag])
         {
             MarketInfo marketInfo = MarketManager.Instance.m_marketInfo[i];
-            foreach (CommodityInfo j in saleItem.Keys)
+            foreach (CommodityInfo j in new List<CommodityInfo>(saleItem.Keys))
             {
                 if (j.cargoId == marketInfo.cargoId)
                 {
@@ -135,7 +135,7 @@ public class MoreCommodityController : MonoBehaviour
             foreach (int i in MarketManager.Instance.tagMarketInfo[1])
             {
                 MarketInfo marketInfo = MarketManager.Instance.m_marketInfo[i];
-                foreach (CommodityInfo j in saleItem.Keys)
+                foreach (CommodityInfo j in new List<CommodityInfo>(saleItem.Keys))
                 {
                     if (j.cargoId == marketInfo.cargoId)
                     {
