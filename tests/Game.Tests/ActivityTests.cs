@@ -19,7 +19,8 @@ namespace Game.Tests
             return d;
         }
 
-        // An activity row as the admin console's activity panel writes it, open from yesterday for a month.
+        // An activity row as the admin console's activity panel writes it, open from yesterday for a month;
+        // like the panel, it replaces the row already held under that id.
         static void Activity(int id, string name, string content)
         {
             Dictionary<string, object> row = new Dictionary<string, object>();
@@ -29,6 +30,12 @@ namespace Game.Tests
             row["describe"] = name;
             row["beginTime"] = Date(DateTime.Now.AddDays(-1));
             row["endTime"] = Date(DateTime.Now.AddDays(30));
+            Dictionary<string, object> held = BmobStore.Current.Table("ActivityInfo").FirstOrDefault(r => Convert.ToInt32(r["id"]) == id);
+            if (held != null)
+            {
+                BmobStore.Current.Merge("ActivityInfo", (string)held["objectId"], row);
+                return;
+            }
             BmobStore.Current.Insert("ActivityInfo", row);
         }
 
@@ -54,6 +61,26 @@ namespace Game.Tests
         {
             Dictionary<string, object> row = BmobStore.Current.Table("ActivityUserInfo").SingleOrDefault(r => Convert.ToInt32(r["activityId"]) == activity);
             return row == null ? null : (string)row["itemsGot"];
+        }
+
+        [Fact]
+        public void OnAFreshInstallTheSeededActivitiesOpenFromTheHomeScreen()
+        {
+            using (World world = new World())
+            {
+                World.StartAtHome();
+                Open();
+                Assert.Equal("活动时间：" + new DateTime(2016, 1, 1).ToShortDateString() + "--" + new DateTime(2099, 12, 31).ToShortDateString(), World.Label(Info + "ActivityTime"));
+                Assert.Equal("X1000", World.Label(Info + "ActivityShowSign/SignItem1/RewardCount"));
+                Assert.True(Shown("ActivityShowSign/SignItem1/ReceiveBtn"));
+                foreach (string page in new[] { "BetaBtn", "UpgradeBtn", "RegalBtn" })
+                {
+                    Assert.True(Shown("ActivityBtnScrollView/" + page + "/ActivityBtn"));
+                }
+                SocialPlayer.Click(Info + "ActivityBtnScrollView/RegalBtn/ActivityBtn");
+                Assert.Equal(2, GameObject.Find(Info + "ActivityShowRegal/RegalScrollView/RegalGrid").transform.childCount);
+                SocialPlayer.NoErrors();
+            }
         }
 
         [Fact]
