@@ -15,29 +15,7 @@ namespace Game.Tests
         // Seeds the player's _User and role rows with these balances, then starts the client.
         public static void Enter(int coin, int diamond, int physical = 30)
         {
-            Dictionary<string, object> row = new Dictionary<string, object>();
-            row["username"] = UserName;
-            row["password"] = "YOUR_GLOBAL_PASSWORD";
-            row["nickname"] = "player";
-            row["star"] = 0L;
-            row["vipLevel"] = 0L;
-            row["prestige"] = 0L;
-            row["hp"] = 30L;
-            row["physical"] = (long)physical;
-            row["coin"] = (long)coin;
-            row["diamond"] = (long)diamond;
-            row["roleType"] = 1001L;
-            row["petId"] = 0L;
-            row["instrumentId"] = 0L;
-            row["currentFightSongId"] = 0L;
-            row["curTaskId"] = "0";
-            BmobStore.Current.Insert("_User", row);
-            Dictionary<string, object> role = new Dictionary<string, object>();
-            role["userName"] = UserName;
-            role["id"] = 1001L;
-            role["level"] = 1L;
-            role["grade"] = 1L;
-            BmobStore.Current.Insert("RoleInfo", role);
+            World.ReturningPlayer(coin, diamond, physical: physical);
             World.StartAtHome();
         }
 

@@ -14,17 +14,7 @@ namespace Game.Tests
         // screen.
         public static void LogIn(World world, int coin, int diamond, Dictionary<string, object> extraRole = null, int prestige = 0)
         {
-            BmobStore.Current.Insert("_User", new Dictionary<string, object>
-            {
-                { "username", "device-1" }, { "password", "YOUR_GLOBAL_PASSWORD" }, { "nickname", "tester" }, { "curTaskId", "0" },
-                { "star", 0L }, { "vipLevel", 0L }, { "prestige", (long)prestige }, { "hp", 30L }, { "physical", 30L },
-                { "coin", (long)coin }, { "diamond", (long)diamond }, { "roleType", 1001L }, { "petId", 0L },
-                { "instrumentId", 0L }, { "currentFightSongId", 0L },
-            });
-            BmobStore.Current.Insert("RoleInfo", new Dictionary<string, object>
-            {
-                { "userName", "device-1" }, { "id", 1001L }, { "level", 1L }, { "grade", 1L },
-            });
+            World.ReturningPlayer(coin, diamond, prestige: prestige, nick: "tester");
             if (extraRole != null)
             {
                 BmobStore.Current.Insert("RoleInfo", extraRole);

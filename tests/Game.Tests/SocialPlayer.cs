@@ -1,5 +1,5 @@
-// A registered player logged in on the home screen, for the social panels' tests: the player's _User row
-// made by the server's Register function and a role, then the client's own start.
+// A registered player logged in on the home screen, for the social panels' tests: the player's rows,
+// then the client's own start.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,18 +14,7 @@ namespace Game.Tests
 
         public static UserInfo LogIn(string nick)
         {
-            Dictionary<string, object> register = new Dictionary<string, object>();
-            register["uname"] = Name;
-            register["psw"] = "YOUR_GLOBAL_PASSWORD";
-            register["nick"] = nick;
-            BmobCloud.Register(BmobStore.Current, register);
-            BmobStore.Current.Table("_User")[0]["curTaskId"] = "0";
-            Dictionary<string, object> role = new Dictionary<string, object>();
-            role["userName"] = Name;
-            role["id"] = 1001L;
-            role["level"] = 1L;
-            role["grade"] = 1L;
-            BmobStore.Current.Insert("RoleInfo", role);
+            World.ReturningPlayer(nick: nick);
             return World.StartAtHome();
         }
 

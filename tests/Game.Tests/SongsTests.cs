@@ -16,17 +16,7 @@ namespace Game.Tests
 
         public static void LoggedIn(World world, int star, int diamond)
         {
-            BmobStore.Current.Insert("_User", new Dictionary<string, object>
-            {
-                { "username", User }, { "password", "YOUR_GLOBAL_PASSWORD" }, { "nickname", "乐手" },
-                { "star", (long)star }, { "vipLevel", 0L }, { "prestige", 0L }, { "hp", 30L }, { "physical", 30L },
-                { "coin", 0L }, { "diamond", (long)diamond }, { "roleType", 1001L }, { "petId", 0L },
-                { "instrumentId", 0L }, { "currentFightSongId", 0L },
-            });
-            BmobStore.Current.Insert("RoleInfo", new Dictionary<string, object>
-            {
-                { "userName", User }, { "id", 1001L }, { "level", 1L }, { "grade", 1L },
-            });
+            World.ReturningPlayer(diamond: diamond, star: star, nick: "乐手");
             // The selection and the return-to-free-mode flag are statics; a fresh process starts them so.
             SongManager.chapterSongId = 0;
             SongManager.difficultyType = DifficultyType.Easy;

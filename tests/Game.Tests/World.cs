@@ -1,5 +1,6 @@
 // Test fixture: a fresh engine world with its own GAME_DATA folder for each test.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -51,6 +52,23 @@ namespace Game.Tests
         public void StartGame(bool admin = false)
         {
             Host.Scenes.Start(admin);
+        }
+
+        // A returning player of this device (rows as the server holds them after earlier sessions): the
+        // _User row with these balances and role 1001 owned.
+        public static void ReturningPlayer(int coin = 0, int diamond = 0, int star = 0, int physical = 30, int prestige = 0, string nick = "player")
+        {
+            BmobStore.Current.Insert("_User", new Dictionary<string, object>
+            {
+                { "username", SystemInfo.deviceUniqueIdentifier }, { "password", "YOUR_GLOBAL_PASSWORD" }, { "nickname", nick },
+                { "curTaskId", "0" }, { "star", (long)star }, { "vipLevel", 0L }, { "prestige", (long)prestige }, { "hp", 30L },
+                { "physical", (long)physical }, { "coin", (long)coin }, { "diamond", (long)diamond }, { "roleType", 1001L },
+                { "petId", 0L }, { "instrumentId", 0L }, { "currentFightSongId", 0L },
+            });
+            BmobStore.Current.Insert("RoleInfo", new Dictionary<string, object>
+            {
+                { "userName", SystemInfo.deviceUniqueIdentifier }, { "id", 1001L }, { "level", 1L }, { "grade", 1L },
+            });
         }
 
         // Starts the client and waits for the home screen; answers the logged-in player.
