@@ -155,6 +155,7 @@ namespace Host
             Make("atkEffectParent", effects.transform).SetActive(true);
             effects.SetActive(true);
             Make("SkillManager", stage.transform, typeof(SkillManager)).SetActive(true);
+            Make("Weather", stage.transform, typeof(WeatherBehaviour)).SetActive(true);
             GameLogic.GameSceneManager manager = stage.GetComponent<GameLogic.GameSceneManager>();
             manager.SecneObject = stage;
             manager.nodeRoot = nodes.transform;

@@ -215,10 +215,7 @@ namespace Game.Tests
         {
             using (new World())
             {
-                BmobStore.Current.Insert("BackpackInfo", new System.Collections.Generic.Dictionary<string, object>
-                {
-                    { "username", "device-1" }, { "id", 101003L }, { "count", 1L },
-                });
+                Home.Own("BackpackInfo", 101003, 1);
                 OpenBuffShop(5);
                 Click(Pay + "Tools/AddGoldAdditionForeverBuff");
                 Click(Pay + "Tools/AddScoreAdditionForeverBuff");

@@ -22,17 +22,8 @@ namespace Game.Tests
                 pet["EqpPart" + i] = 1L;
             }
             BmobStore.Current.Insert("PetInfo", pet);
-            BmobStore.Current.Insert("_User", new Dictionary<string, object>
-            {
-                { "username", "device-1" }, { "password", "YOUR_GLOBAL_PASSWORD" }, { "nickname", "tester" }, { "curTaskId", "0" },
-                { "star", 0L }, { "vipLevel", 0L }, { "prestige", 0L }, { "hp", 30L }, { "physical", 30L },
-                { "coin", 0L }, { "diamond", 0L }, { "roleType", 1001L }, { "petId", 401001L },
-                { "instrumentId", 0L }, { "currentFightSongId", 0L },
-            });
-            BmobStore.Current.Insert("RoleInfo", new Dictionary<string, object>
-            {
-                { "userName", "device-1" }, { "id", 1001L }, { "level", 1L }, { "grade", 1L },
-            });
+            World.ReturningPlayer();
+            BmobStore.Current.Table("_User")[0]["petId"] = 401001L;
             World.StartAtHome();
             StageBattleComponent.Instance.SetStageId(1);
             StageBattleComponent.Instance.SetStageMode(StageMode.Free, -1);
@@ -40,7 +31,8 @@ namespace Game.Tests
             Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.IsRunning(), 10f));
         }
 
-        // Presses about 0.13 s before the note at 3 s (the press counts in the next frame): a great by the note's ranges (perfect within 0.10 s).
+        // Presses about 0.13 s before the note at 3 s (the press counts in the next frame): a great
+        // by the note's ranges (perfect within 0.10 s).
         static void PressEarly()
         {
             Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.GetMusicTime() >= 2.83m, 10f));
