@@ -88,7 +88,15 @@ public class GameKernel
 
     public void AddWholeScore(int num) { wholeScore += num; }
     public void SetWholeScore(int num) { wholeScore = num; }
-    public int GetWholeScore() { return wholeScore; }
+    public int GetWholeScore()
+    {
+        // The pet skill's score bonus counts at the result, once the stage is over.
+        if (FormulaBase.StageBattleComponent.Instance.IsGameEnd())
+        {
+            return Convert.ToInt32(wholeScore * SkillProperty.addScorePercentResult);
+        }
+        return wholeScore;
+    }
 
     public void AddWholeCombo(int num) { wholeCombo += num; }
     public void SetWholeCombo(int num) { wholeCombo = num; }

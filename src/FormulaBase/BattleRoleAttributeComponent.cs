@@ -49,9 +49,12 @@ namespace FormulaBase
             return GetHp() <= 0f;
         }
 
+        /// <summary>
+        /// The full amount: MAX_HP raised by the pet's skill (a fixed number, then a percentage).
+        /// </summary>
         public float GetMaxHp()
         {
-            return MAX_HP;
+            return (MAX_HP + SkillProperty.addBloodMaxNum) * SkillProperty.addBloodMaxPercent;
         }
 
         public float GetHp()
@@ -66,7 +69,7 @@ namespace FormulaBase
         public void AddHp(int value)
         {
             float hp = GetHp();
-            float top = Mathf.Max(MAX_HP, hp);
+            float top = Mathf.Max(GetMaxHp(), hp);
             battleRole.SetDynamicData(HP_KEY, Mathf.Clamp(hp + value, 0f, top));
         }
 
@@ -75,7 +78,16 @@ namespace FormulaBase
         /// </summary>
         public void Revive(bool showEffect)
         {
-            battleRole.SetDynamicData(HP_KEY, MAX_HP);
+            battleRole.SetDynamicData(HP_KEY, GetMaxHp());
+        }
+
+        /// <summary>
+        /// The fight starts: the pet's skill has raised the full amount, and the girl gets the raise
+        /// as hit points (on top of a hit-point buff taken before the start).
+        /// </summary>
+        public void AddSkillHp()
+        {
+            battleRole.SetDynamicData(HP_KEY, GetHp() + GetMaxHp() - MAX_HP);
         }
     }
 }

@@ -52,6 +52,12 @@ namespace GameLogic
                 return;
             }
             running = true;
+            // The pet's skill started with the fight (FIGHT_START): its hit points come in now.
+            BattleRoleAttributeComponent.Instance.AddSkillHp();
+            if (FightMenuPanel.Instance != null)
+            {
+                FightMenuPanel.Instance.refleashHP();
+            }
             FixUpdateTimer.ResumeTimer();
             AudioManager.Instance.PlayBackGroundMusic();
             Debug.Log("GameMusic>> run, notes " + judged.Length);

@@ -183,7 +183,8 @@ namespace GameLogic
         }
 
         /// <summary>
-        /// Carries the combo on: a hit adds one, and the longest run is kept as the max combo.
+        /// Carries the combo on: a hit adds one (FIGHT_COMBO tells the new run), and the longest run is
+        /// kept as the max combo.
         /// </summary>
         public void PlayComboPhaser(uint result, bool isPressing)
         {
@@ -193,6 +194,8 @@ namespace GameLogic
                 return;
             }
             combo++;
+            // The pet's combo skill listens for the run (it heals on every tenth).
+            EventProtocol.dispatcher.dispatchEvent(new UEvent(EventName.FIGHT_COMBO, combo), this);
             GameKernel.Instance.AddWholeCombo(1);
             if (combo > GameKernel.Instance.GetMaxCombo())
             {
