@@ -78,17 +78,7 @@ public class UIGrid : MonoBehaviour
     // The children that take a cell, in layout order.
     public List<Transform> GetChildList()
     {
-        List<Transform> list = new List<Transform>();
-        Transform t = transform;
-        for (int i = 0; i < t.childCount; i++)
-        {
-            Transform c = t.GetChild(i);
-            if (c == null || (hideInactive && !c.gameObject.activeSelf))
-            {
-                continue;
-            }
-            list.Add(c);
-        }
+        List<Transform> list = ChildrenOf(transform, hideInactive);
         if (sorting == Sorting.Alphabetic)
         {
             Sort(list, (a, b) => string.CompareOrdinal(a.name, b.name));
@@ -104,8 +94,24 @@ public class UIGrid : MonoBehaviour
         return list;
     }
 
+    // The children of t in sibling order, the inactive ones left out when hideInactive.
+    internal static List<Transform> ChildrenOf(Transform t, bool hideInactive)
+    {
+        List<Transform> list = new List<Transform>();
+        for (int i = 0; i < t.childCount; i++)
+        {
+            Transform c = t.GetChild(i);
+            if (c == null || (hideInactive && !c.gameObject.activeSelf))
+            {
+                continue;
+            }
+            list.Add(c);
+        }
+        return list;
+    }
+
     // A stable sort, so equal keys keep their sibling order.
-    static void Sort(List<Transform> list, System.Comparison<Transform> compare)
+    internal static void Sort(List<Transform> list, System.Comparison<Transform> compare)
     {
         for (int i = 1; i < list.Count; i++)
         {

@@ -30,30 +30,10 @@ public class UITable : MonoBehaviour
 
     public List<Transform> GetChildList()
     {
-        List<Transform> list = new List<Transform>();
-        Transform t = transform;
-        for (int i = 0; i < t.childCount; i++)
-        {
-            Transform c = t.GetChild(i);
-            if (c == null || (hideInactive && !c.gameObject.activeSelf))
-            {
-                continue;
-            }
-            list.Add(c);
-        }
+        List<Transform> list = UIGrid.ChildrenOf(transform, hideInactive);
         if (sorting == Sorting.Alphabetic)
         {
-            for (int i = 1; i < list.Count; i++)
-            {
-                Transform item = list[i];
-                int j = i - 1;
-                while (j >= 0 && string.CompareOrdinal(list[j].name, item.name) > 0)
-                {
-                    list[j + 1] = list[j];
-                    j--;
-                }
-                list[j + 1] = item;
-            }
+            UIGrid.Sort(list, (a, b) => string.CompareOrdinal(a.name, b.name));
         }
         return list;
     }
