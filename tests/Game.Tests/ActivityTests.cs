@@ -11,14 +11,6 @@ namespace Game.Tests
     {
         const string Info = "UI Root/UIManagers/ActivityPopup(Clone)/ActivityInfo/";
 
-        static Dictionary<string, object> Date(DateTime t)
-        {
-            Dictionary<string, object> d = new Dictionary<string, object>();
-            d["__type"] = "Date";
-            d["iso"] = t.ToString("yyyy-MM-dd HH:mm:ss");
-            return d;
-        }
-
         // An activity row as the admin console's activity panel writes it, open from yesterday for a month;
         // like the panel, it replaces the row already held under that id.
         static void Activity(int id, string name, string content)
@@ -28,8 +20,8 @@ namespace Game.Tests
             row["name"] = name;
             row["content"] = content;
             row["describe"] = name;
-            row["beginTime"] = Date(DateTime.Now.AddDays(-1));
-            row["endTime"] = Date(DateTime.Now.AddDays(30));
+            row["beginTime"] = World.Date(DateTime.Now.AddDays(-1));
+            row["endTime"] = World.Date(DateTime.Now.AddDays(30));
             Dictionary<string, object> held = BmobStore.Current.Table("ActivityInfo").FirstOrDefault(r => Convert.ToInt32(r["id"]) == id);
             if (held != null)
             {
@@ -92,7 +84,7 @@ namespace Game.Tests
                 Dictionary<string, object> log = new Dictionary<string, object>();
                 log["userName"] = SocialPlayer.Name;
                 log["loginDays"] = 1L;
-                log["lastLoginTime"] = Date(DateTime.Now.AddDays(-1));
+                log["lastLoginTime"] = World.Date(DateTime.Now.AddDays(-1));
                 BmobStore.Current.Insert("LoginLogInfo", log);
                 RolesTests.LogIn(world, 0, 0);
                 Open();

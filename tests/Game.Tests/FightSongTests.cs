@@ -22,11 +22,6 @@ namespace Game.Tests
             return BmobStore.Current.Table(table).FirstOrDefault(r => (string)r["userName"] == user && Convert.ToInt32(r["id"]) == id);
         }
 
-        static Dictionary<string, object> Date(DateTime t)
-        {
-            return new Dictionary<string, object> { { "__type", "Date" }, { "iso", t.ToString(BmobDate.Format) } };
-        }
-
         // A new player at home (slot 57 unlocked at the first login); passed slot 57 when asked, and slot 57
         // held by a rival with this score; the manager reads the rows again as the regions do.
         static void Start(bool passed, int rivalScore)
@@ -42,9 +37,9 @@ namespace Game.Tests
             if (rivalScore > 0)
             {
                 BmobStore.Current.Insert("FightSong", new Dictionary<string, object> { { "id", 57L }, { "userName", "rival" }, { "userNick", "对手" },
-                    { "roleId", 1001L }, { "equipId", 0L }, { "score", (long)rivalScore }, { "isOccupy", true }, { "beginTime", Date(DateTime.Now) } });
+                    { "roleId", 1001L }, { "equipId", 0L }, { "score", (long)rivalScore }, { "isOccupy", true }, { "beginTime", World.Date(DateTime.Now) } });
                 BmobStore.Current.Insert("FightSongUser", new Dictionary<string, object> { { "id", 57L }, { "userName", "rival" }, { "isPass", true },
-                    { "isOccupy", true }, { "isRobbed", false }, { "award", 0L }, { "roundAward", 5L }, { "awardLimit", 100L }, { "lastTime", Date(DateTime.Now) } });
+                    { "isOccupy", true }, { "isRobbed", false }, { "award", 0L }, { "roundAward", 5L }, { "awardLimit", 100L }, { "lastTime", World.Date(DateTime.Now) } });
             }
             FightSongManager.Instance.GetAllFightSongInfoByCloud(() => FightSongManager.Instance.GetAllFightSongUserInfoByCloud());
             FrameLoop.Run(1f);
@@ -273,7 +268,7 @@ namespace Game.Tests
                 Start(true, 0);
                 // Slot 57 (5 coins a 120-s round, up to 100) held for 250 s: two rounds.
                 BmobStore.Current.Merge("FightSongUser", (string)Row("FightSongUser", Me, 57)["objectId"], new Dictionary<string, object>
-                    { { "isOccupy", true }, { "lastTime", Date(DateTime.Now.AddSeconds(-250)) } });
+                    { { "isOccupy", true }, { "lastTime", World.Date(DateTime.Now.AddSeconds(-250)) } });
                 FightSongManager.Instance.SetCurrentFightSongId(57);
                 Assert.True(FrameLoop.RunUntil(() => Convert.ToInt64(Home.UserRow()["currentFightSongId"]) == 57, 10f));
                 FightSongModeItemBtn button = GameObject.Find(ModeButton).GetComponent<FightSongModeItemBtn>();

@@ -27,14 +27,6 @@ namespace Game.Tests
             FrameLoop.Run(1f);
         }
 
-        static object Date(DateTime t)
-        {
-            Dictionary<string, object> d = new Dictionary<string, object>();
-            d["__type"] = "Date";
-            d["iso"] = t.ToString("yyyy-MM-dd HH:mm:ss");
-            return d;
-        }
-
         [Fact]
         public void TheMonthCardGoesToBillingWhichAnswersUnpaid()
         {
@@ -78,9 +70,9 @@ namespace Game.Tests
             {
                 Dictionary<string, object> card = new Dictionary<string, object>();
                 card["userName"] = Home.UserName;
-                card["startDate"] = Date(DateTime.Now.AddDays(-5));
-                card["endDate"] = Date(DateTime.Now.AddDays(10));
-                card["lastGetDate"] = Date(DateTime.Now.AddDays(-1));
+                card["startDate"] = World.Date(DateTime.Now.AddDays(-5));
+                card["endDate"] = World.Date(DateTime.Now.AddDays(10));
+                card["lastGetDate"] = World.Date(DateTime.Now.AddDays(-1));
                 card["dayGet"] = 11L;
                 card["isAbleGet"] = true;
                 BmobStore.Current.Insert("DiamondMonthCardInfo", card);

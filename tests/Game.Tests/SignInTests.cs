@@ -12,14 +12,6 @@ namespace Game.Tests
         const string Right = "UI Root/UIManagers/SignRewardPopup(Clone)/SignReward/SignRewardRight/";
         const string Cells = "UI Root/UIManagers/SignRewardPopup(Clone)/SignReward/SignRewardLeft/SignRewardInfoBg/Item";
 
-        static Dictionary<string, object> Date(DateTime t)
-        {
-            Dictionary<string, object> d = new Dictionary<string, object>();
-            d["__type"] = "Date";
-            d["iso"] = t.ToString("yyyy-MM-dd HH:mm:ss");
-            return d;
-        }
-
         [Fact]
         public void SigningContinuesTheStreakGivesDrawsAndADrawGrantsItsCell()
         {
@@ -28,9 +20,9 @@ namespace Game.Tests
                 // Signed in the three days before today.
                 Dictionary<string, object> row = new Dictionary<string, object>();
                 row["userName"] = SocialPlayer.Name;
-                row["signFirstTime"] = Date(DateTime.Now.AddDays(-3));
-                row["signLastTime"] = Date(DateTime.Now.AddDays(-1));
-                row["lastGetPhysicTime"] = Date(DateTime.Now.AddDays(-1));
+                row["signFirstTime"] = World.Date(DateTime.Now.AddDays(-3));
+                row["signLastTime"] = World.Date(DateTime.Now.AddDays(-1));
+                row["lastGetPhysicTime"] = World.Date(DateTime.Now.AddDays(-1));
                 BmobStore.Current.Insert("SignInInfo", row);
                 UserInfo me = SocialPlayer.LogIn("Me");
                 PlayerManager.isSign = false;

@@ -26,8 +26,8 @@ namespace Game.Tests
             Dictionary<string, object> row = new Dictionary<string, object>();
             row["userName"] = SystemInfo.deviceUniqueIdentifier;
             row["isPermanent"] = permanent;
-            row["lockBeginTime"] = new Dictionary<string, object> { { "__type", "Date" }, { "iso", end.AddDays(-7).ToString("yyyy-MM-dd HH:mm:ss") } };
-            row["lockEndTime"] = new Dictionary<string, object> { { "__type", "Date" }, { "iso", end.ToString("yyyy-MM-dd HH:mm:ss") } };
+            row["lockBeginTime"] = World.Date(end.AddDays(-7));
+            row["lockEndTime"] = World.Date(end);
             BmobStore.Current.Insert("LockUserInfo", row);
         }
 

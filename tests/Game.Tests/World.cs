@@ -71,6 +71,12 @@ namespace Game.Tests
             });
         }
 
+        // A date column as the server stores it.
+        public static Dictionary<string, object> Date(DateTime t)
+        {
+            return new Dictionary<string, object> { { "__type", "Date" }, { "iso", t.ToString("yyyy-MM-dd HH:mm:ss") } };
+        }
+
         // Starts the client and waits for the home screen; answers the logged-in player.
         public static UserInfo StartAtHome()
         {
