@@ -23,8 +23,7 @@ namespace UnityEngine
 
     // A transition taken when a parameter has a value:
     // { "from": "Stand", "to": "Hide", "parameter": "Stand", "value": false }
-    // An empty "from" means any state. A parameter set with SetTrigger counts as true and is
-    // used up by the transition.
+    // An empty "from" means any state.
     [Serializable]
     public class AnimatorTransitionEntry
     {
@@ -89,9 +88,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Type> s_behaviourTypes = new Dictionary<string, Type>();
 
         readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
-        readonly HashSet<string> m_triggers = new HashSet<string>();
-        readonly Dictionary<string, int> m_ints = new Dictionary<string, int>();
-        readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
         readonly Dictionary<string, List<StateMachineBehaviour>> m_behaviours = new Dictionary<string, List<StateMachineBehaviour>>();
         readonly Dictionary<string, AnimatorStateEntry> m_undeclared = new Dictionary<string, AnimatorStateEntry>();
 
@@ -109,38 +105,19 @@ namespace UnityEngine
 
         public AnimatorUpdateMode updateMode { get; set; }
 
+        // Starts the state from its beginning. The state that was playing is left without
+        // OnStateExit, as an interrupted state.
         public void Play(string stateName)
-        {
-            Play(stateName, -1, float.NegativeInfinity);
-        }
-
-        public void Play(string stateName, int layer)
-        {
-            Play(stateName, layer, float.NegativeInfinity);
-        }
-
-        // Starts the state from its beginning (or at normalizedTime). The state that was playing
-        // is left without OnStateExit, as an interrupted state.
-        public void Play(string stateName, int layer, float normalizedTime)
         {
             m_stopped = false;
             m_stateRequested = true;
-            AnimatorStateEntry entry = FindState(stateName);
-            float start = 0f;
-            if (!float.IsNegativeInfinity(normalizedTime))
-            {
-                start = normalizedTime * entry.length;
-            }
-            Enter(entry, start);
+            Enter(FindState(stateName), 0f);
         }
 
         // Back to the default state with the parameters cleared; no state callbacks.
         public void Rebind()
         {
             m_bools.Clear();
-            m_triggers.Clear();
-            m_ints.Clear();
-            m_floats.Clear();
             m_stopped = false;
             m_current = null;
             m_stateTime = 0f;
@@ -167,47 +144,6 @@ namespace UnityEngine
             return m_bools.TryGetValue(name, out v) && v;
         }
 
-        public void SetTrigger(string name)
-        {
-            m_triggers.Add(name);
-        }
-
-        public void ResetTrigger(string name)
-        {
-            m_triggers.Remove(name);
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            m_ints[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            int v;
-            return m_ints.TryGetValue(name, out v) ? v : 0;
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            m_floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float v;
-            return m_floats.TryGetValue(name, out v) ? v : 0f;
-        }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            if (m_current == null)
-            {
-                return new AnimatorStateInfo("", 0f, 0f, false);
-            }
-            return InfoOf(m_current);
-        }
-
         void OnEnable()
         {
             // A state asked for while the animator was off starts now; otherwise the default one.
@@ -228,7 +164,6 @@ namespace UnityEngine
             m_current = null;
             m_stateTime = 0f;
             m_stateRequested = false;
-            m_triggers.Clear();
         }
 
         void Update()
@@ -285,15 +220,9 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                bool fromTrigger = m_triggers.Contains(t.parameter);
-                bool on = fromTrigger || GetBool(t.parameter);
-                if (on != t.value)
+                if (GetBool(t.parameter) != t.value)
                 {
                     continue;
-                }
-                if (fromTrigger)
-                {
-                    m_triggers.Remove(t.parameter);
                 }
                 AnimatorStateEntry left = m_current;
                 m_current = null;

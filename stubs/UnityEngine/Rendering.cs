@@ -4,21 +4,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class Shader : Object
-    {
-        Shader()
-        {
-        }
-
-        // Every shader name is known: the stand-in draws nothing, so any name will do.
-        public static Shader Find(string name)
-        {
-            Shader s = new Shader();
-            s.name = name ?? "";
-            return s;
-        }
-    }
-
     public class Texture : Object
     {
         int m_width;
@@ -69,88 +54,10 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
-        readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
-        readonly Dictionary<string, Texture> m_textures = new Dictionary<string, Texture>();
-
-        public Shader shader;
         public int renderQueue = 2000;
 
         Material()
         {
-        }
-
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-            if (!ReferenceEquals(shader, null))
-            {
-                name = shader.name;
-            }
-        }
-
-        public Material(Material source)
-        {
-            shader = source.shader;
-            renderQueue = source.renderQueue;
-            name = source.name;
-            foreach (KeyValuePair<string, Color> kv in source.m_colors)
-            {
-                m_colors[kv.Key] = kv.Value;
-            }
-            foreach (KeyValuePair<string, float> kv in source.m_floats)
-            {
-                m_floats[kv.Key] = kv.Value;
-            }
-            foreach (KeyValuePair<string, Texture> kv in source.m_textures)
-            {
-                m_textures[kv.Key] = kv.Value;
-            }
-        }
-
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
-        public void SetColor(string propertyName, Color value)
-        {
-            m_colors[propertyName] = value;
-        }
-
-        public Color GetColor(string propertyName)
-        {
-            Color c;
-            return m_colors.TryGetValue(propertyName, out c) ? c : new Color(1f, 1f, 1f, 1f);
-        }
-
-        public void SetFloat(string propertyName, float value)
-        {
-            m_floats[propertyName] = value;
-        }
-
-        public float GetFloat(string propertyName)
-        {
-            float f;
-            return m_floats.TryGetValue(propertyName, out f) ? f : 0f;
-        }
-
-        public void SetTexture(string propertyName, Texture value)
-        {
-            m_textures[propertyName] = value;
-        }
-
-        public Texture GetTexture(string propertyName)
-        {
-            Texture t;
-            return m_textures.TryGetValue(propertyName, out t) ? t : null;
         }
     }
 
@@ -185,44 +92,6 @@ namespace UnityEngine
         public int sortingOrder;
         public string sortingLayerName = "Default";
         public Material sharedMaterial;
-
-        Material m_instance;
-
-        // The renderer's own copy of its shared material, made on first use, as in Unity.
-        public Material material
-        {
-            get
-            {
-                if (sharedMaterial != null && !ReferenceEquals(sharedMaterial, m_instance))
-                {
-                    m_instance = new Material(sharedMaterial);
-                    m_instance.name = sharedMaterial.name + " (Instance)";
-                    sharedMaterial = m_instance;
-                }
-                return m_instance != null ? m_instance : sharedMaterial;
-            }
-            set
-            {
-                m_instance = value;
-                sharedMaterial = value;
-            }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return sharedMaterial != null ? new Material[] { sharedMaterial } : new Material[0]; }
-            set { sharedMaterial = value != null && value.Length > 0 ? value[0] : null; }
-        }
-
-        public Material[] materials
-        {
-            get
-            {
-                Material m = material;
-                return m != null ? new Material[] { m } : new Material[0];
-            }
-            set { material = value != null && value.Length > 0 ? value[0] : null; }
-        }
     }
 
     public class MeshRenderer : Renderer
