@@ -61,11 +61,6 @@ namespace cn.bmob.api
             get { return path; }
         }
 
-        public IEnumerable<string> TableNames
-        {
-            get { return tables.Keys.ToList(); }
-        }
-
         // The live rows of a table (created empty when missing). Call Save after changing them directly.
         public List<Dictionary<string, object>> Table(string name)
         {

@@ -54,37 +54,8 @@ namespace Spine
         /// </summary>
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            TrackEntry entry = NewEntry(trackIndex, animationName, loop, 0f);
+            TrackEntry entry = NewEntry(trackIndex, animationName, loop);
             SetCurrent(trackIndex, entry);
-            return entry;
-        }
-
-        /// <summary>
-        /// Queues an animation after the last one on the track. A delay of 0 or less starts it when
-        /// the previous entry has played once through (plus the delay).
-        /// </summary>
-        public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
-        {
-            TrackEntry last = GetCurrent(trackIndex);
-            if (last == null)
-            {
-                TrackEntry first = NewEntry(trackIndex, animationName, loop, delay);
-                SetCurrent(trackIndex, first);
-                return first;
-            }
-
-            while (last.Next != null)
-            {
-                last = last.Next;
-            }
-
-            if (delay <= 0f)
-            {
-                delay += last.EndTime;
-            }
-
-            TrackEntry entry = NewEntry(trackIndex, animationName, loop, delay);
-            last.Next = entry;
             return entry;
         }
 
@@ -95,15 +66,6 @@ namespace Spine
                 return null;
             }
             return tracks[trackIndex];
-        }
-
-        /// <summary>Stops every track; each stopped entry gets its End in the next Update.</summary>
-        public void ClearTracks()
-        {
-            for (int i = 0; i < tracks.Count; i++)
-            {
-                ClearTrack(i);
-            }
         }
 
         public void ClearTrack(int trackIndex)
@@ -120,7 +82,7 @@ namespace Spine
         /// <summary>
         /// Advances every track by delta seconds, then delivers the callbacks that are due, in order:
         /// Start, Complete (each time an entry plays through), End (a non-looping entry that played
-        /// through with nothing queued after it, or one that was replaced or cleared).
+        /// through, or one that was replaced or cleared).
         /// </summary>
         public void Update(float delta)
         {
@@ -145,19 +107,7 @@ namespace Spine
                     Enqueue(EventKind.Complete, i, (int)(time / endTime));
                 }
 
-                TrackEntry next = current.Next;
-                if (next != null)
-                {
-                    if (time >= next.Delay)
-                    {
-                        current.Next = null;
-                        tracks[i] = next;
-                        next.Time = time - next.Delay;
-                        Enqueue(EventKind.End, i, 0);
-                        Enqueue(EventKind.Start, i, 0);
-                    }
-                }
-                else if (!current.Loop && time >= endTime)
+                if (!current.Loop && time >= endTime)
                 {
                     tracks[i] = null;
                     Enqueue(EventKind.End, i, 0);
@@ -174,10 +124,10 @@ namespace Spine
             queue.Clear();
         }
 
-        private TrackEntry NewEntry(int trackIndex, string animationName, bool loop, float delay)
+        private TrackEntry NewEntry(int trackIndex, string animationName, bool loop)
         {
             float duration = durationOf != null ? durationOf(animationName) : 1f;
-            return new TrackEntry(trackIndex, animationName, loop, duration, delay);
+            return new TrackEntry(trackIndex, animationName, loop, duration);
         }
 
         private void SetCurrent(int trackIndex, TrackEntry entry)
@@ -189,7 +139,6 @@ namespace Spine
 
             if (tracks[trackIndex] != null)
             {
-                tracks[trackIndex].Next = null;
                 Enqueue(EventKind.End, trackIndex, 0);
             }
             tracks[trackIndex] = entry;

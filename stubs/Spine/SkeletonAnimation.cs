@@ -55,12 +55,6 @@ public class SkeletonAnimation : Spine.Unity.SkeletonRenderer
         }
     }
 
-    /// <summary>Sets the length of one animation in seconds, over the animationDurations table.</summary>
-    public void SetDuration(string animationName, float seconds)
-    {
-        setDurations[animationName] = seconds;
-    }
-
     public float GetDuration(string animationName)
     {
         float seconds;

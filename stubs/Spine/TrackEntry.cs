@@ -1,17 +1,14 @@
-// Stand-in for the Spine runtime's TrackEntry: one animation playing (or queued) on a track.
+// Stand-in for the Spine runtime's TrackEntry: one animation playing on a track.
 namespace Spine
 {
     public class TrackEntry
     {
-        internal TrackEntry Next;
-
-        internal TrackEntry(int trackIndex, string animationName, bool loop, float endTime, float delay)
+        internal TrackEntry(int trackIndex, string animationName, bool loop, float endTime)
         {
             TrackIndex = trackIndex;
             AnimationName = animationName;
             Loop = loop;
             EndTime = endTime;
-            Delay = delay;
             TimeScale = 1f;
         }
 
@@ -26,9 +23,6 @@ namespace Spine
 
         /// <summary>The animation's duration in seconds (SkeletonAnimation's duration table).</summary>
         public float EndTime { get; set; }
-
-        /// <summary>For a queued entry: the previous entry's time at which this one starts.</summary>
-        public float Delay { get; set; }
 
         public float TimeScale { get; set; }
     }

@@ -42,11 +42,6 @@ namespace UnityEngine
             get { return AudioDataLoadState.Loaded; }
         }
 
-        public bool LoadAudioData()
-        {
-            return true;
-        }
-
         public static AudioClip CreateSilent(string name, float length)
         {
             AudioClip clip = new AudioClip();

@@ -25,16 +25,6 @@ namespace UnityEngine
             get { return RuntimePlatform.LinuxPlayer; }
         }
 
-        public static bool isMobilePlatform
-        {
-            get { return false; }
-        }
-
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
         public static bool isPlaying
         {
             get { return true; }
@@ -52,11 +42,6 @@ namespace UnityEngine
             get { return FrameLoop.DataPath; }
         }
 
-        public static string temporaryCachePath
-        {
-            get { return Path.Combine(FrameLoop.DataPath, "cache"); }
-        }
-
         public static string streamingAssetsPath
         {
             get { return Path.Combine(FrameLoop.DataPath, "StreamingAssets"); }
@@ -66,10 +51,6 @@ namespace UnityEngine
         {
             get { return FrameLoop.DataPath; }
         }
-
-        public static int targetFrameRate { get; set; }
-
-        public static bool runInBackground { get; set; }
 
         public static NetworkReachability internetReachability
         {
@@ -91,16 +72,6 @@ namespace UnityEngine
         public static void OpenURL(string url)
         {
             Debug.Log("Application.OpenURL " + url);
-        }
-
-        public static string loadedLevelName
-        {
-            get { return FrameLoop.ActiveScene; }
-        }
-
-        public static int loadedLevel
-        {
-            get { return FrameLoop.SceneIndex(FrameLoop.ActiveScene); }
         }
 
         public static void LoadLevel(int index)
@@ -183,16 +154,6 @@ namespace UnityEngine
             get { return s_logger; }
         }
 
-        public static Logger unityLogger
-        {
-            get { return s_logger; }
-        }
-
-        public static bool isDebugBuild
-        {
-            get { return true; }
-        }
-
         static void Write(LogType type, object message, Object context)
         {
             string text = message == null ? "Null" : message.ToString();
@@ -240,11 +201,6 @@ namespace UnityEngine
             Write(LogType.Warning, message, context);
         }
 
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            Write(LogType.Warning, string.Format(format, args), null);
-        }
-
         public static void LogError(object message)
         {
             Write(LogType.Error, message, null);
@@ -253,11 +209,6 @@ namespace UnityEngine
         public static void LogError(object message, Object context)
         {
             Write(LogType.Error, message, context);
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            Write(LogType.Error, string.Format(format, args), null);
         }
 
         public static void LogException(Exception exception)
@@ -298,9 +249,6 @@ namespace UnityEngine
         {
         }
 
-        public static void Break()
-        {
-        }
     }
 
     public static class PlayerPrefs
@@ -347,26 +295,9 @@ namespace UnityEngine
             return Values.ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
-
         public static void SetInt(string key, int value)
         {
             Put(key, "i:" + value);
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Put(key, "f:" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public static void SetString(string key, string value)
@@ -426,16 +357,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
 
-        public static int touchCount
-        {
-            get { return 0; }
-        }
-
-        public static bool anyKeyDown
-        {
-            get { return s_keys.Count > 0 || s_buttons.Count > 0; }
-        }
-
         // The host presses a key for the next frame.
         public static void PressKey(KeyCode key)
         {
@@ -479,11 +400,6 @@ namespace UnityEngine
             return s_keys.Contains(key);
         }
 
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return false;
-        }
-
         public static bool GetMouseButtonDown(int button)
         {
             return s_buttons.Contains(button);
@@ -494,10 +410,6 @@ namespace UnityEngine
             return s_buttons.Contains(button);
         }
 
-        public static bool GetMouseButtonUp(int button)
-        {
-            return false;
-        }
     }
 
     public static class SystemInfo
@@ -511,25 +423,6 @@ namespace UnityEngine
             }
         }
 
-        public static string deviceModel
-        {
-            get { return "host"; }
-        }
-
-        public static string deviceName
-        {
-            get { return "host"; }
-        }
-
-        public static string operatingSystem
-        {
-            get { return Environment.OSVersion.ToString(); }
-        }
-
-        public static int systemMemorySize
-        {
-            get { return 4096; }
-        }
     }
 
     public static class Screen
@@ -537,12 +430,6 @@ namespace UnityEngine
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
         public static bool fullScreen { get; set; }
-        public static float dpi
-        {
-            get { return 160f; }
-        }
-
-        public static int sleepTimeout { get; set; }
 
         public static void SetResolution(int w, int h, bool full)
         {
@@ -562,11 +449,6 @@ namespace UnityEngine.SceneManagement
         public string name
         {
             get { return m_name; }
-        }
-
-        public int buildIndex
-        {
-            get { return FrameLoop.SceneIndex(m_name); }
         }
 
         public bool IsValid()

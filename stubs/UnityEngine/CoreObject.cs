@@ -27,11 +27,6 @@ namespace UnityEngine
             set { m_name = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return m_id;
-        }
-
         internal static bool IsNull(Object o)
         {
             return ReferenceEquals(o, null) || o.m_destroyed;
@@ -336,16 +331,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return FrameLoop.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
         }
 
         public T AddComponent<T>() where T : Component
@@ -755,8 +740,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return FrameLoop.StartCoroutine(this, routine);
@@ -944,34 +927,9 @@ namespace UnityEngine
             m_parent.m_children.Insert(index, this);
         }
 
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
         public void SetAsLastSibling()
         {
             SetSiblingIndex(int.MaxValue);
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.m_parent)
-            {
-                if (ReferenceEquals(t, p))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in m_children.ToArray())
-            {
-                c.SetParent(null);
-            }
         }
 
         internal Transform FindDirect(string childName, bool activeOnly)
@@ -1025,19 +983,6 @@ namespace UnityEngine
         {
             get { return m_localScale; }
             set { m_localScale = value; }
-        }
-
-        public Vector3 lossyScale
-        {
-            get
-            {
-                Vector3 s = m_localScale;
-                for (Transform t = m_parent; t != null; t = t.m_parent)
-                {
-                    s = new Vector3(s.x * t.m_localScale.x, s.y * t.m_localScale.y, s.z * t.m_localScale.z);
-                }
-                return s;
-            }
         }
 
         public Quaternion localRotation
@@ -1112,11 +1057,6 @@ namespace UnityEngine
         {
         }
 
-        public Vector3 TransformPoint(Vector3 p)
-        {
-            return position + p;
-        }
-
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             return p - position;
@@ -1126,7 +1066,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; }
-        public Vector2 anchoredPosition { get; set; }
     }
 
     // Finds and calls messages by name, private ones and those of base classes included.

@@ -91,16 +91,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isStopped
-        {
-            get { return !isPlaying && !m_paused; }
-        }
-
-        public bool isPaused
-        {
-            get { return m_paused; }
-        }
-
         public void Play()
         {
             Play(true);

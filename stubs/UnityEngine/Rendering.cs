@@ -39,10 +39,6 @@ namespace UnityEngine
         {
         }
 
-        public void SetPixel(int x, int y, Color color)
-        {
-        }
-
         public void Apply()
         {
         }
@@ -112,10 +108,6 @@ namespace UnityEngine
             m_alpha = alpha;
         }
 
-        public float GetAlpha()
-        {
-            return m_alpha;
-        }
     }
 
     public interface ICanvasRaycastFilter
@@ -165,22 +157,6 @@ namespace UnityEngine
                     }
                 }
                 return null;
-            }
-        }
-
-        public static Camera[] allCameras
-        {
-            get
-            {
-                List<Camera> list = new List<Camera>();
-                for (int i = 0; i < s_enabled.Count; i++)
-                {
-                    if (s_enabled[i] != null && s_enabled[i].isActiveAndEnabled)
-                    {
-                        list.Add(s_enabled[i]);
-                    }
-                }
-                return list.ToArray();
             }
         }
 

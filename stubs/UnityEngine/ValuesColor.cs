@@ -138,16 +138,6 @@ namespace UnityEngine
             return true;
         }
 
-        public static string ToHtmlStringRGB(Color color)
-        {
-            return Hex(color.r) + Hex(color.g) + Hex(color.b);
-        }
-
-        public static string ToHtmlStringRGBA(Color color)
-        {
-            return Hex(color.r) + Hex(color.g) + Hex(color.b) + Hex(color.a);
-        }
-
         static string Hex(float v)
         {
             int n = Mathf.RoundToInt(Mathf.Clamp01(v) * 255f);
