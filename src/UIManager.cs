@@ -5,8 +5,9 @@ using UnityEngine;
 /// <summary>
 /// Opens the "UIScene_*" screens and the PopupManager by name. Each screen is the view
 /// Resources/Prefabs/UIScene/NAME, instantiated once under this object, active at first so
-/// that its Awake runs, then hidden until SetVisible shows it. The screen's root carries a
-/// UIScene (added when the view has none) and keeps the screen's name.
+/// that its Awake runs, then hidden until SetVisible shows it. The screens made at start stay
+/// up for their first frame, so that their Start runs too (GiftActivity registers there). The
+/// screen's root carries a UIScene (added when the view has none) and keeps the screen's name.
 /// </summary>
 public class UIManager : MonoSingleton<UIManager>
 {
@@ -24,8 +25,11 @@ public class UIManager : MonoSingleton<UIManager>
 
     private Dictionary<string, UIScene> scenes = new Dictionary<string, UIScene>();
 
+    private List<UIScene> starting = new List<UIScene>();
+
     /// <summary>
-    /// Creates every screen whose view exists, all hidden. Screens already created are kept.
+    /// Creates every screen whose view exists, hidden after their first frame. Screens already
+    /// created are kept.
     /// </summary>
     public void InitializeUIs()
     {
@@ -33,9 +37,22 @@ public class UIManager : MonoSingleton<UIManager>
         {
             if (FindScene(ScreenNames[i]) == null)
             {
-                LoadScene(ScreenNames[i], false);
+                UIScene scene = LoadScene(ScreenNames[i], false, false);
+                if (scene != null)
+                {
+                    starting.Add(scene);
+                }
             }
         }
+    }
+
+    void Update()
+    {
+        foreach (UIScene scene in starting)
+        {
+            scene.SetVisible(false);
+        }
+        starting.Clear();
     }
 
     /// <summary>
@@ -78,7 +95,7 @@ public class UIManager : MonoSingleton<UIManager>
         UIScene scene = FindScene(sceneName);
         if (scene == null)
         {
-            scene = LoadScene(sceneName, true);
+            scene = LoadScene(sceneName, true, true);
         }
         return scene;
     }
@@ -93,7 +110,7 @@ public class UIManager : MonoSingleton<UIManager>
         return null;
     }
 
-    private UIScene LoadScene(string sceneName, bool required)
+    private UIScene LoadScene(string sceneName, bool required, bool hide)
     {
         GameObject prefab = Resources.Load(UI_PREFAB + sceneName) as GameObject;
         if (prefab == null)
@@ -112,7 +129,10 @@ public class UIManager : MonoSingleton<UIManager>
             scene = go.AddComponent<UIScene>();
         }
         scenes[sceneName] = scene;
-        scene.SetVisible(false);
+        if (hide)
+        {
+            scene.SetVisible(false);
+        }
         return scene;
     }
 }

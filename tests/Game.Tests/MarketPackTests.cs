@@ -171,7 +171,7 @@ namespace Game.Tests
         }
 
         // The fund returns what the role bonus has earned so far: two roles make 50%, past the 33% and
-        // 46% steps (120 + 240 diamonds). The fund's steps are kept by the role screen, opened once first.
+        // 46% steps (120 + 240 diamonds), without the role screen, which keeps the fund's steps, ever shown.
         [Fact]
         public void APaidFundReturnsTheDiamondsTheBonusHasEarned()
         {
@@ -184,10 +184,6 @@ namespace Game.Tests
                 role["grade"] = 1L;
                 BmobStore.Current.Insert("RoleInfo", role);
                 Home.Enter(0, 0);
-                Home.Click(HomeButtons + "RoleBtn");
-                FrameLoop.Run(1f);
-                Home.Click("_UIManager/UIScene_RoleSystem/BackBtn");
-                FrameLoop.Run(1f);
                 Home.Click(HomeButtons + "StoreBtn");
                 FrameLoop.Run(0.5f);
                 BuyPack("7", true);
