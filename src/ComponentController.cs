@@ -65,11 +65,12 @@ public class ComponentController : MonoBehaviour
 
     #region Action
     /// <summary>
-    /// Acts on the status worked out by the last Refesh. An equipped slot ignores clicks, and a
-    /// slot on a pet the player does not own does nothing.
+    /// Works out the slot's status afresh (coins spent on another slot change it), then acts on it.
+    /// An equipped slot ignores clicks, and a slot on a pet the player does not own does nothing.
     /// </summary>
     void OnChose()
     {
+        Refesh();
         if (_eqpStatus == EqpStatus.Eqped)
         {
             return;

@@ -91,8 +91,14 @@ namespace Game.Tests
             using (World world = new World())
             {
                 OwnPet(0, 0);
-                RolesTests.LogIn(world, 50, 0);
+                PetRow()["BuyPart5"] = 0L;
+                PetRow()["EqpPart5"] = 0L;
+                RolesTests.LogIn(world, 150, 0);
                 OpenPets();
+                // Coins spent on another part on the same visit leave too few for the sixth.
+                RolesTests.Click(Parts + "Part5");
+                RolesTests.Click("_UIManager/PopupManager/OptionalArgOnePopup/_confirmButton");
+                Assert.Equal(1L, PetRow()["BuyPart5"]);
                 RolesTests.Click(Parts + "Part6");
                 RolesTests.Click("_UIManager/PopupManager/OptionalArgOnePopup/_confirmButton");
                 Assert.Contains("金币不足", RolesTests.Prompts());
