@@ -24,7 +24,7 @@ namespace Host
                     Click(arg, output);
                     break;
                 case "type":
-                    int cut = arg.LastIndexOf(' ');
+                    int cut = arg.IndexOf(' ', arg.LastIndexOf('/') + 1);
                     Type(cut < 0 ? arg : arg.Substring(0, cut), cut < 0 ? "" : arg.Substring(cut + 1), output);
                     break;
                 case "key":
@@ -46,8 +46,21 @@ namespace Host
             return true;
         }
 
+        // A path segment NAME#N names the N-th child called NAME, counted in the order the parent holds them.
         public static GameObject Find(string path)
         {
+            int mark = path.IndexOf('#');
+            if (mark >= 0)
+            {
+                int slash = path.LastIndexOf('/', mark);
+                GameObject parent = slash < 0 ? null : Find(path.Substring(0, slash));
+                Transform t = parent == null ? null : parent.transform;
+                foreach (string part in path.Substring(slash + 1).Split('/'))
+                {
+                    t = t == null ? null : Child(t, part);
+                }
+                return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+            }
             GameObject go = GameObject.Find(path);
             if (go == null)
             {
@@ -63,6 +76,22 @@ namespace Host
             return go;
         }
 
+        // The first child called NAME, or the N-th for NAME#N.
+        static Transform Child(Transform parent, string part)
+        {
+            int mark = part.IndexOf('#');
+            string name = mark < 0 ? part : part.Substring(0, mark);
+            int n = mark < 0 ? 1 : int.Parse(part.Substring(mark + 1));
+            foreach (Transform child in parent)
+            {
+                if (child.name == name && --n == 0)
+                {
+                    return child;
+                }
+            }
+            return null;
+        }
+
         public static void Click(string path, TextWriter output)
         {
             GameObject go = Find(path);
@@ -75,7 +104,7 @@ namespace Host
             FrameLoop.Run(Settle);
         }
 
-        // Sets UIInput.value (the text may hold spaces: everything after the path's last space is the text).
+        // Sets UIInput.value (the text is everything after the first space that follows the path's last '/': it may hold spaces or be empty).
         public static void Type(string path, string text, TextWriter output)
         {
             GameObject go = Find(path);
@@ -99,7 +128,7 @@ namespace Host
                 {
                     return "no active object " + path + "\n";
                 }
-                Describe(go.transform, PathOf(go.transform), sb);
+                Describe(go.transform, path.IndexOf('#') < 0 ? PathOf(go.transform) : path, sb);
                 return sb.ToString();
             }
             foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.root.gameObject).Distinct())
