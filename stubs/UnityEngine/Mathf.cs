@@ -1,4 +1,4 @@
-// Stand-in for Unity's Mathf and Random (engine not rebuilt): float math helpers and a seedable, deterministic generator.
+// Stand-in for Unity's Mathf and Random (engine not rebuilt): float math helpers and a seedable generator, seeded differently on each start.
 using System;
 
 namespace UnityEngine
@@ -118,8 +118,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random s_random = new System.Random(0);
-        static int s_seed;
+        static int s_seed = new System.Random().Next();
+        static System.Random s_random = new System.Random(s_seed);
 
         public static int seed
         {
