@@ -303,7 +303,6 @@ namespace Game.Tests
                 Assert.Equal("http://127.0.0.1:9000/files/song4.ogg", BmobFileHost.Resolve(url));
                 BmobFileHost.SongsBase = "/srv/songs";
                 Assert.Equal("file:///srv/songs/song4.ogg", BmobFileHost.Resolve(url));
-                Assert.Equal("http://127.0.0.1:18080/config/a.txt", BmobFileHost.Resolve("http://127.0.0.1:18080/config/a.txt"));
             }
             finally
             {

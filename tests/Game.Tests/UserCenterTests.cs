@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using cn.bmob.api;
 using UnityEngine;
@@ -26,15 +24,9 @@ namespace Game.Tests
         [Fact]
         public void NicknameChangesAndEmptyOrFilteredNamesAreRefused()
         {
-            using (World world = new World())
+            using (new World())
             {
-                // The console's filter word file, served from this machine.
-                Directory.CreateDirectory(world.DataDir);
-                string words = Path.Combine(world.DataDir, "filterwords.txt");
-                File.WriteAllText(words, "坏蛋, admin");
-                Dictionary<string, object> file = BmobStore.Current.Table("ConfigFile").First(r => (string)r["fileName"] == "filterwords");
-                ((Dictionary<string, object>)file["configFile"])["url"] = words;
-
+                // The seed's filter word file, served from the file shipped beside the program.
                 UserInfo me = SocialPlayer.LogIn("Me");
                 UIManagers.Instance.OpenUI(UIType.UserCenterPanel);
                 FrameLoop.Run(1f);
