@@ -1,4 +1,4 @@
-// Stand-in for the TalkingData Game Analytics SDK (nothing is sent): records each call it is given.
+// Stand-in for the TalkingData Game Analytics SDK (nothing is sent): records each call it is given and prints it through Debug.Log.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
@@ -55,6 +55,7 @@ public class TalkingDataGA
         }
         line.Append(')');
         Recorded.Add(line.ToString());
+        Debug.Log("TalkingData>> " + line);
     }
 
     private static string Text(object value)
