@@ -7,9 +7,9 @@ public enum RoleGradeStatus
 {
     LOCK_NOCALL,
     LOCK_CALL,
-    CAN_BUY = LOCK_CALL,
-    NO_BUY = LOCK_NOCALL,
     ADVANCETOP,
     CAN_ADVACNCE,
     NO_ADVACNCE,
+    CAN_BUY = LOCK_CALL,
+    NO_BUY = LOCK_NOCALL,
 }

@@ -136,7 +136,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FragmentsCallARoleAndAdvanceIt()
+        public void FragmentsCallARoleAndAdvanceItToTheTopGradeThatStillLevelsUp()
         {
             using (World world = new World())
             {
@@ -144,7 +144,7 @@ namespace Game.Tests
                 {
                     { "username", "device-1" }, { "id", 306002L }, { "count", 30L },
                 });
-                LogIn(world, 0, 0);
+                LogIn(world, 500, 0);
                 OpenRoles();
                 Assert.Equal("10", Text(Item(1), "_updateButton/_needValue"));
                 ClickOn(Item(1).Find("_updateButton"));
@@ -159,6 +159,12 @@ namespace Game.Tests
                 Click("_UIManager/UIScene_RoleProperty/PanelContainer/_updateButton");
                 Assert.Equal(2L, Row("RoleInfo", 2002)["grade"]);
                 Assert.Equal(0L, Row("BackpackInfo", 306002)["count"]);
+
+                // At the top grade the role still levels up with coins, in the list and on its screen.
+                Assert.Equal("升级", Text(Item(1), "_updateButton/_statusValue"));
+                Click("_UIManager/UIScene_RoleProperty/PanelContainer/_updateButton");
+                Assert.Equal(2L, Row("RoleInfo", 2002)["level"]);
+                Assert.Equal(400, LoginManager.Instance.userInfo.coin);
             }
         }
 
