@@ -46,5 +46,27 @@ namespace Game.Tests
                 SocialPlayer.NoErrors();
             }
         }
+
+        // A player ranked in the top three (rows with an icon instead of a number) finds the row marked.
+        [Fact]
+        public void APlayerInTheTopThreeFindsTheirRowMarked()
+        {
+            using (World world = new World())
+            {
+                Score("p1", "Nick1", 900);
+                Score(SocialPlayer.Name, "Me", 800);
+                SocialPlayer.LogIn("Me");
+
+                SocialPlayer.Click("UI Root/UIManagers/ManiInterfaceUI(Clone)/FunctionInfo/functionBtns/RankingListBtn");
+                FrameLoop.Run(2f);
+
+                string grid = "UI Root/UIManagers/UserRankPanel(Clone)/UserRank/ScrollView/Grid/";
+                Assert.Equal("Nick1", World.Label(grid + "rankItem1/name"));
+                Assert.Equal("Me", World.Label(grid + "rankItem2/name"));
+                Assert.NotNull(GameObject.Find(grid + "rankItem2/rankIcon"));
+                Assert.Equal("paihangbangdi2", GameObject.Find(grid + "rankItem2/bg").GetComponent<UISprite>().spriteName);
+                SocialPlayer.NoErrors();
+            }
+        }
     }
 }
