@@ -40,7 +40,7 @@ namespace Game.Tests
                 Home.Own("BoxInfo", 301001, 4);
                 Home.Enter(0, 0);
                 OpenBag();
-                Assert.Equal(new[] { "乐理残页", "节拍器" }, Shown());
+                Assert.Equal(new[] { "乐理残页", "铜宝箱" }, Shown());
                 Assert.Equal("X 2", World.Label(Bag + "Boxes/Copper/Number_Label"));
 
                 Home.Click(Tabs + "Others");

@@ -40,7 +40,7 @@ namespace Game.Tests
                 OpenMarket(1000, 0);
                 Home.Click(Grid + "1/More_Button");
                 SocialPlayer.NoErrors();
-                Assert.Equal("节拍器", World.Label(More + "Name_Value"));
+                Assert.Equal("铜宝箱", World.Label(More + "Name_Value"));
                 Assert.Equal("您有0个", World.Label(More + "HaveNumber_Value"));
                 Assert.Equal("450", World.Label(More + "CommodityContainer/Scroll View/Grid/4/Cost_Button/CostNumber_Value"));
                 Assert.Equal("五", World.Label(More + "CommodityContainer/Scroll View/Grid/4/Sale_Sprite/_countValue"));
@@ -79,8 +79,8 @@ namespace Game.Tests
                 OpenMarket(0, 0);
                 Home.Click(Grid + "2/Container");
                 const string Detail = "_UIManager/UIScene_CommodityProperty/PanelContainer/";
-                Assert.Equal("节拍器x5", World.Label(Detail + "Name_Value"));
-                Assert.Equal("五个节拍器", World.Label(Detail + "Des_Value"));
+                Assert.Equal("铜宝箱x5", World.Label(Detail + "Name_Value"));
+                Assert.Equal("五个铜宝箱", World.Label(Detail + "Des_Value"));
                 Assert.Equal("X5", World.Label(Detail + "Grade_Sprite/_count"));
                 Home.Click(Detail + "Back_Button");
                 Assert.False(Shown(Detail));
