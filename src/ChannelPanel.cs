@@ -61,22 +61,42 @@ public class ChannelPanel : MonoBehaviour {
 
     void OnGetBtnClick()
     {
+        int id = int.Parse(channelIdInput.value.Trim());
+        InitChannel(id);
     }
 
     void OnClearLogBtnClick()
     {
+        logTextList.Clear();
     }
 
 #endregion //点击事件
 
     public void InitChannel(int id)
     {
-        ChannelManager.Instance.GetChannelInfoByIdCloud(1, OnGetComplete);
+        ChannelManager.Instance.GetChannelInfoByIdCloud(id, OnGetComplete);
     }
 
     void OnGetComplete(ChannelInfo info)
     {
+        beginDtInput.value = info.beginTime.ToString("yyyy-MM-dd HH:mm:ss");
+        endDtInput.value = info.endTime.ToString("yyyy-MM-dd HH:mm:ss");
+        blackToggle.value = info.isBlackApk;
 
+        rateInput1.value = info.payPoint1.ToString();
+        rateInput2.value = info.payPoint2.ToString();
+        rateInput3.value = info.payPoint3.ToString();
+        rateInput4.value = info.payPoint4.ToString();
+        rateInput5.value = info.payPoint5.ToString();
+        rateInput6.value = info.payPoint6.ToString();
+        rateInput7.value = info.payPoint7.ToString();
 
+        string[] colors = info.textColor.Split(',');
+        rInput.value = colors[0];
+        gInput.value = colors[1];
+        bInput.value = colors[2];
+        aInput.value = colors[3];
+
+        logTextList.Add("渠道信息:" + info.channelId + ", " + info.channelName);
     }
 }

@@ -127,6 +127,32 @@ namespace Game.Tests
             }
         }
 
+        static string Input(string path)
+        {
+            return GameObject.Find("UI Root/ChannelPanel/Info/" + path).GetComponent<UIInput>().value;
+        }
+
+        [Fact]
+        public void ChannelPanelGetsTheTypedChannelAndClearsItsLog()
+        {
+            using (World world = new World())
+            {
+                Dictionary<string, object> row = Rows("ChannelInfo", "channelId", 0).Single();
+                BmobStore.Current.Merge("ChannelInfo", (string)row["objectId"], new Dictionary<string, object> { { "payPoint2", 30L }, { "textColor", "255,0,0,128" } });
+                OpenConsole(world);
+                Type("ChannelPanel/Info/channelIdInput", "0");
+                Click("ChannelPanel/Info/getBtn");
+                Assert.Equal("2016-01-01 23:59:59", Input("endDtInput"));
+                Assert.Equal(new[] { "0", "30", "255", "0", "128" }, new[] { Input("rateInput1"), Input("rateInput2"), Input("rInput"), Input("gInput"), Input("aInput") });
+                Assert.Contains("渠道信息:0, normal", Log("ChannelPanel"));
+                Type("ChannelPanel/Info/channelIdInput", "9");
+                Click("ChannelPanel/Info/getBtn");
+                Assert.Equal("30", Input("rateInput2"));
+                Click("ChannelPanel/Info/clearLogBtn");
+                Assert.Equal("", Log("ChannelPanel"));
+            }
+        }
+
         [Fact]
         public void NoticePanelWritesReadsAndDeletesANotice()
         {
