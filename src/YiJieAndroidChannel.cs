@@ -76,7 +76,7 @@ public class YiJieAndroidChannel:ZenleRex.ChannelInterface {
     /// </summary>
     protected override void Billing(string index) {
         if( YiJieIndexConverter.IndexToAlias.ContainsKey(index) ) {
-            string alias = TelpayIndexConverter.IndexToAlias[index];
+            string alias = YiJieIndexConverter.IndexToAlias[index];
             using (AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
                 using (AndroidJavaObject activity = jc.GetStatic<AndroidJavaObject> ("currentActivity")) {
                     // The result arrives later through the registered script method, not as a

@@ -166,22 +166,11 @@ namespace ZenleRex
 		#region App Store
 
 		/// <summary>
-		/// Buys a store product by id and answers onComplete(productId, bought) in a later frame.
-		/// No App Store is reachable on this platform, so the answer is always not bought.
+		/// Hands the purchase to the App Store, which answers onComplete(productId, bought) later.
 		/// </summary>
 		public void BuyProductByID(string productId, Action<string, bool> onComplete)
 		{
-			StartCoroutine(AnswerNotBought(productId, onComplete));
-		}
-
-		private System.Collections.IEnumerator AnswerNotBought(string productId, Action<string, bool> onComplete)
-		{
-			yield return null;
-			Debug.Log("[IAP] BuyProductByID " + productId + ": no store, not bought");
-			if (onComplete != null)
-			{
-				onComplete(productId, false);
-			}
+			AppStore.BuyProduct(productId, onComplete);
 		}
 		#endregion
 

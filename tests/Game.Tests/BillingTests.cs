@@ -33,7 +33,7 @@ namespace Game.Tests
         }
 
         // Runs with billing answering paid (this test's own call), then back to unpaid.
-        static void Paid(Action run)
+        internal static void Paid(Action run)
         {
             BillingStandIn.AnswerPaid = true;
             try
@@ -208,6 +208,26 @@ namespace Game.Tests
                 sdk.InitYijieSdk();
                 sdk.BillingWithIndex("004");
                 Assert.Equal(new[] { "init ok", "paid" }, seen);
+            }
+        }
+
+        // YiJie's alias comes from its own table: with an index the telecom table lacks, billing still
+        // reaches the SDK's native pay call (no native library here).
+        [Fact]
+        public void YiJieChannelTakesTheAliasFromItsOwnTable()
+        {
+            using (World world = Started())
+            {
+                TelpayIndexConverter.IndexToAlias.Remove("001");
+                try
+                {
+                    Host.Scenes.Make("SDK Interface", null, typeof(YijieSDKInterface), typeof(YiJieAndroidChannel)).SetActive(true);
+                    Assert.Throws<DllNotFoundException>(() => YijieSDKInterface.Instance.BillingWithIndex("001"));
+                }
+                finally
+                {
+                    TelpayIndexConverter.IndexToAlias["001"] = "TOOL1";
+                }
             }
         }
 

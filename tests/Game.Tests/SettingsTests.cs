@@ -61,6 +61,23 @@ namespace Game.Tests
             }
         }
 
+        // The hidden test purchase button, shown as a test build would show it.
+        [Fact]
+        public void TestPurchaseAnswersNotBoughtUnlessTheStorePays()
+        {
+            using (World world = new World())
+            {
+                SocialPlayer.LogIn("Me");
+                UIManagers.Instance.OpenUI(UIType.SettingPanel);
+                FrameLoop.Run(1f);
+                GameObject.Find(Panel + "Info").transform.Find("testIAPBtn").gameObject.SetActive(true);
+                SocialPlayer.Click(Panel + "Info/testIAPBtn");
+                Assert.Contains("OnBuyTestComplete>>> 购买失败:a000", Debug.Lines);
+                BillingTests.Paid(() => SocialPlayer.Click(Panel + "Info/testIAPBtn"));
+                Assert.Contains("OnBuyTestComplete>>> 购买成功:a000", Debug.Lines);
+            }
+        }
+
         [Fact]
         public void AdminCodeGrantsItsPackOnceAndBadCodesGetTheirMessages()
         {
