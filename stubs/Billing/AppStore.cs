@@ -1,4 +1,4 @@
-// Stand-in for the App Store's in-app purchase (no store, no payment is taken): always answers not bought.
+// Stand-in for the App Store's in-app purchase (no store, no payment is taken): answers not bought unless a test sets BillingStandIn.AnswerPaid.
 using System;
 using UnityEngine;
 
