@@ -131,10 +131,12 @@ public class AsyncDownloadManager : MonoBehaviour
             int read = responseStream.EndRead(result);
             if (read > 0)
             {
-                // Stopping returns without closing the response or the file, and leaves a partial
-                // file on disk.
+                // A stopped download closes the response and the file and removes the partial file.
                 if (isStop)
                 {
+                    rs.response.Close();
+                    rs.fileStream.Close();
+                    File.Delete(rs.savePath);
                     return;
                 }
                 downloadRead += read;

@@ -106,27 +106,36 @@ public class AudioManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Loads the clip of the song with this id from the downloaded file, then hands its name on.
+    /// Loads the clip of the stage's song: the stage's level row names the song, and the song's download
+    /// record names its file in the data folder (a song that came with the game has none: a silent
+    /// clip under its music name); then hands the file name on.
     /// </summary>
-    public void LoadCurSongClip(int songId, Action<string> callback)
+    public void LoadCurSongClip(int stageId, Action<string> callback)
     {
-        StartCoroutine(LoadClip(songId, callback));
+        StartCoroutine(LoadClip(stageId, callback));
     }
 
-    IEnumerator LoadClip(int songId, Action<string> callback)
+    IEnumerator LoadClip(int stageId, Action<string> callback)
     {
-        SongInfo info = SongManager.Instance.GetSongInfo(songId);
-        string songName = info == null ? songId.ToString() : info.songName;
+        int levelId = (int)ConfigPool.Instance.GetConfigValue("stage", stageId.ToString(), "levelId");
+        int soundId = SongManager.Instance.GetSongUserInfo(levelId).soundId;
+        string songName = SongDownloadManager.Instance.GetDownloadRecord(soundId);
+        if (songName == null)
+        {
+            songName = SongManager.Instance.GetSongInfo(soundId).musicName;
+        }
         string file = Util.GetDataPath() + songName;
         if (File.Exists(file))
         {
             WWW www = new WWW("file://" + file);
             yield return www;
             backGroundMusic.clip = www.GetAudioClip(false, false, AudioType.OGGVORBIS);
+            Debug.Log("AudioManager>> stage " + stageId + ", level " + levelId + ": song file " + file + " loaded");
         }
         else
         {
             backGroundMusic.clip = AudioClip.CreateSilent(songName, AudioClip.DefaultLength);
+            Debug.Log("AudioManager>> stage " + stageId + ", level " + levelId + ": no song file " + file);
         }
         backGroundMusic.clip.name = songName;
         if (callback != null)

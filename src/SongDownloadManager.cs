@@ -146,7 +146,10 @@ public class SongDownloadManager : MonoBehaviour
             OnDownloadProgress = callback;
         }
 
-        // The download starts only after the cloud query answers, and only when it returns a song.
+        // A new download clears an earlier cancel.
+        isCancelDownload = false;
+        // The download starts only after the cloud query answers, and only when it returns a song
+        // and was not cancelled meanwhile.
         GetSongDownloadInInfoCloud(id, new QueryGetSongDownloadComplete(OnGetSongDownloadComplete));
     }
         
@@ -207,6 +210,10 @@ public class SongDownloadManager : MonoBehaviour
     {
         try
         {
+            if (isCancelDownload)
+            {
+                return;
+            }
             if (info != null)
             {
                 DownloadInfo downloadInfo = new DownloadInfo();
@@ -223,9 +230,6 @@ public class SongDownloadManager : MonoBehaviour
                 // The current song is recorded only after the path check passes, so a rejected
                 // name is never written to the local record.
                 curSonngDownloadInfo = info;
-                // This clears any earlier cancel so that Update reports progress again for the new
-                // download.
-                isCancelDownload = false;
                 AsyncDownloadManager.Instance.DownloadFileAsyn(downloadInfo.url, downloadInfo.localPath, OnDownloadProgressCallback);
             }
             else
@@ -314,7 +318,7 @@ public class SongDownloadManager : MonoBehaviour
     public void CancelDownload()
     {
         Debug.Log("CancelDownload>>取消下载！");
-        DownloadManager.Instance.CancelDownload();
+        AsyncDownloadManager.Instance.StopDownload();
         isCancelDownload = true;
         // Resetting the progress to 0, together with the cancel flag, stops Update from
         // re-reporting the last value.

@@ -64,9 +64,9 @@ namespace Game.Tests
         }
 
         // The first song of chapter 1 started from the chapter list as the player does it.
-        static void StartFromChapterList()
+        static void StartFromChapterList(DifficultyType difficulty = DifficultyType.Easy)
         {
-            Songs.OpenSongSelect(DifficultyType.Easy, 1);
+            Songs.OpenSongSelect(difficulty, 1);
             Songs.Click(UnityEngine.Object.FindObjectOfType<InterfaceButtons>(), "StartGameBtn");
         }
 
@@ -164,6 +164,23 @@ namespace Game.Tests
                 // The tally's continue leaves through its animator's closing state.
                 Songs.Click(panel, "Info/Tally/ContinueBox");
                 Assert.True(FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "MainUIScene" && ChapterSongSelect.Instance != null && ChapterSongSelect.Instance.gameObject.activeInHierarchy, 10f));
+            }
+        }
+
+        // Hard level 1 is stage 2 (notes at 3, 4.5, 6, 7.5, 9 and 10.5 s): one perfect.
+        [Fact]
+        public void AHardSongIsRecordedUnderItsOwnLevel()
+        {
+            using (World world = new World())
+            {
+                SocialPlayer.LogIn("乐手");
+                StartFromChapterList(DifficultyType.Hard);
+                Assert.True(FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "GameScene" && GameGlobal.gGameMusic.IsRunning(), 10f));
+                PressAt(2.97m);
+                Assert.True(FrameLoop.RunUntil(() => StageBattleComponent.Instance.IsGameEnd(), 20f));
+                FrameLoop.Run(6f);
+                Assert.Equal(100, Convert.ToInt32(Row("SongUserInfo", SocialPlayer.Name, 1200001)["userRecord"]));
+                Assert.Single(BmobStore.Current.Table("SongUserInfo"));
             }
         }
 

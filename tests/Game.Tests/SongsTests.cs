@@ -1,6 +1,10 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using cn.bmob.api;
 using cn.bmob.io;
 using UnityEngine;
@@ -95,7 +99,7 @@ namespace Game.Tests
                 Assert.False(songs.GetSongInfo(3).isDownLoad);
                 Assert.False(songs.GetSongInfo(4).isLock);
                 Assert.NotNull(Songs.Unlock(25));
-                Assert.Equal(17, songs.songUserInfoDict.Count);
+                Assert.Equal(20, songs.songUserInfoDict.Count);
                 Assert.Equal(8800, songs.GetSongUserInfo(4).highScores);
                 Assert.Equal(100, songs.GetSongUserInfo(4).bpm);
                 Assert.Equal(150, songs.GetSongUserInfo(1200004).bpm);
@@ -180,19 +184,60 @@ namespace Game.Tests
             }
         }
 
+        // The song file comes from a server that sends half of it, then the rest once the player has
+        // cancelled: the running download stops and leaves neither the file nor its record.
         [Fact]
-        public void CancellingADownloadKeepsTheSongUndownloaded()
+        public void CancellingADownloadStopsItAndLeavesNoFile()
         {
-            using (World world = new World())
+            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            ManualResetEvent cancelled = new ManualResetEvent(false);
+            Thread serve = new Thread(() =>
             {
-                Songs.LoggedIn(world, 0, 0);
-                DownloadSoundInfoItem row = Songs.OpenLibrary(1)[2];
-                row.transform.Find("DownloadSoundBtn").gameObject.SendMessage("OnClick");
-                DownloadPopup popup = DownloadPopup.Instance;
-                Songs.Click(popup, "DownloadInfo/DownloadCancelBtn");
-                Assert.False(popup.gameObject.activeSelf);
-                Assert.True(Songs.Active(row, "DownloadSoundBtn"));
-                Assert.False(SongManager.Instance.GetSongInfo(3).isDownLoad);
+                try
+                {
+                    using (TcpClient client = server.AcceptTcpClient())
+                    {
+                        NetworkStream stream = client.GetStream();
+                        byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 8192\r\n\r\n");
+                        stream.Write(head, 0, head.Length);
+                        stream.Write(new byte[4096], 0, 4096);
+                        cancelled.WaitOne(10000);
+                        stream.Write(new byte[4096], 0, 4096);
+                    }
+                }
+                catch (IOException)
+                {
+                }
+            });
+            serve.Start();
+            BmobFileHost.SongsBase = "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/";
+            try
+            {
+                using (World world = new World())
+                {
+                    Songs.LoggedIn(world, 0, 0);
+                    DownloadSoundInfoItem row = Songs.OpenLibrary(1)[2];
+                    Songs.Click(row, "DownloadSoundBtn");
+                    string file = Path.Combine(Application.persistentDataPath, "song3.ogg");
+                    Assert.True(File.Exists(file));
+                    Songs.Click(DownloadPopup.Instance, "DownloadInfo/DownloadCancelBtn");
+                    cancelled.Set();
+                    serve.Join();
+                    for (int i = 0; i < 100 && File.Exists(file); i++)
+                    {
+                        Thread.Sleep(50);
+                    }
+                    Assert.False(File.Exists(file));
+                    Assert.False(SongDownloadManager.Instance.IsSongDownloaded(3));
+                    Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, SongDownloadManager.loacalLoadedFileName)));
+                    Assert.True(Songs.Active(row, "DownloadSoundBtn"));
+                }
+            }
+            finally
+            {
+                BmobFileHost.SongsBase = null;
+                server.Stop();
             }
         }
 
@@ -235,7 +280,7 @@ namespace Game.Tests
                 Assert.Equal(2, chapters.Count(c => !c.transform.Find("ChapterItemLock").gameObject.activeSelf));
 
                 Songs.Click(chapters[1], ".");
-                Assert.Equal(1, items.Count(i => i.isOpen));
+                Assert.Equal(2, items.Count(i => i.isOpen));
                 Assert.Equal("150", Songs.Text(items[0], "DifficultyAndBPM/BPMValue"));
 
                 Songs.Click(chapters[0], ".");

@@ -13,7 +13,7 @@ namespace Game.Tests
         static void EnterStage(uint id)
         {
             World.StartAtHome();
-            GameGlobal.CurBattleId = 1;
+            GameGlobal.CurBattleId = id;
             StageBattleComponent.Instance.SetStageId(id);
             StageBattleComponent.Instance.SetStageMode(StageMode.Free, -1);
             StageBattleComponent.Instance.Enter(id);
