@@ -75,7 +75,7 @@ public class DownCounterController : MonoBehaviour {
         if (!isActive) return;
         if (time == 0)
         {
-            CancelInvoke("ActiveDownCounter");
+            CancelInvoke("StartDownCounter");
             m_DownCountLabel.gameObject.SetActive(false);
         }
         else
@@ -83,11 +83,13 @@ public class DownCounterController : MonoBehaviour {
     }
 
     /// <summary>
-    /// The finish callback runs on any disable, not only when the count ends. The revival flag is
-    /// cleared here, so the next run is a plain count unless the flag is set again.
+    /// The finish callback runs on any disable, not only when the count ends; the repeat that
+    /// OnEnable started ends here. The revival flag is cleared here, so the next run is a plain
+    /// count unless the flag is set again.
     /// </summary>
     void OnDisable()
     {
+        CancelInvoke("StartDownCounter");
         if (DownCountFinishedDelegateHandle != null)
             DownCountFinishedDelegateHandle();
         isActive = false;

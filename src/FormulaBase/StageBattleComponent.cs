@@ -137,8 +137,9 @@ namespace FormulaBase
             GameKernel.Instance.InitRankTable();
             GameKernel.Instance.mTempMaxPerfectCombo = 0;
             GameKernel.IsLastComboPerfect = false;
-            // Timed buffs of an earlier battle end with it.
+            // Timed buffs and the teaching stage's locks of an earlier battle end with it.
             TimingBuffDelegateManager.Instance.ClearAllEvent();
+            StageTeachComponent.Instance.SetIsTeachingStage(false);
             BattleRoleAttributeComponent.Instance.Revive(false);
             // Permanent buffs last one play: the buff shop adds them again before the start.
             ForeverBuffDelegateManager.Instance.ClearAllEvent();
@@ -208,8 +209,9 @@ namespace FormulaBase
         }
 
         /// <summary>
-        /// The girl is down: the scene slows down and the fail panel (with its revive offer) opens
-        /// (ReviveUI); without ReviveUI the music stops and the fail panel opens at once.
+        /// The girl is down: the music stops there, so its end cannot clear the stage, the scene slows
+        /// down and the fail panel (with its revive offer) opens (ReviveUI; a revive resumes the
+        /// music); without ReviveUI the music stops and the fail panel opens at once.
         /// </summary>
         public void OnRoleDead()
         {
@@ -219,6 +221,8 @@ namespace FormulaBase
             }
             if (ReviveUI.Instance != null)
             {
+                AudioManager.Instance.PauseBackGroundMusic();
+                FixUpdateTimer.PauseTimer();
                 TouchControlCenter.Instance.UnFocusOnTouch();
                 ReviveUI.Instance.ShowUi();
                 return;

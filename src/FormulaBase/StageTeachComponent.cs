@@ -57,6 +57,22 @@ namespace FormulaBase
         }
 
         /// <summary>
+        /// On the teaching stage, whether a beat (a press on a note) is locked.
+        /// </summary>
+        public bool IsBeatLock()
+        {
+            return isTeachingStage && beatLock;
+        }
+
+        /// <summary>
+        /// On the teaching stage, whether a jump (a press on no note) is locked.
+        /// </summary>
+        public bool IsJumpLock()
+        {
+            return isTeachingStage && jumpLock;
+        }
+
+        /// <summary>
         /// Shows the button of this teaching step (even steps the beat, odd the jump).
         /// </summary>
         public void ShowButton(int step)

@@ -7,7 +7,8 @@ namespace GameLogic
     /// <summary>
     /// The player's presses: a press hits the earliest note whose window holds the music time and is
     /// judged by how far from the note's time it came (perfect, great or cool); the result is scored,
-    /// counted, shown and handed to the note's controller.
+    /// counted, shown and handed to the note's controller. On the teaching stage a locked beat (a
+    /// press on a note) or jump (a press on no note) is not taken.
     /// Result codes: 1 miss, 2 cool, 3 great, 4 perfect.
     /// </summary>
     public class GameTouchPlay
@@ -113,6 +114,11 @@ namespace GameLogic
                 {
                     continue;
                 }
+                if (StageTeachComponent.Instance.IsBeatLock())
+                {
+                    Debug.Log("GameTouchPlay>> press at " + now + " not taken: the beat is locked");
+                    return;
+                }
                 uint result = Judge(md.nodeData, distance);
                 if (result == RESULT_GREAT && SkillProperty.isGREATToPerfec)
                 {
@@ -124,6 +130,11 @@ namespace GameLogic
                 PlayComboPhaser(result, false);
                 ShowPlayResult(i, (uint)md.nodeData.actType, result);
                 PlaySuccessed(i, result);
+                return;
+            }
+            if (StageTeachComponent.Instance.IsJumpLock())
+            {
+                Debug.Log("GameTouchPlay>> press at " + now + " not taken: the jump is locked");
                 return;
             }
             Debug.Log("GameTouchPlay>> press at " + now + " hits no note");

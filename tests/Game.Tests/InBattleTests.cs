@@ -10,14 +10,15 @@ namespace Game.Tests
     // In the battle: pausing, failing and reviving.
     public class InBattleTests
     {
-        // Stage 1 (notes at 3, 5, 7 and 9 s of music) entered from the home screen, the music running.
-        static UserInfo EnterStage()
+        // Stage 1 (notes at 3, 5, 7 and 9 s of music; stage 20: ten notes every 0.5 s from 3 s) entered
+        // from the home screen, the music running.
+        static UserInfo EnterStage(uint id = 1)
         {
             UserInfo user = World.StartAtHome();
-            GameGlobal.CurBattleId = 1;
-            StageBattleComponent.Instance.SetStageId(1);
+            GameGlobal.CurBattleId = id;
+            StageBattleComponent.Instance.SetStageId(id);
             StageBattleComponent.Instance.SetStageMode(StageMode.Free, -1);
-            StageBattleComponent.Instance.Enter(1);
+            StageBattleComponent.Instance.Enter(id);
             Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.IsRunning(), 10f));
             return user;
         }
@@ -118,14 +119,29 @@ namespace Game.Tests
                 Assert.Equal(at, GameGlobal.gGameMusic.GetMusicTime());
 
                 Assert.True(FrameLoop.RunUntil(() => Time.timeScale == 1f, 5f));
+                Assert.False(FightMenuPanel.Instance.reviveCounter.IsInvoking("StartDownCounter"));
                 Assert.Equal(100f, BattleRoleAttributeComponent.Instance.GetHp());
                 Assert.Equal("角色无敌", World.Label("UI Root/UIManagers/FightMenuPanel(Clone)/TimingBuffTabel/Row1/Label"));
-                // The note at 7 s passes the girl in her invincible time, the one at 9 s hurts.
-                Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.GetMusicTime() >= 8m, 10f));
+                // The music stopped where the girl went down: the note at 5 s passes her in her
+                // invincible time, the one at 7 s hurts.
+                Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.GetMusicTime() >= 6m, 10f));
                 Assert.Equal(100f, BattleRoleAttributeComponent.Instance.GetHp());
-                Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.GetMusicTime() >= 9.5m, 10f));
+                Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.GetMusicTime() >= 7.5m, 10f));
                 Assert.Equal(90f, BattleRoleAttributeComponent.Instance.GetHp());
                 Assert.Equal("", string.Join("\n", FrameLoop.Errors));
+            }
+        }
+
+        [Fact]
+        public void ALastNoteThatPutsTheGirlDownEndsInTheFailPanelOnly()
+        {
+            using (new World())
+            {
+                EnterStage(20);
+                Assert.True(FrameLoop.RunUntil(() => GameObject.Find(Fail + "Black") != null, 20f));
+                FrameLoop.Run(3f);
+                Assert.Null(GameObject.Find("UI Root/UIManagers/SuccessPanel(Clone)"));
+                Assert.Empty(BmobStore.Current.Table("SongUserInfo"));
             }
         }
 

@@ -156,6 +156,27 @@ namespace Game.Tests
             }
         }
 
+        // The market's pet row (8: pet 401001 for 300 coins) gives the pet, which the pet screen equips.
+        [Fact]
+        public void ThePetIsBoughtInTheMarketAndEquipped()
+        {
+            using (new World())
+            {
+                Home.Enter(500, 0);
+                DevelopEngine.MonoSingleton<UIManager>.Instance.SetVisible("UIScene_Market", true);
+                FrameLoop.Run(0.5f);
+                Home.Click("_UIManager/UIScene_Market/PanelContainer/CommodityContainer/Scroll View/Grid/8/Cost_Button");
+                Assert.True(FrameLoop.RunUntil(() => BmobStore.Current.Table("PetInfo").Count == 1, 5f));
+                Assert.Equal(200, Home.User.coin);
+
+                new GameObject("ShowPet", typeof(ShowPet)).SendMessage("OnClick");
+                FrameLoop.Run(1f);
+                Home.Click("_UIManager/UIScene_Pet/PanelContainer/PetsContainer/_eqpButton");
+                FrameLoop.Run(1f);
+                Assert.Equal(401001, Home.User.petId);
+            }
+        }
+
         [Theory]
         [InlineData(8, 150f)]
         [InlineData(9, 120f)]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // In the battle: the bottles' timed buffs, the gold note and the teaching stage.
+    // In the battle: the bottles' timed buffs, the gold note and the teaching stage with its locks.
     public class TimedBuffTests
     {
         const string Menu = "UI Root/UIManagers/FightMenuPanel(Clone)/";
@@ -124,16 +124,17 @@ namespace Game.Tests
                 Assert.Equal(new Vector3(4.3f, 1.4f, 0f), teacher.transform.Find("TeachBeat").localPosition);
                 Assert.Equal(new Vector3(0.7f, 1.4f, 0f), teacher.transform.Find("TeachJump").localPosition);
 
-                // The teacher note passes the girl without a miss.
+                // The teacher note passes the girl without a miss; it has locked the beat and the jump,
+                // so the presses on the notes at 5 and 7 s are not taken.
                 RunTo(4m);
                 Assert.Equal(0, GameKernel.Instance.GetWholeMiss());
                 Assert.Equal(100f, BattleRoleAttributeComponent.Instance.GetHp());
                 PressAt(4.97m);
                 PressAt(6.97m);
                 Assert.True(FrameLoop.RunUntil(() => StageBattleComponent.Instance.IsGameEnd(), 10f));
-                Assert.Equal(2, GameKernel.Instance.GetWholePerfect());
-                Assert.Equal(200, GameKernel.Instance.GetWholeScore());
-                Assert.Equal(0, GameKernel.Instance.GetWholeMiss());
+                Assert.Equal(0, GameKernel.Instance.GetWholePerfect());
+                Assert.Equal(0, GameKernel.Instance.GetWholeScore());
+                Assert.Equal(80f, BattleRoleAttributeComponent.Instance.GetHp());
             }
         }
     }
