@@ -1,4 +1,4 @@
-// The host's commands: click PATH, type PATH TEXT, key KEYCODE, wait SECONDS, show [PATH], quit.
+// The host's commands: click PATH, type PATH TEXT, key KEYCODE [SECONDS], wait SECONDS, show [PATH], quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -28,8 +28,12 @@ namespace Host
                     Type(cut < 0 ? arg : arg.Substring(0, cut), cut < 0 ? "" : arg.Substring(cut + 1), output);
                     break;
                 case "key":
-                    Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
-                    FrameLoop.Run(Settle);
+                    string[] key = arg.Split(' ');
+                    KeyCode code = (KeyCode)Enum.Parse(typeof(KeyCode), key[0], true);
+                    Input.PressKey(code);
+                    Input.HoldKey(code, key.Length > 1);
+                    FrameLoop.Run(key.Length > 1 ? float.Parse(key[1], CultureInfo.InvariantCulture) : Settle);
+                    Input.HoldKey(code, false);
                     break;
                 case "wait":
                     FrameLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture));

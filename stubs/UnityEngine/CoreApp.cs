@@ -354,6 +354,7 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_keys = new HashSet<KeyCode>();
         static readonly HashSet<int> s_pendingButtons = new HashSet<int>();
         static readonly HashSet<int> s_buttons = new HashSet<int>();
+        static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; set; }
 
@@ -361,6 +362,19 @@ namespace UnityEngine
         public static void PressKey(KeyCode key)
         {
             s_pendingKeys.Add(key);
+        }
+
+        // The host holds a key down (GetKey) until it lets it go.
+        public static void HoldKey(KeyCode key, bool held)
+        {
+            if (held)
+            {
+                s_held.Add(key);
+            }
+            else
+            {
+                s_held.Remove(key);
+            }
         }
 
         public static void PressMouse(int button)
@@ -386,6 +400,7 @@ namespace UnityEngine
         {
             s_pendingKeys.Clear();
             s_keys.Clear();
+            s_held.Clear();
             s_pendingButtons.Clear();
             s_buttons.Clear();
         }
@@ -397,7 +412,7 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key)
         {
-            return s_keys.Contains(key);
+            return s_keys.Contains(key) || s_held.Contains(key);
         }
 
         public static bool GetMouseButtonDown(int button)

@@ -135,6 +135,7 @@ namespace UnityEngine
         {
             FrameCount++;
             Time.Advance(FrameTime);
+            int fixedSteps = Time.FixedSteps();
             Input.BeginFrame();
 
             List<Action> posted;
@@ -180,7 +181,10 @@ namespace UnityEngine
             {
                 if (b.m_started && b.isActiveAndEnabled && !b.m_destroyed)
                 {
-                    Messages.Lifecycle(b, "FixedUpdate");
+                    for (int i = 0; i < fixedSteps; i++)
+                    {
+                        Messages.Lifecycle(b, "FixedUpdate");
+                    }
                     Messages.Lifecycle(b, "Update");
                 }
             }
@@ -784,6 +788,11 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
 
+        // The project's fixed time step; FixedUpdate runs once for each step the game time passes.
+        public static float fixedDeltaTime { get; set; } = 0.01f;
+        static double s_fixedTime;
+        static double s_gameTime;
+
         public static float timeScale
         {
             get { return s_timeScale; }
@@ -794,14 +803,24 @@ namespace UnityEngine
         {
             deltaTime = frame * s_timeScale;
             time += deltaTime;
+            s_gameTime += deltaTime;
             unscaledDeltaTime = frame;
             unscaledTime += frame;
             realtimeSinceStartup += frame;
         }
 
+        internal static int FixedSteps()
+        {
+            int steps = (int)Math.Floor((s_gameTime - s_fixedTime) / fixedDeltaTime + 1e-6);
+            s_fixedTime += steps * (double)fixedDeltaTime;
+            return steps;
+        }
+
         internal static void Reset()
         {
             s_timeScale = 1f;
+            s_fixedTime = 0;
+            s_gameTime = 0;
             time = 0f;
             deltaTime = 0f;
             unscaledTime = 0f;
