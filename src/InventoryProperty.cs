@@ -123,7 +123,7 @@ public class InventoryProperty : MonoBehaviour
         if (_inventoryItem.IsBlend == 1)
         {
             _blendButton.gameObject.SetActive(true);
-            _blendButton.onClick.Add(new EventDelegate(OnBlend));
+            EventDelegate.Set(_blendButton.onClick, OnBlend);
         }
         else
         {
