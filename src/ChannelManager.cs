@@ -121,6 +121,63 @@ public class ChannelManager : MonoBehaviour {
         });
 
     }
+	public void UpdateChannelInfoCloud(ChannelInfo info){
+		
+		BmobQuery query = new BmobQuery(); 
+		query.WhereEqualTo ("channelId", info.channelId);
+
+		ChannelModel updateMdel = new ChannelModel();
+		updateMdel.channelId = info.channelId;
+		updateMdel.isBlackApk = info.isBlackApk;
+		updateMdel.payPoint1 = info.payPoint1;
+		updateMdel.payPoint2 = info.payPoint2;
+		updateMdel.payPoint3 = info.payPoint3;
+		updateMdel.payPoint4 = info.payPoint4;
+		updateMdel.payPoint5 = info.payPoint5;
+		updateMdel.payPoint6 = info.payPoint6;
+		updateMdel.payPoint7 = info.payPoint7;
+		updateMdel.beginTime = info.beginTime;
+		updateMdel.endTime = info.endTime;
+		updateMdel.textColor = info.textColor;
+		updateMdel.showDays = info.showDays;
+		LoginManager.Instance.Bmob.Find<ChannelModel>("ChannelInfo", query, (QueryCallbackData<ChannelModel> resp, BmobException exception) =>
+        {
+            if (exception != null)
+            {
+                MonoBehaviour.print("查询失败, 失败原因为： " + exception.Message);
+
+                return;
+            }
+            ChannelModel model = null;
+            foreach (ChannelModel data in resp.results)
+            {
+                model = data;
+            }
+
+            if (model != null)
+            {
+                LoginManager.Instance.Bmob.Update("ChannelInfo", model.objectId, updateMdel, (UpdateCallbackData resp2, BmobException exception2) =>
+                {
+                    if (exception2 != null)
+                    {
+                        MonoBehaviour.print("保存失败1, 失败原因为： " + exception2.Message);
+                    }
+                });
+            }
+            else
+            {
+                updateMdel.showPos = info.showPos;
+                LoginManager.Instance.Bmob.Create("ChannelInfo", updateMdel, (CreateCallbackData resp2, BmobException exception2) =>
+                {
+                    if (exception2 != null)
+                    {
+                        MonoBehaviour.print("保存失败2, 失败原因为： " + exception2.Message);
+                    }
+                });
+            }
+        });
+
+    }
 	private void AddChannelInfo(ChannelInfo info){
 		
 		if (!channelDict.ContainsValue (info)) {

@@ -48,6 +48,7 @@ public class ChannelModel : BmobTable
         // Dates go through the untyped Put overload because they are BmobDate values rather than
         // numbers or flags.
         output.Put("beginTime", beginTime);
+        output.Put("endTime", endTime);
         output.Put("textColor", textColor);
         output.Put<int>("showPos", showPos);
         output.Put("showDays", showDays);

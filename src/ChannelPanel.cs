@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class ChannelPanel : MonoBehaviour {
@@ -56,7 +57,35 @@ public class ChannelPanel : MonoBehaviour {
 
         Debug.LogError("bt:" + bt);
         Debug.LogError("et:" + et);
-        
+
+        ChannelInfo info = new ChannelInfo();
+        info.channelId = int.Parse(channelIdInput.value.Trim());
+        info.beginTime = bt;
+        info.endTime = et;
+        info.isBlackApk = blackToggle.value;
+
+        info.payPoint1 = int.Parse(rateInput1.value);
+        info.payPoint2 = int.Parse(rateInput2.value);
+        info.payPoint3 = int.Parse(rateInput3.value);
+        info.payPoint4 = int.Parse(rateInput4.value);
+        info.payPoint5 = int.Parse(rateInput5.value);
+        info.payPoint6 = int.Parse(rateInput6.value);
+        info.payPoint7 = int.Parse(rateInput7.value);
+
+        info.textColor = rInput.value + "," + gInput.value + "," + bInput.value + "," + aInput.value;
+
+        List<string> days = new List<string>();
+        UIToggle[] toggles = DayToggles();
+        for (int i = 0; i < toggles.Length; i++)
+        {
+            if (toggles[i].value)
+            {
+                days.Add((i + 1).ToString());
+            }
+        }
+        info.showDays = string.Join(",", days.ToArray());
+
+        ChannelManager.Instance.UpdateChannelInfoCloud(info);
     }
 
     void OnGetBtnClick()
@@ -71,6 +100,11 @@ public class ChannelPanel : MonoBehaviour {
     }
 
 #endregion //点击事件
+
+    UIToggle[] DayToggles()
+    {
+        return new UIToggle[] { toggle1, toggle2, toggle3, toggle4, toggle5, toggle6, toggle7 };
+    }
 
     public void InitChannel(int id)
     {
@@ -96,6 +130,13 @@ public class ChannelPanel : MonoBehaviour {
         gInput.value = colors[1];
         bInput.value = colors[2];
         aInput.value = colors[3];
+
+        List<int> days = ChannelInfo.GetShowDaysList(info.showDays);
+        UIToggle[] toggles = DayToggles();
+        for (int i = 0; i < toggles.Length; i++)
+        {
+            toggles[i].value = days.Contains(i + 1);
+        }
 
         logTextList.Add("渠道信息:" + info.channelId + ", " + info.channelName);
     }

@@ -58,10 +58,6 @@ namespace Game.Tests
                 Assert.NotNull(GameObject.Find("UI Root/CodePanel"));
                 Assert.Null(GameObject.Find("UI Root/UserPanel"));
                 Assert.NotNull(GameObject.Find("UI Root/FunctionBtns/codeBtn/selectedImg"));
-                Type("ChannelPanel/Info/beginDtInput", "2024-01-01");
-                Type("ChannelPanel/Info/endDtInput", "2024-02-01");
-                Click("ChannelPanel/Info/saveBtn");
-                Assert.Contains(Debug.Lines, l => l.StartsWith("et:"));
                 string reason = null;
                 FrameLoop.QuitHandler = r => reason = r ?? "quit";
                 Click("FunctionBtns/quitBtn");
@@ -150,6 +146,36 @@ namespace Game.Tests
                 Assert.Equal("30", Input("rateInput2"));
                 Click("ChannelPanel/Info/clearLogBtn");
                 Assert.Equal("", Log("ChannelPanel"));
+            }
+        }
+
+        [Fact]
+        public void ChannelPanelSavesTheTypedChannelThatGetBringsBack()
+        {
+            using (World world = new World())
+            {
+                OpenConsole(world);
+                string[] typed = { "channelIdInput 3", "beginDtInput 2024-01-01 08:00:00", "endDtInput 2024-02-01 22:00:00", "rInput 255", "gInput 128", "bInput 0", "aInput 200",
+                    "rateInput1 1", "rateInput2 2", "rateInput3 3", "rateInput4 4", "rateInput5 5", "rateInput6 6", "rateInput7 7" };
+                foreach (string t in typed)
+                {
+                    Type("ChannelPanel/Info/" + t.Substring(0, t.IndexOf(' ')), t.Substring(t.IndexOf(' ') + 1));
+                }
+                Click("ChannelPanel/Info/blackToggle");
+                Click("ChannelPanel/Info/toggle2");
+                Click("ChannelPanel/Info/toggle6");
+                Click("ChannelPanel/Info/saveBtn");
+                Assert.Contains(Debug.Lines, l => l.StartsWith("et:"));
+                Type("ChannelPanel/Info/rateInput2", "20");
+                Click("ChannelPanel/Info/saveBtn");
+                Type("ChannelPanel/Info/channelIdInput", "1");
+                Click("ChannelPanel/Info/getBtn");
+                Type("ChannelPanel/Info/channelIdInput", "3");
+                Click("ChannelPanel/Info/getBtn");
+                Assert.Equal(new[] { "2024-02-01 22:00:00", "20", "7", "128", "200" }, new[] { Input("endDtInput"), Input("rateInput2"), Input("rateInput7"), Input("gInput"), Input("aInput") });
+                UIToggle[] toggles = GameObject.Find("UI Root/ChannelPanel/Info").GetComponentsInChildren<UIToggle>();
+                Assert.Equal("blackToggle toggle2 toggle6", string.Join(" ", toggles.Where(t => t.value).Select(t => t.name)));
+                Assert.Equal("2,6", Rows("ChannelInfo", "channelId", 3).Single()["showDays"]);
             }
         }
 
