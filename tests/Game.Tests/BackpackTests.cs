@@ -44,14 +44,14 @@ namespace Game.Tests
                 Assert.Equal("X 2", World.Label(Bag + "Boxes/Copper/Number_Label"));
 
                 Home.Click(Tabs + "Others");
-                Assert.Equal(new[] { "乐理残页" }, Shown());
+                Assert.Equal(new[] { "乐理残页", "铜宝箱" }, Shown());
                 Assert.True(GameObject.Find(Tabs + "Others/Chose_Sprite") != null);
                 Assert.Null(GameObject.Find(Tabs + "All/Chose_Sprite"));
 
                 Home.Click(Cells + "InventoryItem(Clone)");
                 FrameLoop.Run(0.5f);
-                Assert.Equal("乐理残页", World.Label("_UIManager/UIScene_InventoryProperty/PanelContainer/Name_Label"));
-                Assert.Equal("6", World.Label("_UIManager/UIScene_InventoryProperty/PanelContainer/Number_Value"));
+                Assert.Equal("铜宝箱", World.Label("_UIManager/UIScene_InventoryProperty/PanelContainer/Name_Label"));
+                Assert.Equal("2", World.Label("_UIManager/UIScene_InventoryProperty/PanelContainer/Number_Value"));
                 SocialPlayer.NoErrors();
             }
         }
