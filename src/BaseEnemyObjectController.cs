@@ -22,11 +22,17 @@ public abstract class BaseEnemyObjectController : BaseSpineObjectController
     }
 
     /// <summary>
-    /// The note passed unhit: a plain miss. True when it counted.
+    /// The note passed unhit: a plain miss, shown on the girl as a normal note's miss is (the label
+    /// counts it a second time, as the result panel's halved count expects). True when it counted.
     /// </summary>
     public override bool OnControllerMiss(int idx)
     {
-        return GameGlobal.gGameMissPlay.MissResult(idx);
+        bool ret = GameGlobal.gGameMissPlay.MissResult(idx);
+        if (ret && CharBehaviour.GirlInstance != null)
+        {
+            CharBehaviour.GirlInstance.ShowLabel(GameTouchPlay.RESULT_MISS);
+        }
+        return ret;
     }
 
     /// <summary>

@@ -71,7 +71,7 @@ namespace Game.Tests
                 Assert.Equal("角色无敌", Row(3));
                 RunTo(13.5m);
                 Assert.Equal(90f, BattleRoleAttributeComponent.Instance.GetHp());
-                Assert.Equal(1, GameKernel.Instance.GetWholeMiss());
+                Assert.Equal(1, GameKernel.Instance.GetWholeMiss() / 2);
                 // Ten seconds after the hit the score bottle's buff is gone.
                 Assert.Equal("攻击加成", Row(1));
                 Assert.Equal("", string.Join("\n", FrameLoop.Errors));
