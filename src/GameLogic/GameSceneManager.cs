@@ -89,13 +89,18 @@ namespace GameLogic
         }
 
         /// <summary>
-        /// Makes the object of note idx from its kind's view, with its controller readied.
+        /// Makes the object of note idx from its kind's view (the press-run view that the reader set
+        /// as its mask animation, if any), with its controller readied.
         /// </summary>
         public GameObject CreateNode(int idx)
         {
             ArrayList data = StageBattleComponent.Instance.GetMusicData();
             MusicData md = (MusicData)data[idx];
-            string prefab = md.nodeData == null ? null : md.nodeData.prefab_name;
+            string prefab = md.maskAnimation;
+            if (string.IsNullOrEmpty(prefab))
+            {
+                prefab = md.nodeData == null ? null : md.nodeData.prefab_name;
+            }
             if (string.IsNullOrEmpty(prefab))
             {
                 Debug.LogError("GameSceneManager>> note " + idx + " has no view");

@@ -11,14 +11,15 @@ namespace Game.Tests
 {
     public class BattleTests
     {
-        // Enters stage 1 (4 notes at 3, 5, 7 and 9 s of music) as SongManager does once the song is loaded.
-        static void EnterStage(World world)
+        // Enters stage 1 (4 notes at 3, 5, 7 and 9 s of music; stage 9: a note at 3 s, then a press
+        // run at 4, 4.5, 5 and 5.5 s) as SongManager does once the song is loaded.
+        static void EnterStage(World world, uint id = 1)
         {
             World.StartAtHome();
-            GameGlobal.CurBattleId = 1;
-            StageBattleComponent.Instance.SetStageId(1);
+            GameGlobal.CurBattleId = id;
+            StageBattleComponent.Instance.SetStageId(id);
             StageBattleComponent.Instance.SetStageMode(StageMode.Free, -1);
-            StageBattleComponent.Instance.Enter(1);
+            StageBattleComponent.Instance.Enter(id);
             Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.IsRunning(), 10f));
         }
 
@@ -60,6 +61,30 @@ namespace Game.Tests
                 Assert.Equal(4, GameKernel.Instance.GetWholeMiss() / 2);
                 Assert.Equal(60f, BattleRoleAttributeComponent.Instance.GetHp());
                 Assert.Equal("C", GameKernel.Instance.GetFinalRank());
+            }
+        }
+
+        [Fact]
+        public void APressRunScoresWhileHeldAndMissesOnceReleased()
+        {
+            using (World world = new World())
+            {
+                EnterStage(world, 9);
+                PressAt(2.97m);
+                PressAt(3.97m);
+                Input.HoldKey(KeyCode.Space, true);
+                Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.GetMusicTime() >= 4.8m, 10f));
+                Assert.Equal(3, GameKernel.Instance.GetWholePerfect());
+                Assert.Equal(3, GameKernel.Instance.GetMaxCombo());
+
+                Input.HoldKey(KeyCode.Space, false);
+                Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.GetMusicTime() >= 6m, 10f));
+                Assert.Equal(3, GameKernel.Instance.GetWholePerfect());
+                Assert.Equal(2, GameKernel.Instance.GetWholeMiss() / 2);
+                Assert.Equal(80f, BattleRoleAttributeComponent.Instance.GetHp());
+                // The run's end took its head away.
+                Assert.Null(EnemyManager.Instance.GetObj(1));
+                Assert.Equal("", string.Join("\n", FrameLoop.Errors));
             }
         }
 
