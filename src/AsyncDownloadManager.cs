@@ -17,6 +17,10 @@ public class RequestState
     public Stream responseStream;
     //文件流
     public FileStream fileStream;
+    //是否中断
+    public bool isStop;
+    public long downloadRead;//已经下载的字节长度
+    public long totalBytes;//总的字节长度
 
     public int bufferSize = 1024;
     public RequestState()
@@ -29,9 +33,8 @@ public class AsyncDownloadManager : MonoBehaviour
     private SongDownloadManager.DownloadProgress downloadProgressCallback;
     private WebRequest myHttpWebRequest;
     IAsyncResult myAsynResult;
-    private bool isStop;
-    long downloadRead;//已经下载的字节长度
-    long totalBytes;//总的字节长度
+    // The running transfer, which StopDownload stops.
+    private RequestState current;
     float percent;
     /// <summary>
     /// 单例对象
@@ -84,11 +87,9 @@ public class AsyncDownloadManager : MonoBehaviour
             // arrives.
             rs.fileStream = new FileStream(filename, FileMode.Create);
 
-            // Progress state is shared by the whole manager, so a second download started before
-            // the first ends mixes their counters.
-            isStop = false;
-            totalBytes = 0;
-            downloadRead = 0;
+            // Each transfer keeps its own stop flag and counters, so a stopped one cannot count
+            // for the next.
+            current = rs;
             request.BeginGetResponse(new AsyncCallback(RespCallback), rs);
         }
         catch (Exception ex)
@@ -106,12 +107,11 @@ public class AsyncDownloadManager : MonoBehaviour
             rs.response = request.EndGetResponse(result);
             // ContentLength is -1 when the server sends no length, which makes the percentage
             // negative.
-            totalBytes = rs.response.ContentLength;
+            rs.totalBytes = rs.response.ContentLength;
 
             Stream responseStream = rs.response.GetResponseStream();
             rs.responseStream = responseStream;
 
-            downloadRead = 0;
             // RespCallback and ReadCallBack run on thread-pool threads, not the Unity main thread,
             // so the progress callback must not touch Unity objects.
             responseStream.BeginRead(rs.bufferRead, 0, rs.bufferRead.Length, new AsyncCallback(ReadCallBack), rs);
@@ -132,17 +132,17 @@ public class AsyncDownloadManager : MonoBehaviour
             if (read > 0)
             {
                 // A stopped download closes the response and the file and removes the partial file.
-                if (isStop)
+                if (rs.isStop)
                 {
                     rs.response.Close();
                     rs.fileStream.Close();
                     File.Delete(rs.savePath);
                     return;
                 }
-                downloadRead += read;
+                rs.downloadRead += read;
                 // For example, 4096 of 16384 bytes gives 0.25. It is reported before the chunk is
                 // written.
-                percent = (float)downloadRead / totalBytes;
+                percent = (float)rs.downloadRead / rs.totalBytes;
 
                 if (downloadProgressCallback != null)
                     downloadProgressCallback(percent);
@@ -171,7 +171,10 @@ public class AsyncDownloadManager : MonoBehaviour
     /// </summary>
     public void StopDownload()
     {
-        isStop = true;
+        if (current != null)
+        {
+            current.isStop = true;
+        }
     }
     //timeOut时的回调函数
     private void TimeoutCallback(object state, bool timeout)

@@ -198,12 +198,9 @@ namespace Game.Tests
                 {
                     using (TcpClient client = server.AcceptTcpClient())
                     {
-                        NetworkStream stream = client.GetStream();
-                        byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 8192\r\n\r\n");
-                        stream.Write(head, 0, head.Length);
-                        stream.Write(new byte[4096], 0, 4096);
+                        Send(client, true);
                         cancelled.WaitOne(10000);
-                        stream.Write(new byte[4096], 0, 4096);
+                        Send(client, false);
                     }
                 }
                 catch (IOException)
@@ -224,11 +221,7 @@ namespace Game.Tests
                     Songs.Click(DownloadPopup.Instance, "DownloadInfo/DownloadCancelBtn");
                     cancelled.Set();
                     serve.Join();
-                    for (int i = 0; i < 100 && File.Exists(file); i++)
-                    {
-                        Thread.Sleep(50);
-                    }
-                    Assert.False(File.Exists(file));
+                    Assert.True(Within(() => !File.Exists(file)));
                     Assert.False(SongDownloadManager.Instance.IsSongDownloaded(3));
                     Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, SongDownloadManager.loacalLoadedFileName)));
                     Assert.True(Songs.Active(row, "DownloadSoundBtn"));
@@ -239,6 +232,94 @@ namespace Game.Tests
                 BmobFileHost.SongsBase = null;
                 server.Stop();
             }
+        }
+
+        // Song 3 is cancelled half in and song 4 started at once; the server sends the rest of song 3
+        // after half of song 4: song 3 leaves no file, and song 4 completes on its own bytes alone.
+        [Fact]
+        public void ACancelledDownloadDoesNotCountForTheNext()
+        {
+            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            SemaphoreSlim step = new SemaphoreSlim(0);
+            Thread serve = new Thread(() =>
+            {
+                try
+                {
+                    using (TcpClient song3 = server.AcceptTcpClient())
+                    {
+                        Send(song3, true);
+                        using (TcpClient song4 = server.AcceptTcpClient())
+                        {
+                            Send(song4, true);
+                            step.Wait(10000);
+                            Send(song3, false);
+                            step.Wait(10000);
+                            Send(song4, false);
+                        }
+                    }
+                }
+                catch (IOException)
+                {
+                }
+            });
+            serve.Start();
+            BmobFileHost.SongsBase = "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/";
+            try
+            {
+                using (World world = new World())
+                {
+                    Songs.LoggedIn(world, 5, 0);
+                    DownloadSoundInfoItem[] rows = Songs.OpenLibrary(1);
+                    Songs.Click(rows[3], "SoundUnlockBtn");
+                    Songs.Click(rows[2], "DownloadSoundBtn");
+                    DownloadPopup popup = DownloadPopup.Instance;
+                    UISprite progress = popup.transform.Find("DownloadInfo/ProgressBg/ProgressIcon").GetComponent<UISprite>();
+                    Assert.True(Within(() => progress.fillAmount >= 0.5f));
+                    Songs.Click(popup, "DownloadInfo/DownloadCancelBtn");
+                    Songs.Click(rows[3], "DownloadSoundBtn");
+                    Assert.True(Within(() => progress.fillAmount >= 0.5f));
+                    step.Release();
+                    string data = Application.persistentDataPath;
+                    Assert.True(Within(() => !File.Exists(Path.Combine(data, "song3.ogg"))));
+                    FrameLoop.Run(1f);
+                    Assert.Equal("下载中", Songs.Text(popup, "DownloadInfo/DownLoadLabel"));
+                    Assert.False(SongDownloadManager.Instance.IsSongDownloaded(4));
+
+                    step.Release();
+                    Assert.True(Within(() => Songs.Text(popup, "DownloadInfo/DownLoadLabel") == "下载完成" && new FileInfo(Path.Combine(data, "song4.ogg")).Length == 8192));
+                    Assert.Equal("4,song4.ogg", File.ReadAllText(Path.Combine(data, SongDownloadManager.loacalLoadedFileName)).Trim());
+                    serve.Join();
+                }
+            }
+            finally
+            {
+                BmobFileHost.SongsBase = null;
+                server.Stop();
+            }
+        }
+
+        // Half of an 8192-byte song file, after the response head when it is the first half.
+        static void Send(TcpClient client, bool first)
+        {
+            NetworkStream stream = client.GetStream();
+            if (first)
+            {
+                byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 8192\r\n\r\n");
+                stream.Write(head, 0, head.Length);
+            }
+            stream.Write(new byte[4096], 0, 4096);
+        }
+
+        // Steps frames while the download threads work, for up to five seconds; answers done().
+        static bool Within(System.Func<bool> done)
+        {
+            for (int i = 0; i < 100 && !done(); i++)
+            {
+                Thread.Sleep(50);
+                FrameLoop.Step();
+            }
+            return done();
         }
 
         [Fact]
