@@ -346,7 +346,7 @@ namespace Game.Tests
                 ChoiceSongInfo choice = Songs.OpenSongSelect(DifficultyType.Easy, 1);
                 List<SongSelectItem> items = ChoiceSongInfo.myItemList;
                 Assert.True(items.All(i => i.isOpen));
-                Assert.Equal("分数达到5000", Songs.Text(items[3], "SongSelectBg/SongConditionBg/Value1"));
+                Assert.Equal("分数达到300", Songs.Text(items[3], "SongSelectBg/SongConditionBg/Value1"));
                 Assert.Equal("评价达到A", Songs.Text(items[3], "SongSelectBg/SongConditionBg/Value2"));
                 Assert.Equal("100", Songs.Text(items[3], "DifficultyAndBPM/BPMValue"));
                 for (int i = 0; i < 3; i++)
