@@ -111,30 +111,31 @@ namespace Game.Tests
             }
         }
 
-        // Stage 19, the teaching stage: a teacher note at 3 s, then notes at 5 and 7.
+        // Stage 19, the teaching stage: notes at 3 and 5 s, then a teacher note at 9 s, which comes
+        // in two seconds ahead.
         [Fact]
         public void TheTeacherNoteStartsTheTeachingStage()
         {
             using (new World())
             {
                 EnterStage(19);
-                RunTo(1.5m);
-                GameObject teacher = GameObject.Find("demo_scene_model/Nodes/Node0");
+                PressAt(2.97m);
+                PressAt(4.97m);
+                RunTo(7.5m);
+                GameObject teacher = GameObject.Find("demo_scene_model/Nodes/Node2");
                 Assert.NotNull(teacher.GetComponent<TeacherController>());
                 Assert.Equal(new Vector3(4.3f, 1.4f, 0f), teacher.transform.Find("TeachBeat").localPosition);
                 Assert.Equal(new Vector3(0.7f, 1.4f, 0f), teacher.transform.Find("TeachJump").localPosition);
 
-                // The teacher note passes the girl without a miss; it has locked the beat and the jump,
-                // so the presses on the notes at 5 and 7 s are not taken.
-                RunTo(4m);
-                Assert.Equal(0, GameKernel.Instance.GetWholeMiss());
-                Assert.Equal(100f, BattleRoleAttributeComponent.Instance.GetHp());
-                PressAt(4.97m);
-                PressAt(6.97m);
+                // The teacher note has locked the beat and the jump: a press on it is not taken, and
+                // it passes the girl without a miss.
+                Debug.Lines.Clear();
+                PressAt(8.96m);
+                Assert.Contains(Debug.Lines, l => l.Contains("not taken: the beat is locked"));
                 Assert.True(FrameLoop.RunUntil(() => StageBattleComponent.Instance.IsGameEnd(), 10f));
-                Assert.Equal(0, GameKernel.Instance.GetWholePerfect());
-                Assert.Equal(0, GameKernel.Instance.GetWholeScore());
-                Assert.Equal(80f, BattleRoleAttributeComponent.Instance.GetHp());
+                Assert.Equal(0, GameKernel.Instance.GetWholeMiss());
+                Assert.Equal(200, GameKernel.Instance.GetWholeScore());
+                Assert.Equal("A", GameKernel.Instance.GetFinalRank());
             }
         }
     }
