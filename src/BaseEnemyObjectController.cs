@@ -28,7 +28,7 @@ public abstract class BaseEnemyObjectController : BaseSpineObjectController
     public override bool OnControllerMiss(int idx)
     {
         bool ret = GameGlobal.gGameMissPlay.MissResult(idx);
-        if (ret && CharBehaviour.GirlInstance != null)
+        if (ret)
         {
             CharBehaviour.GirlInstance.ShowLabel(GameTouchPlay.RESULT_MISS);
         }
