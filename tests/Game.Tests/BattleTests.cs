@@ -11,18 +11,6 @@ namespace Game.Tests
 {
     public class BattleTests
     {
-        // Enters stage 1 (4 notes at 3, 5, 7 and 9 s of music; stage 9: a note at 3 s, then a press
-        // run at 4, 4.5, 5 and 5.5 s) as SongManager does once the song is loaded.
-        static void EnterStage(World world, uint id = 1)
-        {
-            World.StartAtHome();
-            GameGlobal.CurBattleId = id;
-            StageBattleComponent.Instance.SetStageId(id);
-            StageBattleComponent.Instance.SetStageMode(StageMode.Free, -1);
-            StageBattleComponent.Instance.Enter(id);
-            Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.IsRunning(), 10f));
-        }
-
         static void PressAt(decimal seconds)
         {
             Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.GetMusicTime() >= seconds, 20f));
@@ -35,7 +23,7 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                EnterStage(world);
+                InBattleTests.EnterStage();
                 Assert.Equal(4, StageBattleComponent.Instance.GetMusicData().Count);
                 PressAt(2.97m);
                 PressAt(4.97m);
@@ -55,7 +43,7 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                EnterStage(world);
+                InBattleTests.EnterStage();
                 Assert.True(FrameLoop.RunUntil(() => StageBattleComponent.Instance.IsGameEnd(), 20f));
                 Assert.Equal(0, GameKernel.Instance.GetWholePerfect());
                 Assert.Equal(4, GameKernel.Instance.GetWholeMiss() / 2);
@@ -69,7 +57,8 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                EnterStage(world, 9);
+                // Stage 9: a note at 3 s, then a press run at 4, 4.5, 5 and 5.5 s.
+                InBattleTests.EnterStage(9);
                 PressAt(2.97m);
                 PressAt(3.97m);
                 Input.HoldKey(KeyCode.Space, true);

@@ -12,7 +12,7 @@ namespace Game.Tests
     {
         // Stage 1 (notes at 3, 5, 7 and 9 s of music; stage 20: ten notes every 0.5 s from 3 s) entered
         // from the home screen, the music running.
-        static UserInfo EnterStage(uint id = 1)
+        internal static UserInfo EnterStage(uint id = 1)
         {
             UserInfo user = World.StartAtHome();
             GameGlobal.CurBattleId = id;

@@ -10,16 +10,6 @@ namespace Game.Tests
     {
         const string Menu = "UI Root/UIManagers/FightMenuPanel(Clone)/";
 
-        static void EnterStage(uint id)
-        {
-            World.StartAtHome();
-            GameGlobal.CurBattleId = id;
-            StageBattleComponent.Instance.SetStageId(id);
-            StageBattleComponent.Instance.SetStageMode(StageMode.Free, -1);
-            StageBattleComponent.Instance.Enter(id);
-            Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.IsRunning(), 10f));
-        }
-
         static void RunTo(decimal seconds)
         {
             Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.GetMusicTime() >= seconds, 20f));
@@ -44,7 +34,7 @@ namespace Game.Tests
         {
             using (new World())
             {
-                EnterStage(18);
+                InBattleTests.EnterStage(18);
                 Assert.NotNull(GameObject.Find("demo_scene_model/Weather/effect_weather_1(Clone)"));
 
                 // A perfect on the score bottle: the next hits score five times.
@@ -83,7 +73,7 @@ namespace Game.Tests
         {
             using (new World())
             {
-                EnterStage(18);
+                InBattleTests.EnterStage(18);
                 PressAt(2.78m);
                 Assert.Equal(1, GameKernel.Instance.GetWholeBad());
                 Assert.Null(Row(1));
@@ -97,7 +87,7 @@ namespace Game.Tests
         {
             using (new World())
             {
-                EnterStage(18);
+                InBattleTests.EnterStage(18);
                 PressAt(2.97m);
                 Assert.Equal("分数加成", Row(1));
                 Host.Commands.Click(Menu + "PauseBtn", System.IO.TextWriter.Null);
@@ -118,7 +108,7 @@ namespace Game.Tests
         {
             using (new World())
             {
-                EnterStage(19);
+                InBattleTests.EnterStage(19);
                 PressAt(2.97m);
                 PressAt(4.97m);
                 RunTo(7.5m);
