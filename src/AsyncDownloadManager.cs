@@ -131,12 +131,14 @@ public class AsyncDownloadManager : MonoBehaviour
             int read = responseStream.EndRead(result);
             if (read > 0)
             {
-                // A stopped download closes the response and the file and removes the partial file.
+                // A stopped download closes the response and the file and removes the partial file,
+                // unless a newer transfer is writing the same path.
                 if (rs.isStop)
                 {
                     rs.response.Close();
                     rs.fileStream.Close();
-                    File.Delete(rs.savePath);
+                    if (current == rs || current.savePath != rs.savePath)
+                        File.Delete(rs.savePath);
                     return;
                 }
                 rs.downloadRead += read;

@@ -234,10 +234,13 @@ namespace Game.Tests
             }
         }
 
-        // Song 3 is cancelled half in and song 4 started at once; the server sends the rest of song 3
-        // after half of song 4: song 3 leaves no file, and song 4 completes on its own bytes alone.
-        [Fact]
-        public void ACancelledDownloadDoesNotCountForTheNext()
+        // Song 3 is cancelled half in and song 4, or song 3 again, started at once; the server sends the
+        // rest of the cancelled song 3 after half of the next: song 3 leaves no file when the next is
+        // song 4 and keeps the retry's file when it is song 3, and the next completes on its own bytes.
+        [Theory]
+        [InlineData(4)]
+        [InlineData(3)]
+        public void ACancelledDownloadDoesNotCountForTheNext(int next)
         {
             TcpListener server = new TcpListener(IPAddress.Loopback, 0);
             server.Start();
@@ -249,13 +252,13 @@ namespace Game.Tests
                     using (TcpClient song3 = server.AcceptTcpClient())
                     {
                         Send(song3, true);
-                        using (TcpClient song4 = server.AcceptTcpClient())
+                        using (TcpClient following = server.AcceptTcpClient())
                         {
-                            Send(song4, true);
+                            Send(following, true);
                             step.Wait(10000);
                             Send(song3, false);
                             step.Wait(10000);
-                            Send(song4, false);
+                            Send(following, false);
                         }
                     }
                 }
@@ -277,18 +280,19 @@ namespace Game.Tests
                     UISprite progress = popup.transform.Find("DownloadInfo/ProgressBg/ProgressIcon").GetComponent<UISprite>();
                     Assert.True(Within(() => progress.fillAmount >= 0.5f));
                     Songs.Click(popup, "DownloadInfo/DownloadCancelBtn");
-                    Songs.Click(rows[3], "DownloadSoundBtn");
+                    Songs.Click(rows[next - 1], "DownloadSoundBtn");
                     Assert.True(Within(() => progress.fillAmount >= 0.5f));
                     step.Release();
                     string data = Application.persistentDataPath;
-                    Assert.True(Within(() => !File.Exists(Path.Combine(data, "song3.ogg"))));
+                    Assert.Equal(next == 4, Within(() => !File.Exists(Path.Combine(data, "song3.ogg"))));
                     FrameLoop.Run(1f);
                     Assert.Equal("下载中", Songs.Text(popup, "DownloadInfo/DownLoadLabel"));
-                    Assert.False(SongDownloadManager.Instance.IsSongDownloaded(4));
+                    Assert.False(SongDownloadManager.Instance.IsSongDownloaded(next));
 
                     step.Release();
-                    Assert.True(Within(() => Songs.Text(popup, "DownloadInfo/DownLoadLabel") == "下载完成" && new FileInfo(Path.Combine(data, "song4.ogg")).Length == 8192));
-                    Assert.Equal("4,song4.ogg", File.ReadAllText(Path.Combine(data, SongDownloadManager.loacalLoadedFileName)).Trim());
+                    string file = Path.Combine(data, "song" + next + ".ogg");
+                    Assert.True(Within(() => Songs.Text(popup, "DownloadInfo/DownLoadLabel") == "下载完成" && File.Exists(file) && new FileInfo(file).Length == 8192));
+                    Assert.Equal(next + ",song" + next + ".ogg", File.ReadAllText(Path.Combine(data, SongDownloadManager.loacalLoadedFileName)).Trim());
                     serve.Join();
                 }
             }
