@@ -189,27 +189,16 @@ namespace Game.Tests
         [Fact]
         public void CancellingADownloadStopsItAndLeavesNoFile()
         {
-            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
-            server.Start();
             ManualResetEvent cancelled = new ManualResetEvent(false);
-            Thread serve = new Thread(() =>
+            WithSongServer(server =>
             {
-                try
+                using (TcpClient client = server.AcceptTcpClient())
                 {
-                    using (TcpClient client = server.AcceptTcpClient())
-                    {
-                        Send(client, true);
-                        cancelled.WaitOne(10000);
-                        Send(client, false);
-                    }
+                    Send(client, true);
+                    cancelled.WaitOne(10000);
+                    Send(client, false);
                 }
-                catch (IOException)
-                {
-                }
-            });
-            serve.Start();
-            BmobFileHost.SongsBase = "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/";
-            try
+            }, serve =>
             {
                 using (World world = new World())
                 {
@@ -226,12 +215,7 @@ namespace Game.Tests
                     Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, SongDownloadManager.loacalLoadedFileName)));
                     Assert.True(Songs.Active(row, "DownloadSoundBtn"));
                 }
-            }
-            finally
-            {
-                BmobFileHost.SongsBase = null;
-                server.Stop();
-            }
+            });
         }
 
         // Song 3 is cancelled half in and song 4, or song 3 again, started at once; the server sends the
@@ -242,33 +226,22 @@ namespace Game.Tests
         [InlineData(3)]
         public void ACancelledDownloadDoesNotCountForTheNext(int next)
         {
-            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
-            server.Start();
             SemaphoreSlim step = new SemaphoreSlim(0);
-            Thread serve = new Thread(() =>
+            WithSongServer(server =>
             {
-                try
+                using (TcpClient song3 = server.AcceptTcpClient())
                 {
-                    using (TcpClient song3 = server.AcceptTcpClient())
+                    Send(song3, true);
+                    using (TcpClient following = server.AcceptTcpClient())
                     {
-                        Send(song3, true);
-                        using (TcpClient following = server.AcceptTcpClient())
-                        {
-                            Send(following, true);
-                            step.Wait(10000);
-                            Send(song3, false);
-                            step.Wait(10000);
-                            Send(following, false);
-                        }
+                        Send(following, true);
+                        step.Wait(10000);
+                        Send(song3, false);
+                        step.Wait(10000);
+                        Send(following, false);
                     }
                 }
-                catch (IOException)
-                {
-                }
-            });
-            serve.Start();
-            BmobFileHost.SongsBase = "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/";
-            try
+            }, serve =>
             {
                 using (World world = new World())
                 {
@@ -295,6 +268,30 @@ namespace Game.Tests
                     Assert.Equal(next + ",song" + next + ".ogg", File.ReadAllText(Path.Combine(data, SongDownloadManager.loacalLoadedFileName)).Trim());
                     serve.Join();
                 }
+            });
+        }
+
+        // Plays while a local song server stands in for the song files: serve answers its connections
+        // on its own thread, which play is handed; the song base is put back afterwards.
+        static void WithSongServer(System.Action<TcpListener> serve, System.Action<Thread> play)
+        {
+            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            Thread thread = new Thread(() =>
+            {
+                try
+                {
+                    serve(server);
+                }
+                catch (IOException)
+                {
+                }
+            });
+            thread.Start();
+            BmobFileHost.SongsBase = "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/";
+            try
+            {
+                play(thread);
             }
             finally
             {
