@@ -244,6 +244,12 @@ public class EffectManager : MonoBehaviour
             isCtrAtk = false;
         }
 
+        if (curType >= curHitEffectPrefabList.Count || curType < 0)
+        {
+            Debug.LogWarning("没有找到这个攻击特效:" + type + ",Count:" + curHitEffectPrefabList.Count);
+            return;
+        }
+
         EffectItem effectItem = null;
         List<EffectItem> list= GetEffectListByType(curType);
         if (list!=null)
