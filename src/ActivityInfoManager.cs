@@ -278,9 +278,17 @@ public class ActivityInfoManager : MonoBehaviour
             }
 
             List<ActivityModel> results = resp.results;
-            // The callback below runs as soon as the deletes are sent, before any of them
-            // completes, and the local cache is not touched.
+            // The callback runs once, after every delete has completed; the local cache entry is
+            // removed only when all deletes succeed.
             Debug.Log("FindAllActivityInfoCloud>>返回个数" + results.Count);
+            int pending = results.Count;
+            bool failed = false;
+            if (pending == 0)
+            {
+                RemoveActivityInfo(id);
+                if (callback != null) callback(id);
+                return;
+            }
 
             foreach (var info in results)
             {
@@ -289,14 +297,15 @@ public class ActivityInfoManager : MonoBehaviour
                     if (exception2 != null)
                     {
                         print("保存失败2, 失败原因为： " + exception2.Message);
-                        // A failed delete calls the callback a second time for the same id.
-                        if (callback != null) callback(id);
-                        return;
+                        // A failed delete keeps the local entry.
+                        failed = true;
                     }
-
+                    pending--;
+                    if (pending > 0) return;
+                    if (!failed) RemoveActivityInfo(id);
+                    if (callback != null) callback(id);
                 });
             }
-            if (callback != null) callback(id);
         });
     }
 
@@ -323,6 +332,7 @@ public class ActivityInfoManager : MonoBehaviour
             if (exception != null)
             {
                 print("查询失败, 失败原因为： " + exception.Message);
+                if (callback != null) callback(null);
                 return;
             }
 
