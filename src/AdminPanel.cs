@@ -24,6 +24,10 @@ public class AdminPanel : MonoBehaviour {
         EventDelegate eBackpack = new EventDelegate(this, "OnBackpackBtnClick");
         EventDelegate eNotice = new EventDelegate(this, "OnNoticeBtnClick");
         EventDelegate eQuit = new EventDelegate(this, "OnQuitBtnClick");
+        EventDelegate.Add(marketBtn.onClick, eMarket);
+        EventDelegate.Add(backpackBtn.onClick, eBackpack);
+        EventDelegate.Add(noticeBtn.onClick, eNotice);
+        EventDelegate.Add(quitBtn.onClick, eQuit);
 	}
 	
 	void Start () 
