@@ -37,8 +37,8 @@ public class Adventure4 : MonoBehaviour
     /// </summary>
     public static bool Move217 = true;
     /// <summary>
-    /// Static and only ever appended to, so each InitLevelCellData call adds another T_CellNumber
-    /// entries to the ones already there.
+    /// Static, so it outlives the screen; each InitLevelCellData call empties it and then adds
+    /// T_CellNumber entries.
     /// </summary>
     public static List<LevelCellData> m_listLevelCellData = new List<LevelCellData>();
 
@@ -108,6 +108,7 @@ public class Adventure4 : MonoBehaviour
 
     public void InitLevelCellData()
     {
+        m_listLevelCellData.Clear();
         // Each planet covers five levels: z / 5 is the planet slot and % 3 cycles three label
         // colours, so levels 1-5 get 0, 6-10 get 1, 11-15 get 2 and 16-20 get 0 again.
         for (int z = 0; z < T_CellNumber; z++)
@@ -124,6 +125,10 @@ public class Adventure4 : MonoBehaviour
     {
         // Reset in case an earlier screen left the game paused or slowed.
         Time.timeScale = 1f;
+        m_arrOldStarSkyPos[0] = m_Stars[0].transform.localPosition;
+        m_arrOldStarSkyPos[1] = m_Stars[1].transform.localPosition;
+        m_arrOldStarSkyPos[2] = m_Stars[2].transform.parent.parent.localPosition;
+        m_arrOldStarSkyPos[3] = m_Stars[3].transform.parent.parent.localPosition;
         // The level cards come first, because the planet callbacks below read m_nowIndex and the
         // card lists.
         InitLevelCellin();
