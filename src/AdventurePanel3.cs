@@ -472,6 +472,7 @@ public class AdventurePanel3 : MonoBehaviour
 
     public void InitLevelCellData()
     {
+        m_listLevelCellData.Clear();
         for (int z = 0; z < T_CellNumber; z++)
         {
             LevelCellData _data = new LevelCellData();
