@@ -113,9 +113,9 @@ public class ArmActionController : BaseSpineObjectController
 
 	public void GoBack()
 	{
-		// Only the exit animation plays here. The object stays active, so FireCheck can still pass
-		// afterwards.
+		// The exit animation is started and the object is hidden, so the Check variants see it as gone.
 		SpineActionController.Play("comeout", gameObject);
+		gameObject.SetActive(false);
 	}
 
 	IEnumerator WaitForRecovery()
