@@ -85,7 +85,7 @@ public class BattleBuffTabelManager : MonoBehaviour
     /// </summary>
     private void refreshBuffTable()
     {
-        // The first N pooled rows show the N active types and all later children are hidden. N
+        // The first N pooled rows show the N active types and all later pooled rows are hidden. N
         // must not exceed the pool size, or the index runs past BuffObjectList.
         int index = 0;
         BattleBuffItemController buffitem;
@@ -96,11 +96,11 @@ public class BattleBuffTabelManager : MonoBehaviour
             buffitem.ActiveBuffItem();
             index++;
         }
-        if (index == BuffTable.transform.childCount)
+        if (index == BuffObjectList.Count)
             return;
-        for (; index < BuffTable.transform.childCount; index++)
+        for (; index < BuffObjectList.Count; index++)
         {
-            BuffTable.transform.GetChild(index).GetComponent<BattleBuffItemController>().UnActiveBuffItem();
+            BuffObjectList[index].GetComponent<BattleBuffItemController>().UnActiveBuffItem();
         }
 
     }
