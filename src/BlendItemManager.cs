@@ -143,6 +143,8 @@ public class BlendItemManager : MonoBehaviour
 
       Transform child = _itemsParent.GetChild(j);
 
+      child.gameObject.SetActive(true);
+
       child.Find("_portraitSprite").GetComponent<UISprite>().spriteName = iItem.IconImg;
 
       child.Find("_gradeSprite").GetComponent<UISprite>().spriteName = ConstUtilities.Grades[iItem.Grade];
