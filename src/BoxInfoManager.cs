@@ -209,7 +209,11 @@ public class BoxInfoManager : MonoBehaviour {
                             return;
                         }
 						BoxInfo saveInfo = GetBoxInfo(info.id);
-						saveInfo.count = info.count;
+						if (saveInfo == null) {
+							AddBoxInfo(info);
+						} else {
+							saveInfo.count = info.count;
+						}
 						MonoBehaviour.print("UpdateBoxInfoCloud>>保存成功1, @");
                         if (callback != null)
                         {
