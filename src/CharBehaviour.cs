@@ -83,7 +83,7 @@ public class CharBehaviour : MonoBehaviour {
             case 4:
                 GameKernel.Instance.AddWholePerfect(1);
                 GameKernel.Instance.AddWholeGold(5);
-                if (GameKernel.IsLastComboPerfect || GameKernel.Instance.GetMaxPerfectCombo() == 0) {
+                if (GameKernel.IsLastComboPerfect || GameKernel.Instance.mTempMaxPerfectCombo == 0 || GameKernel.Instance.GetMaxPerfectCombo() == 0) {
                     ++GameKernel.Instance.mTempMaxPerfectCombo;
                     if (GameKernel.Instance.mTempMaxPerfectCombo > GameKernel.Instance.GetMaxPerfectCombo()) {
                         GameKernel.Instance.AddMaxPerfectCombo(1);
