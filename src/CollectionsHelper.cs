@@ -159,11 +159,16 @@ public class KeyComparer<T>: IComparer<T>
     }
 
     /// <summary>
-    /// Never returns 0, so no two items compare equal. A true from the handler places x after y,
+    /// Returns 0 only for equal items. A true from the handler places x after y,
     /// and a false places it before.
     /// </summary>
     public int Compare(T x, T y)
     {
+        if (EqualityComparer<T>.Default.Equals(x, y))
+        {
+            return 0;
+        }
+
         if (_comparerTwoHandler(x, y))
         {
             return 1;
@@ -191,6 +196,11 @@ public class ValueComparer<T1, T2>: IComparer<T1>
     public int Compare(T1 x, T1 y)
     {
         UnityEngine.Debug.Log(GetHashCode());
+
+        if (_sd.Comparer.Compare(x, y) == 0)
+        {
+            return 0;
+        }
 
 
         // Both keys must be present in the dictionary given to the constructor. Otherwise the
