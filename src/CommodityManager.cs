@@ -416,12 +416,12 @@ public class CommodityManager : MonoBehaviour {
                             return;
                         }
 
-                        // The callback runs before the cache entry is removed, so a handler
-                        // reading CommodityDict still sees the deleted item.
+                        // The cache entry is removed before the callback runs, so a handler
+                        // reading CommodityDict no longer sees the deleted item.
+                        RemoveCommodityInfo(info.cargoId);
                         if (callback != null)
                             callback(1, info.cargoId);
 
-                        RemoveCommodityInfo(info.cargoId);
                         print("DeleteMailInfoCloud>>删除成功, @");
                     });
                 } else
@@ -527,10 +527,8 @@ public class CommodityManager : MonoBehaviour {
                             return;
                         } else
                         {
-                            // The callback runs before the cache swap, so a handler reading
-                            // MarketDict still sees the old entry.
-                            if (callback != null)
-                                callback(1, info);
+                            // The callback runs after the cache swap, so a handler reading
+                            // MarketDict sees the new entry.
                             // A copy is cached so later edits to the caller's object do not change
                             // the cached listing.
                             MarketInfo copyInfo = MarketInfo.Copy(info);
@@ -538,6 +536,8 @@ public class CommodityManager : MonoBehaviour {
                             // existing id.
                             RemoveMarketInfo(info.id);
                             AddMarketInfo(copyInfo);
+                            if (callback != null)
+                                callback(1, info);
                             print("保存成功1, @");
                         }
                     });
@@ -610,10 +610,9 @@ public class CommodityManager : MonoBehaviour {
                                 callback(-2, info.id);
                             return;
                         }
+                        RemoveMarketInfo(info.id);
                         if (callback != null)
                             callback(1, info.id);
-
-                        RemoveMarketInfo(info.id);
 
                         print("DeleteMarketInfoCloud>>删除成功, @");
                     });
@@ -716,6 +715,8 @@ public class CommodityManager : MonoBehaviour {
             if (exception != null)
             {
                 print("查询失败, 失败原因为： " + exception.Message);
+                if (callback != null)
+                    callback();
                 return;
             } else
             {
@@ -812,7 +813,9 @@ public class CommodityManager : MonoBehaviour {
                 if (exception != null)
                 {
                     print("查询失败, 失败原因为： " + exception.Message);
-                    // When the lookup fails, or no record matches, the callback is never invoked.
+                    // When the lookup fails, or no record matches, the callback is still invoked.
+                    if (callback != null)
+                        callback();
                     return;
                 } else
                 {
@@ -838,12 +841,15 @@ public class CommodityManager : MonoBehaviour {
                             }
 
                             RemoveMarketUserBuyInfo(info.buyTime);
+                            marketUserBuyDict_new.Remove(info.id);
 
                             print("DeleteMarketUserBuyInfoCloud>>删除成功, @");
                         });
                     } else
                     {
                         Debug.Log("DeleteMarketUserBuyInfoCloud>>不存在" + info.id);
+                        if (callback != null)
+                            callback();
                     }
                 }
             });
