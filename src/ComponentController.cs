@@ -71,7 +71,7 @@ public class ComponentController : MonoBehaviour
     void OnChose()
     {
         Refesh();
-        if (_eqpStatus == EqpStatus.Eqped)
+        if (_eqpStatus == EqpStatus.Eqped || _eqpStatus == EqpStatus.HaveNoPet)
         {
             return;
         }
