@@ -127,6 +127,11 @@ public class ConfigManager : MonoBehaviour {
     {
         WWW www = new WWW(url);
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.Log("LoadFilterWord>>加载敏感字失败:" + www.error);
+            yield break;
+        }
 
         string allcontent = www.text;
         string[] words = allcontent.Split(',');
