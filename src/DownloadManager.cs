@@ -93,6 +93,7 @@ public class DownloadManager : MonoBehaviour
 
     IEnumerator OnDownloadFileList(List<DownloadInfo> downloadList, DownloadComleteDel callback = null)
     {
+        List<string> pending = new List<string>();
         foreach (var item in downloadList)
         {
             if (string.IsNullOrEmpty(item.url))
@@ -110,6 +111,7 @@ public class DownloadManager : MonoBehaviour
             needDownloadFiles.Add(localFile);
 			File.Delete(localFile);
             loadingFile.Add(item.url);
+            pending.Add(item.url);
             localFiles.Add(localFile);
 
             //记录下路径
@@ -117,14 +119,15 @@ public class DownloadManager : MonoBehaviour
         }
 
         //开始下载
-        if (loadingFile.Count > 0)
+        if (pending.Count > 0)
         {
-            foreach (var item in loadingFile)
+            foreach (var item in pending)
             {
                 string name = GetLocalFile(item);
 
                 print(">>" + name);
 
+                downloadFiles.Remove(name);
                 BeginDownload(item, name);
 
                 //等待下载结束
@@ -133,6 +136,7 @@ public class DownloadManager : MonoBehaviour
                     yield return new WaitForEndOfFrame();
                 }
 
+                loadingFile.Remove(item);
                 if (callback != null) { callback(); }
 
             }
@@ -243,6 +247,7 @@ public class DownloadManager : MonoBehaviour
             //下载完成
             case "UpdateDownload":
                 isStartDownload = false;
+                downloadFiles.Add(data.evParam.ToString());
                 break;
             //更新下载进度
             case "UpdateProgress":
