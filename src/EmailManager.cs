@@ -828,7 +828,7 @@ public class EmailManager : MonoBehaviour
                 List<EmailUserModel2> dataList = resp.results;
                 print("GetAllEmailUserByCloud>>>个人邮件个数： " + dataList.Count);
                 // Cleared only on success. On failure the previous local mails stay and the
-                // callback still fires.
+                // load ends without system-mail assignment.
                 emailUserInfoDict.Clear();
 
                 foreach (var item in dataList)
@@ -838,11 +838,12 @@ public class EmailManager : MonoBehaviour
 
                     //过滤掉失效邮件
                     DateTime dateEnd = DateTime.Now;
-                    // Mails whose endDate is now or earlier are skipped. Because of this they are
-                    // also left out of emailUserAndSystemDict, so an expired system mail whose
-                    // EmailInfo still exists gets a new personal copy during assignment.
+                    // Mails whose endDate is now or earlier are skipped, but expired system mails
+                    // are still recorded in emailUserAndSystemDict so they are not issued again.
                     if (DateTime.Compare(dateEnd, info.endDate) >= 0)
                     {
+                        if (info.isSystemEmail)
+                            AddEmailUserAndSystem(info);
                         continue;
                     }
 
@@ -862,8 +863,7 @@ public class EmailManager : MonoBehaviour
             else
             {
                 print("查询失败, 失败原因为： " + exception.Message);
-                if (null != callback)
-                    callback();
+                OnGetSystemEmailComplete();
             }
         });
     }
@@ -1193,8 +1193,8 @@ public class EmailManager : MonoBehaviour
 
     void OnGetAllEmailUserComplete()
     {
-        // Runs even when the personal-mail query failed, because GetAllEmailUserByCloud calls back
-        // on both success and failure.
+        // Runs only after the personal-mail query succeeded; on failure GetAllEmailUserByCloud
+        // ends the load directly.
         GetAllEmailByCloud(OnGetSystemEmailComplete);
     }
 
