@@ -48,8 +48,7 @@ public class FerverPlayerLife : MonoBehaviour {
     }
 
     public void OnDestroy(){
-		EventProtocol.dispatcher.removeAllEventListener ();//解绑
-        EventProtocol.dispatcher.removeEventListener(EventName.FIGHT_PERFEC, EventHandle);
+        EventProtocol.dispatcher.removeEventListener(EventName.FIGHT_PERFEC, EventHandle);//解绑
 	}
 
 
