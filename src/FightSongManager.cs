@@ -982,6 +982,10 @@ public class FightSongManager : MonoBehaviour
         
         if (info != null)
         {
+            if (callback != null)
+            {
+                callback();
+            }
             return;
         }
         info = new FightSongUserInfo();
