@@ -144,7 +144,7 @@ public class FightSongModeItemBtn : MonoBehaviour {
                 //UIInfo
                 outGoodsInfo.SetActive (true);
                 // The "full" effect is spawned only when output equals the cap. Each refresh at
-                // the cap creates another one, and only the latest is kept in nowEffect.
+                // the cap replaces the previous one held in nowEffect.
                 if(myFsUserInfo.awardCount == myFSIl.goodsMostCount){//最大
                     CallProduceEffect(myFSIl.goodsIcon);
                 }
@@ -199,6 +199,9 @@ public class FightSongModeItemBtn : MonoBehaviour {
         // An x of -255 places the effect over the icon. Only the y offset differs by goods type.
         effectItem.transform.localPosition = new Vector3(-255, diff, 0);
         effectItem.transform.localScale = Vector3.one;
+        if(nowEffect!=null){
+            Destroy(nowEffect);
+        }
         nowEffect = effectItem;
     }
     /// <summary>
