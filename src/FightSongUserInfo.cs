@@ -99,8 +99,7 @@ public class FightSongUserInfo
     }
 
     /// <summary>
-    /// Copies neither awardLimit nor the three times, so in the copy they are 0 and
-    /// DateTime.MinValue whatever the source held.
+    /// Copies every field, including awardLimit and the three times.
     /// </summary>
     public static FightSongUserInfo Copy(FightSongUserInfo info)
     {
@@ -114,7 +113,11 @@ public class FightSongUserInfo
                 isRobbed = info.isRobbed,
                 awardCount = info.awardCount,
                 roundAward = info.roundAward,
+                awardLimit = info.awardLimit,
                 goodsId = info.goodsId,
+                beginTime = info.beginTime,
+                endTime = info.endTime,
+                lastTime = info.lastTime,
             };
         }
         return null;
