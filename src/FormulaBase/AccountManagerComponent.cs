@@ -120,14 +120,17 @@ namespace FormulaBase
 			FormulaHost fh = RoleManageComponent.Instance.GetRole(_index);  
 			toExp = (int)fh.GetDynamicDataByKey("EXP");
 			int Exp = toExp;
-			while(Exp + _exp >_des.Result(15,true))    
+			_exp = _exp + Exp;
+			while(_exp >_des.Result(15,true))    
 			{
-				_exp = _exp + toExp - (int)_des.Result(15,true);
+				_exp = _exp - (int)_des.Result(15,true);
 				RoleLevelComponent.Instance.LevelUp(_des);
 				Debug.LogWarning ("EXP:" + _exp.ToString());
 				Debug.LogWarning ("升级经验:" + ((int)_des.Result(15,true)).ToString());
 			}
-			toExp = toExp + _exp;
+			toExp = _exp;
+			fh.SetDynamicData("EXP" , toExp);
+			fh.Save();
 		}
 
 
