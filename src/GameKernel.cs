@@ -197,8 +197,8 @@ public class GameKernel
             return "A";
         }
 
-        // B counts perfects only. C_ScoreRankNeed is never consulted, so anything below B is "C".
-        if (wholePerfect >= B_ScoreRankNeed)
+        // B uses the same sum. C_ScoreRankNeed is never consulted, so anything below B is "C".
+        if (wholePerfect + wholeJumOver >= B_ScoreRankNeed)
         {
             return "B";
         }
