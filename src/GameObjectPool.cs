@@ -25,6 +25,7 @@ public class GameObjectPool
 
     ArrayList gameObjectArray;
     Hashtable tablesInMemery;
+    Hashtable prefabPathsByName = new Hashtable();
 
     public const int DEFAULT_CREATE_OBJS_BEFORE_GAME_START_COUNTS = 4; 
 
@@ -142,7 +143,8 @@ public class GameObjectPool
 
         if (!isUseGameObject )
         {
-            GameObject obj = Resources.Load(prefabPath) as GameObject;
+            string path = prefabPathsByName.ContainsKey(name) ? prefabPathsByName[name] as string : prefabPath;
+            GameObject obj = Resources.Load(path) as GameObject;
             if (obj == null)
             {
                 return null;
@@ -294,6 +296,7 @@ public class GameObjectPool
                 return;
             }
         }
+        prefabPathsByName[name] = path;
         for (int i =0 ; i < number ; i++)
         {
             GameObject obj = AddAFreeObjectWithName(name,true);
