@@ -147,8 +147,12 @@ public class InstrumentInfoManager : MonoBehaviour {
 		InstrumentModel updateMdel=InstrumentServerInfo.TranToModel(info);
 		
 		LoginManager.Instance.Bmob.Find<InstrumentModel>("InstrumentInfo", andQuery1, (resp, exception) => {
-			// A failed lookup returns without calling callback.
+			// A failed lookup still calls callback before returning.
 			if(exception != null){
+				if(callback!=null)
+				{
+					callback();
+				}
 				
 				print("查询失败, 失败原因为： " + exception.Message);
 				return ;
@@ -267,6 +271,10 @@ public class InstrumentInfoManager : MonoBehaviour {
 					}
 					
 					RemoveInstrumentServerInfo(id);
+					if(callback!=null)
+					{
+						callback();
+					}
 					print("删除乐器成功2, @" + id);
 				});
 			}
@@ -274,9 +282,9 @@ public class InstrumentInfoManager : MonoBehaviour {
 			
 			
 			
-			// Runs as soon as the lookup returns, whether or not a row was found and before Delete
-			// answers. The cache entry is removed only later, in the Delete callback.
-			if(callback!=null)
+			// Runs here only when no row was found; otherwise the Delete callback calls it after
+			// the cache entry is removed.
+			else if(callback!=null)
 			{
 				callback();
 			}
