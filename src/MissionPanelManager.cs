@@ -244,11 +244,12 @@ public class MissionPanelManager : MonoBehaviour
             else if (MissionManager.mMissionGetPetNumber != 0)
             {
                 mtext = "任务完成，你获得" + MissionManager.mMissionGetPetNumber + "个宠物";
-                InventoryTransfer.Instance.AddIdWithCount(MissionManager.mMissionGetPetId, 1);
+                InventoryTransfer.Instance.AddIdWithCount(MissionManager.mMissionGetPetId, (int)MissionManager.mMissionGetPetNumber);
                 InventoryTransfer.Instance.Execute();
             }
 
             PopupText._instance.InstanceText(mtext);
+            SetRewardBtnState(false);
 
             
             StartCoroutine(PlayEffect());
