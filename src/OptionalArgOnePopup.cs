@@ -6,9 +6,9 @@ public class OptionalArgOnePopup : PopupWindow {
 	public override void Init()
     {
         base.Init();
-        // Splits on both '$' and '1' as single characters, so any '1' in the text also cuts it;
+        // Splits on the "$1" marker as a whole;
         // the text needs at least two non-empty pieces or the second index throws.
-        string[] strArray = _popupInfo.Contents.Split(new char[]{'$', '1'}, System.StringSplitOptions.RemoveEmptyEntries);
+        string[] strArray = _popupInfo.Contents.Split(new string[]{"$1"}, System.StringSplitOptions.RemoveEmptyEntries);
         string topDes = strArray[0];
         string bottomDes = strArray[1];
         transform.Find("Container/_topDes").GetComponent<UILabel>().text = topDes;
@@ -18,10 +18,9 @@ public class OptionalArgOnePopup : PopupWindow {
         transform.Find("Container/_icon").GetComponent<UISprite>().spriteName = InventoryManager.InventoryItems[PopupManager.Instance.PropId].IconImg;
         transform.Find("Container/_count").GetComponent<UILabel>().text = PopupManager.Instance.Count.ToString();
         transform.Find("Container/_bottomDes").GetComponent<UILabel>().text = bottomDes;
-        // Handlers are added on every Init without being cleared, so a window reused several times
-        // fires each one once per earlier popup.
-        transform.Find("_confirmButton").GetComponent<UIButton>().onClick.Add(new EventDelegate(OnConfirm));
-        transform.Find("_cancelButton").GetComponent<UIButton>().onClick.Add(new EventDelegate(OnCancel));
+        // These handlers are added only once across reuses.
+        EventDelegate.Add(transform.Find("_confirmButton").GetComponent<UIButton>().onClick, OnConfirm);
+        EventDelegate.Add(transform.Find("_cancelButton").GetComponent<UIButton>().onClick, OnCancel);
     }
 
     void OnConfirm()
