@@ -7,9 +7,9 @@ public class OptionalPopup : PopupWindow {
     {
         base.Init();
         transform.Find("_contents").GetComponent<UILabel>().text = _popupInfo.Contents;
-        // These handlers stack up across reuses, as in the other popups.
-        transform.Find("_confirmButton").GetComponent<UIButton>().onClick.Add(new EventDelegate(OnConfirm));
-        transform.Find("_cancelButton").GetComponent<UIButton>().onClick.Add(new EventDelegate(OnCancel));
+        // These handlers are added only once across reuses.
+        EventDelegate.Add(transform.Find("_confirmButton").GetComponent<UIButton>().onClick, OnConfirm);
+        EventDelegate.Add(transform.Find("_cancelButton").GetComponent<UIButton>().onClick, OnCancel);
     }
 
     void OnConfirm()
