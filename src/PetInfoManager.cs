@@ -121,6 +121,10 @@ public class PetInfoManager : MonoBehaviour {
             if (exception != null)
             {
                 print("查询失败, 失败原因为： " + exception.Message);
+                if (callback != null)
+                {
+                    callback();
+                }
                 return;
             }
 
