@@ -6,8 +6,8 @@ public class PopupPromptArgOne : PopupWindow {
     public override void Init()
     {
         base.Init();
-        // Same split rule as OptionalArgOnePopup: every '1' in the text is also a separator.
-        string[] strArray = _popupInfo.Contents.Split(new char[] { '$', '1' }, System.StringSplitOptions.RemoveEmptyEntries);
+        // The text is split at the "$1" placeholder only.
+        string[] strArray = _popupInfo.Contents.Split(new string[] { "$1" }, System.StringSplitOptions.RemoveEmptyEntries);
         string topDes = strArray[0];
         string bottomDes = strArray[1];
         transform.Find("Container/_topDes").GetComponent<UILabel>().text = topDes;
@@ -15,7 +15,7 @@ public class PopupPromptArgOne : PopupWindow {
         transform.Find("Container/_icon").GetComponent<UISprite>().spriteName = InventoryManager.InventoryItems[PopupManager.Instance.PropId].IconImg;
         transform.Find("Container/_count").GetComponent<UILabel>().text = PopupManager.Instance.Count.ToString();
         transform.Find("Container/_bottomDes").GetComponent<UILabel>().text = bottomDes;
-        transform.Find("_confirmButton").GetComponent<UIButton>().onClick.Add(new EventDelegate(OnConfirm));
+        EventDelegate.Add(transform.Find("_confirmButton").GetComponent<UIButton>().onClick, OnConfirm);
     }
 
     void OnConfirm()
