@@ -184,7 +184,7 @@ public class RankManager : MonoBehaviour {
                 return;
             }
             Hashtable data = resp.data;
-            if (data.Keys == null)
+            if (data == null || data["rank"] == null || data["score"] == null)
             {
                 if (callback != null) { callback(null); }
                 Debug.Log("GetMyRankCloud 2>>>读取云端当前总分和排名 失败");
@@ -318,7 +318,12 @@ public class RankManager : MonoBehaviour {
             newUser.totalScore = myRankInfo.totalScore + scoreAdd;
         }
         else {
-            newUser.totalScore = scoreAdd;
+            GetMyRankCloud((UserRankInfo info) => {
+                newUser.totalScore = (info != null ? info.totalScore : 0) + scoreAdd;
+                Debug.Log("UpdateGameScore 2>>> total:" + newUser.totalScore);
+                UpdateGameScoreCloud(newUser, callback);
+            });
+            return;
         }
         Debug.Log("UpdateGameScore 2>>> total:" + newUser.totalScore);
 
