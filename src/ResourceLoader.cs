@@ -4,8 +4,8 @@ using System.Collections.Generic;
 public class ResourceLoader {
 
     /// <summary>
-    /// _memoryBuffers caches loaded prefabs by path. _instantiatedObjects holds only the first
-    /// instance made for each path.
+    /// _memoryBuffers caches loaded prefabs by path. _instantiatedObjects holds the shared
+    /// instance for each path, made again once it has been destroyed.
     /// </summary>
     private static Dictionary<string, GameObject> _memoryBuffers = new Dictionary<string, GameObject>();
     private static Dictionary<string, GameObject> _instantiatedObjects = new Dictionary<string, GameObject>();
@@ -21,13 +21,14 @@ public class ResourceLoader {
         {
             g = Instantiate(path);
         }
-        else if(_instantiatedObjects.ContainsKey(path))
+        else if(_instantiatedObjects.ContainsKey(path) && _instantiatedObjects[path] != null)
         {
             g = _instantiatedObjects[path];
         }
         else
         {
             g = Instantiate(path);
+            _instantiatedObjects[path] = g;
         }
 
         return g;
