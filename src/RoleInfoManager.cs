@@ -179,6 +179,9 @@ public class RoleInfoManager : MonoBehaviour
 		{
 		    if (exception != null) {
 				print("查询失败, 失败原因为： " + exception.Message);
+				if (callback != null) {
+					callback();
+				}
 
 			} else {
 				List<RoleModel> results = resp.results;
