@@ -223,6 +223,9 @@ public class SignInManager : MonoBehaviour
 									callback(false, info);
 								}
 							} else {
+								if (signInInfo == null) {
+									signInInfo = SignInInfo.GetInfoByModel(model);
+								}
 								signInInfo.signFirstTime = info.signFirstTime;
 								signInInfo.signLastTime = info.signLastTime;
 								
@@ -295,6 +298,9 @@ public class SignInManager : MonoBehaviour
 									callback(false, info);
 								}
 							} else {
+								if (signInInfo == null) {
+									signInInfo = SignInInfo.GetInfoByModel(model);
+								}
 								signInInfo.lastGetPhysicTime = info.lastGetPhysicTime;
 								
 								if (callback != null) {
@@ -383,8 +389,10 @@ public class SignInManager : MonoBehaviour
 	/// </summary>
 	void SignInComplete(bool isSuccess, SignInInfo info)
 	{
-		signInInfo.signLastTime = info.signLastTime;
-		signInInfo.signFirstTime = info.signFirstTime;
+		if (isSuccess) {
+			signInInfo.signLastTime = info.signLastTime;
+			signInInfo.signFirstTime = info.signFirstTime;
+		}
 		if (signInCompleteDel != null) {
 			signInCompleteDel(isSuccess, info);
 		}
