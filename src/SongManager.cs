@@ -1054,6 +1054,11 @@ public class SongManager : MonoBehaviour {
                                     return;
                                 }
                                 SongUserInfo newInfo = GetSongUserInfoServer(info.id);
+                                if (newInfo == null)
+                                {
+                                    newInfo = SongUserInfo.GetInfoByModel(model);
+                                    AddSongUserInfoServer(newInfo);
+                                }
                                 if (newInfo.userRecord < info.userRecord)
                                 {
                                     newInfo.userRecord = info.userRecord;
@@ -1192,6 +1197,10 @@ public class SongManager : MonoBehaviour {
                 print("查询失败, 失败原因为： " + exception.Message);
                 //查询失败
                 isSongUnlockInit = true;
+                if (callback != null)
+                {
+                    callback();
+                }
                 return;
             }
             List<SongModel> ls = resp.results;
@@ -1408,6 +1417,10 @@ public class SongManager : MonoBehaviour {
                 print("查询失败, 失败原因为： " + exception.Message);
                 //查询失败
                 isSongUnlockInit = true;
+                if (callback != null)
+                {
+                    callback();
+                }
                 return;
             }
             List<SongModel> ls = resp.results;
