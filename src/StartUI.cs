@@ -66,6 +66,15 @@ public class StartUI : MonoBehaviour
         UserUI.Instance.SetGUIActive(false);
     }
 
+    void Awake()
+    {
+        Transform layer = transform.Find("StartLayer");
+        if (layer != null)
+        {
+            mainLayer = layer.gameObject;
+        }
+    }
+
     // Use this for initialization
     void Start()
     {
