@@ -212,16 +212,23 @@ public class TaskManager : MonoBehaviour {
                             }
                             else
                             {
-                                // tmp is dereferenced, so the id must already be in taskInfoDict
-                                // when the update succeeds.
+                                // An id not yet in taskInfoDict is added; a cached one has its
+                                // status updated.
                                 TaskInfo tmp = GetTaskInfo(info.id);
-                                tmp.status = info.status;
+                                if (tmp != null)
+                                {
+                                    tmp.status = info.status;
+                                }
+                                else
+                                {
+                                    AddTaskInfo(info);
+                                }
                                 this.currentTask.id = info.id;
                                 this.currentTask.status = info.status;                               
                                 LoginManager.Instance.userInfo.UpdateCurrentTask(info.id);
                                 if (callback != null)
                                 {
-                                    callback(tmp.id);
+                                    callback(info.id);
                                 }
                                 print("UpdateTaskInfoCloud>>保存成功1, @");
                             }
