@@ -48,7 +48,7 @@ public class TimeUtil
         TimeSpan spStartAndEnd = dtmE - dtmS;
         double days = spStartAndEnd.TotalDays;
         var result = DateDiff(dtmS, dtmE);
-        if (result.Days < 1)
+        if (dtmS.Date == dtmE.Date)
         {
             return true;
         }
@@ -63,11 +63,11 @@ public class TimeUtil
     /// <returns></returns>
     public static bool IsInSameWeek(DateTime dtmS,DateTime dtmE)
     {
-        TimeSpan spStartAndEnd = dtmE - dtmS;
-        double days = spStartAndEnd.TotalDays;
-        // Sunday is remapped from 0 to 7, so weeks run Monday to Sunday: with dtmE on Wednesday
-        // (3), a start 2 days earlier is the same week, 3 days earlier is not.
-        int weekday = Convert.ToInt32(dtmE.DayOfWeek);
+        TimeSpan spStartAndEnd = dtmE.Date - dtmS.Date;
+        double days = Math.Abs(spStartAndEnd.TotalDays);
+        // Sunday is remapped from 0 to 7, so weeks run Monday to Sunday: with the later date on Wednesday
+        // (3), a date 2 days earlier is the same week, 3 days earlier is not.
+        int weekday = Convert.ToInt32((dtmE > dtmS ? dtmE : dtmS).DayOfWeek);
         if (0 == weekday)
         {
             weekday = 7;
@@ -89,8 +89,8 @@ public class TimeUtil
     {
         int year = DtStart.Year;
         int month = DtStart.Month;
-        // The result keeps the hour of DtStart and zeroes minutes and seconds.
-        DateTime Date = new DateTime(DtStart.Year, DtStart.Month, DtStart.Day, DtStart.Hour, 0, 0);
+        // The result uses the given hour on the day of DtStart and zeroes minutes and seconds.
+        DateTime Date = new DateTime(DtStart.Year, DtStart.Month, DtStart.Day, hour, 0, 0);
         return Date;
     }
     /// <summary>
@@ -101,13 +101,13 @@ public class TimeUtil
     public static DateTime GetTimeTest(DateTime dt)
     {
 
-        // Reads the short date text as month/day/year split on '/', then builds 06:00:00 of that
+        // Takes the year, month and day of dt, then builds 06:00:00 of that
         // date.
         string str = dt.ToShortDateString();
         string[] day = str.Split('/');
-        int year = int.Parse(day[2]);
-        int month = int.Parse(day[0]);
-        int date = int.Parse(day[1]);
+        int year = dt.Year;
+        int month = dt.Month;
+        int date = dt.Day;
         DateTime time = new DateTime(year, month, date, 6, 0, 0);
 
         return time;
