@@ -228,9 +228,9 @@ public class UIManagers : MonoBehaviour
             UIBaseMono _uiMono = _uiPanel.GetComponent<UIBaseMono>();
             if (_uiMono == null)
             {
-                // The prefab is dropped as well, so opening this type again only logs an error
-                // until the scene is loaded again.
-                openUIsDic.Remove(strName);
+                // The panel record is dropped as well, so opening this type again instantiates
+                // a new copy from the prefab.
+                nowOpenUIDic.Remove(strName);
                 Destroy(_uiPanel);
             }
             else
