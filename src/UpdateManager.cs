@@ -22,6 +22,10 @@ public class UpdateManager : MonoBehaviour
 			CheckCompleteCallback = callback;
 			OnGetConfigListFromBmob(OnGetConfigsComplete);
 		}
+		else
+		{
+			callback(0);
+		}
 	}
 	
 	//从bmob获取配置文件列表
@@ -40,6 +44,7 @@ public class UpdateManager : MonoBehaviour
 			if (exception != null)
 			{
 				print("查询失败, 失败原因为： " + exception.Message);
+				CheckCompleteCallback(0);
 				return;
 			}
 			
@@ -89,6 +94,13 @@ public class UpdateManager : MonoBehaviour
 
 		WWW www = new WWW(url);
 		yield return www;
+
+		if(!string.IsNullOrEmpty(www.error))
+		{
+			Debug.Log ("md5 file download failed>>" + www.error);
+			CheckCompleteCallback(0);
+			yield break;
+		}
 		
 		Debug.Log ("md5文件下载完成>>" + dataPath + fileName);
 
@@ -297,6 +309,8 @@ public class UpdateManager : MonoBehaviour
 			loadingFile.Clear();
 			localFiles.Clear();
 			localFileDict.Clear();
+			copiedFiles.Clear();
+			downloadFiles.Clear();
 
 			CheckCompleteCallback(1);
 
