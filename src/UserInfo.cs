@@ -378,6 +378,10 @@ public class UserInfo
 					if (updateException != null)
 					{
 						Debug.LogError("UpdateUserInfo>>>同时更新多个属性，保存失败, 失败原因为： " + updateException.Message);
+						if (callback != null)
+						{
+							callback(UserInfoType.other);
+						}
 					}
 					else
 					{
@@ -417,6 +421,10 @@ public class UserInfo
 					if (updateException != null)
 					{
 						Debug.Log("保存失败, 失败原因为： " + updateException.Message);
+						if (callback != null)
+						{
+							callback();
+						}
 					}
 					else
 					{
