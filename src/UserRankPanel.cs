@@ -340,6 +340,7 @@ public class UserRankPanel : UIBaseMono
 
         if (myRankInfo == null)
         {
+            LoginManager.Instance.HideMask();
             return;
         }
 
