@@ -326,6 +326,23 @@ public class VersionManager : MonoBehaviour
 		}
 	}
 
+	public static int CompareVersion(string a, string b)
+	{
+		if (b == null) return 1;
+		string[] pa = a.Split('.');
+		string[] pb = b.Split('.');
+		int n = Math.Max(pa.Length, pb.Length);
+		for (int i = 0; i < n; i++)
+		{
+			string sa = i < pa.Length ? pa[i] : "0";
+			string sb = i < pb.Length ? pb[i] : "0";
+			int na, nb;
+			int c = (int.TryParse(sa, out na) && int.TryParse(sb, out nb)) ? na.CompareTo(nb) : string.CompareOrdinal(sa, sb);
+			if (c != 0) return c;
+		}
+		return 0;
+	}
+
 	public bool IsLatestVersion()
 	{
 		Debug.LogError ("IsLatestVersion");
@@ -340,7 +357,7 @@ public class VersionManager : MonoBehaviour
 			Debug.LogError ("compare=" + Application.version.CompareTo (latest));
 
 
-			if (Application.version.CompareTo (latest) < 0) {
+			if (CompareVersion (Application.version, latest) < 0) {
 					return false;
 			} else {
 					return true;
@@ -362,7 +379,7 @@ public class VersionManager : MonoBehaviour
 		if(info != null)
 		{
 			string audit = info.auditVersion;
-			if (Application.version.CompareTo (audit) < 0){
+			if (CompareVersion (Application.version, audit) < 0){
 				return false; //不是
 			}
 			else {
