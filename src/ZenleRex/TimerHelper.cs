@@ -17,6 +17,7 @@ namespace ZenleRex
             var timer = time;
             if (timer <= 0F)
             {
+                action?.Invoke();
                 yield break;
             }
 
