@@ -164,7 +164,7 @@ public class failPanel2 : UIBaseMono
     public void SetScore(int _vaule)
     {
         UILabel showScoreLabel = null;
-        if (isShowBlackApk)
+        if (isShowBlackApk || (blackApkGo != null && blackApkGo.activeSelf))
         {
             showScoreLabel = blackScoreLabel;
         }
