@@ -564,7 +564,7 @@ public class LoginManager : MonoBehaviour
 
 
 
-        if (!string.IsNullOrEmpty(latestVersion) && Application.version.CompareTo(latestVersion) < 0)
+        if (!string.IsNullOrEmpty(latestVersion) && VersionManager.CompareVersion(Application.version, latestVersion) < 0)
 
         {
 
