@@ -10,7 +10,7 @@ public class PopupPrompt : PopupWindow
     {
         base.Init();
         transform.Find("_contents").GetComponent<UILabel>().text = _popupInfo.Contents;
-        transform.Find("_confirmButton").GetComponent<UIButton>().onClick.Add(new EventDelegate(OnConfirm));
+        EventDelegate.Add(transform.Find("_confirmButton").GetComponent<UIButton>().onClick, OnConfirm);
     }
 
     void OnConfirm()
