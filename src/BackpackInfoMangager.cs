@@ -181,6 +181,10 @@ public class BackpackInfoMangager : MonoBehaviour {
             if (exception != null)
             {
                 MonoBehaviour.print("查询失败, 失败原因为： " + exception.Message);
+                if (callback != null)
+                {
+                    callback(GetBackpackInfo(info.id));
+                }
                 return;
             }
 
