@@ -70,7 +70,7 @@ public class Adventure4 : MonoBehaviour
     public float tttt2 = 0.4f;
     public float tttt3 = 1f;
     public float tttt4 = 0.5f;
-    int taglecel = 0;
+    int targetLevel = 0;
 
     public List<GameObject> m_Object2 = new List<GameObject>();
 
@@ -214,13 +214,13 @@ public class Adventure4 : MonoBehaviour
 
     public void MoveStarSky()
     {
-        Vector3 Angleposon = m_UIcamera2.WorldToScreenPoint(m_flagArr[1].transform.position);
+        Vector3 flagScreenPos = m_UIcamera2.WorldToScreenPoint(m_flagArr[1].transform.position);
         float YY1;
         float YY2;
-        float coffe;
+        float ratio;
         float p5;
 
-        float llll;
+        float lerpValue;
         // The first and last planets set the range, so at least two are needed; with one the range
         // would be zero and the division below would fail.
         if (m_Object2.Count < 2)
@@ -230,22 +230,22 @@ public class Adventure4 : MonoBehaviour
         YY1 = m_UIcamera2.WorldToScreenPoint(m_Object2[0].transform.position).y;
         // While the anchor is still at or above the first planet on screen, the background is left
         // where it is.
-        if (Angleposon.y - YY1 >= 0)
+        if (flagScreenPos.y - YY1 >= 0)
         {
             return;
         }
         YY2 = m_UIcamera2.WorldToScreenPoint(m_Object2[m_Object2.Count - 1].transform.position).y;
         // Fraction of the way from the first to the last planet. For example, with the anchor at y
         // 300, the first planet at 400 and the last at 0: (300-400)/(0-400) = 0.25.
-        coffe = (Angleposon.y - YY1) / (YY2 - YY1);
+        ratio = (flagScreenPos.y - YY1) / (YY2 - YY1);
 
         p5 = m_StarSky.GetComponent<UIWidget>().height - m_StandHight.GetComponent<UIWidget>().height;
 
         // Lerp clamps its t to 0..1, so the background never moves past the ends of its range.
-        llll = Mathf.Lerp(0f, 1f, coffe);
+        lerpValue = Mathf.Lerp(0f, 1f, ratio);
 
         // The background can travel at most p5, which is the sky height minus the visible height.
-        MoveStars(new Vector3(0f, p5 * llll, 0f));
+        MoveStars(new Vector3(0f, p5 * lerpValue, 0f));
     }
 
     public void CheckifLevelMove(GameObject _ob)
@@ -310,13 +310,13 @@ public class Adventure4 : MonoBehaviour
         ReSort = true;
     }
 
-    private void MoveLevel222()
+    private void StepTowardTargetLevel()
     {
     }
 
     public void MoveLevelForPlanet(int _id)
     {
-        taglecel = _id;
+        targetLevel = _id;
         ReSort = false;
     }
 

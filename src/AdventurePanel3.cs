@@ -60,7 +60,7 @@ public class AdventurePanel3 : MonoBehaviour
     public float tttt2 = 0.4f;
     public float tttt3 = 1f;
     public float tttt4 = 0.5f;
-    int taglecel = 0;
+    int targetLevel = 0;
 
     public List<GameObject> m_Object2 = new List<GameObject>();
 
@@ -335,30 +335,30 @@ public class AdventurePanel3 : MonoBehaviour
 
     public void MoveStarSky()
     {
-        Vector3 Angleposon = m_UIcamera2.WorldToScreenPoint(m_flagArr[1].transform.position);
+        Vector3 flagScreenPos = m_UIcamera2.WorldToScreenPoint(m_flagArr[1].transform.position);
         float YY1;
         float YY2;
-        float coffe;
+        float ratio;
         float p5;
 
-        float llll;
+        float lerpValue;
         if (m_Object2.Count < 2)
         {
             return;
         }
         YY1 = m_UIcamera2.WorldToScreenPoint(m_Object2[0].transform.position).y;
-        if (Angleposon.y - YY1 >= 0)
+        if (flagScreenPos.y - YY1 >= 0)
         {
             return;
         }
         YY2 = m_UIcamera2.WorldToScreenPoint(m_Object2[m_Object2.Count - 1].transform.position).y;
-        coffe = (Angleposon.y - YY1) / (YY2 - YY1);
+        ratio = (flagScreenPos.y - YY1) / (YY2 - YY1);
 
         p5 = m_StarSky.GetComponent<UIWidget>().height - m_StandHight.GetComponent<UIWidget>().height;
 
-        llll = Mathf.Lerp(0f, 1f, coffe);
+        lerpValue = Mathf.Lerp(0f, 1f, ratio);
 
-        MoveStars(new Vector3(0f,  p5* llll , 0f));
+        MoveStars(new Vector3(0f,  p5* lerpValue , 0f));
     }
    
     //关卡3的内容
@@ -393,12 +393,12 @@ public class AdventurePanel3 : MonoBehaviour
         ReSort = true;
     }
     /// <summary>
-    /// Called repeatedly: each call moves one level toward taglecel and stops itself when the
+    /// Called repeatedly: each call moves one level toward targetLevel and stops itself when the
     /// target is reached, so the lists step one card every 0.05 s.
     /// </summary>
-    private void MoveLevel222()
+    private void StepTowardTargetLevel()
     {
-        if (taglecel > m_nowIndex)
+        if (targetLevel > m_nowIndex)
         {
             MoveLevelCell(m_nowIndex + 1);
             // The cards are changed first, then the index, so MoveLevelCell compares against the
@@ -408,7 +408,7 @@ public class AdventurePanel3 : MonoBehaviour
             DragCorrectionMoveTablePos();
             m_BigLevel.GetComponent<LevelCell2>().SetVaule(m_listLevelCellData[m_nowIndex - 1]);
         }
-        else if (taglecel < m_nowIndex)
+        else if (targetLevel < m_nowIndex)
         {
             MoveLevelCell(m_nowIndex - 1);
             m_nowIndex--;
@@ -419,7 +419,7 @@ public class AdventurePanel3 : MonoBehaviour
         else
         {
             // CancelInvoke needs the same method name string that was given to InvokeRepeating.
-            this.CancelInvoke("MoveLevel222");
+            this.CancelInvoke("StepTowardTargetLevel");
             ReSort = true;
             return;
         }
@@ -427,12 +427,12 @@ public class AdventurePanel3 : MonoBehaviour
 
     public void MoveLevelForPlanet(int _id)
     {
-        taglecel = _id;
+        targetLevel = _id;
         ReSort = false;
 
-        // The first step runs after 0.01 s, then one step every 0.05 s until MoveLevel222 cancels
+        // The first step runs after 0.01 s, then one step every 0.05 s until StepTowardTargetLevel cancels
         // it.
-        this.InvokeRepeating("MoveLevel222", 0.01f, 0.05f);
+        this.InvokeRepeating("StepTowardTargetLevel", 0.01f, 0.05f);
     }
 
     public void LevelDragFinish()

@@ -168,8 +168,8 @@ public class ChoiceSongInfo : MonoBehaviour
 
         StartCoroutine(CenterOn());
 
-        int intgues = PlayerPrefs.GetInt("OneCS");
-        if (intgues == 0)
+        int firstIn = PlayerPrefs.GetInt("OneCS");
+        if (firstIn == 0)
         {
             HelpPanel.Instance.ShowHelpInfo(11, 505f, 100f);
             PlayerPrefs.SetInt("OneCS", 1);

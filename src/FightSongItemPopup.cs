@@ -12,7 +12,7 @@ public class FightSongItemPopup : MonoBehaviour
     private UIButton helpBtn;
     private UIButton fsItemCloseBtn;
     private UILabel fsItemNum;
-    private UILabel tgqy;
+    private UILabel unlockTipLabel;
     private GameObject lockFightSong;
     private GameObject scoreAndPrestigeInit;
     private UILabel targetScore;
@@ -52,7 +52,7 @@ public class FightSongItemPopup : MonoBehaviour
         helpBtn = transform.Find("HelpBtn").GetComponent<UIButton>();
         fsItemCloseBtn = transform.Find("FightSongItemCloseBtn").GetComponent<UIButton>();
         fsItemNum = transform.Find("ItemNum").GetComponent<UILabel>();
-        tgqy = transform.Find("LockFightSong/Tgqy").GetComponent<UILabel>();
+        unlockTipLabel = transform.Find("LockFightSong/Tgqy").GetComponent<UILabel>();
         lockFightSong = transform.Find("LockFightSong").gameObject;
         scoreAndPrestigeInit = transform.Find("ScoreAndPrestigeInit").gameObject;
         targetScore = transform.Find("ScoreAndPrestigeInit/TargetScore").GetComponent<UILabel>();
@@ -143,7 +143,7 @@ public class FightSongItemPopup : MonoBehaviour
             scoreAndPrestigeInit.SetActive(false);
             gotoDownSong.SetActive(false);
             lockFightSong.SetActive(true);
-            tgqy.text = "通关" + (_id + 1) + "号区域解锁";
+            unlockTipLabel.text = "通关" + (_id + 1) + "号区域解锁";
             seizeBtn.isEnabled = false;
         }
         else

@@ -1540,7 +1540,7 @@ public class LoginManager : MonoBehaviour
 
 
 
-        #region Depend on FungTool Have A ShowLog
+        #region Depend on AlvadexTool Have A ShowLog
 
         managerGo.AddComponent<NoticeManager>();
 

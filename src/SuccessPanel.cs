@@ -52,9 +52,9 @@ public class SuccessPanel : UIBaseMono
     private int StarNumber;
     public int curRoundCoin;
 
-    private bool Srar1State;
-    private bool Srar2State;
-    private bool Srar3State;
+    private bool Star1State;
+    private bool Star2State;
+    private bool Star3State;
 
     public UITable RewardTable;
 
@@ -256,29 +256,29 @@ public class SuccessPanel : UIBaseMono
         {
 
             StarNumber = 0;
-            Srar1State = false;
-            Srar2State = false;
-            Srar3State = false;
+            Star1State = false;
+            Star2State = false;
+            Star3State = false;
 
             if (CheckStarMissionState(StarLevel1Type, StarLevel1Value, 1))
             {
                 StarNumber++;
-                Srar1State = true;
+                Star1State = true;
             }
 
             if (CheckStarMissionState(StarLevel2Type, StarLevel2Value, 2))
             {
                 StarNumber++;
-                Srar2State = true;
+                Star2State = true;
             }
 
             if (CheckStarMissionState(StarLevel3Type, StarLevel3Value, 3))
             {
                 StarNumber++;
-                Srar3State = true;
+                Star3State = true;
             }
 
-            SongManager.Instance.UpdateSongUser(SongID, GameKernel.Instance.GetWholeScore(), Srar1State, Srar2State, Srar3State, OnUpdateSongUserComplete);
+            SongManager.Instance.UpdateSongUser(SongID, GameKernel.Instance.GetWholeScore(), Star1State, Star2State, Star3State, OnUpdateSongUserComplete);
         }
 
         //通用检测
@@ -961,21 +961,21 @@ public class SuccessPanel : UIBaseMono
         // The stars earned as SetInfoData recorded them: the tally (RechargePanel2) clears the
         // score and the max combo once it starts.
         yield return new WaitForSeconds(0.5f);
-        if (Srar1State && StarSprite1Object.activeSelf == false)
+        if (Star1State && StarSprite1Object.activeSelf == false)
         {
             StarSprite1Object.SetActive(true);
             Debug.Log("ShowStarLevel 2>>> 显示星星 1");
         }
 
         yield return new WaitForSeconds(0.5f);
-        if (Srar2State && StarSprite2Object.activeSelf == false)
+        if (Star2State && StarSprite2Object.activeSelf == false)
         {
             StarSprite2Object.SetActive(true);
             Debug.Log("ShowStarLevel 3>>> 显示星星 2");
         }
 
         yield return new WaitForSeconds(0.5f);
-        if (Srar3State && StarSprite3Object.activeSelf == false)
+        if (Star3State && StarSprite3Object.activeSelf == false)
         {
             StarSprite3Object.SetActive(true);
             Debug.Log("ShowStarLevel 4>>> 显示星星 3");

@@ -239,25 +239,25 @@ public class VersionManager : MonoBehaviour
 				return;
 			}
 			
-			AndroidVersionModel templatesion = null;
+			AndroidVersionModel lastVersion = null;
 			
 
 			List<AndroidVersionModel> results = resp.results;
 			
 			foreach (AndroidVersionModel version in results) {
-				templatesion = version;
+				lastVersion = version;
 			}
 
 			AndroidVersionInfo info = null;
 
-			if (templatesion != null) {
+			if (lastVersion != null) {
 				//构造数据
 				info = new AndroidVersionInfo ();
-				info.channelId = int.Parse (templatesion.channelId.ToString ());
-				info.channelName = templatesion.channelName;
-				info.latestVersion = templatesion.latestVersion;
-				info.auditVersion = templatesion.auditVersion;
-				info.appUrl = templatesion.appUrl;
+				info.channelId = int.Parse (lastVersion.channelId.ToString ());
+				info.channelName = lastVersion.channelName;
+				info.latestVersion = lastVersion.latestVersion;
+				info.auditVersion = lastVersion.auditVersion;
+				info.appUrl = lastVersion.appUrl;
 
 				AddAndroidVersionInfo(info);
 
