@@ -74,6 +74,6 @@ public abstract class BaseEnemyObjectController : BaseSpineObjectController
     /// </summary>
     public void GirlAttackedSuccessful(uint result, bool isDeaded)
     {
-        GirlManager.Instance.AttacksWithoutExchange(0, result >= 4 ? "attack_perfect" : "attack");
+        GirlManager.Instance.AttacksWithoutExchange(0, result >= GameTouchPlay.RESULT_PERFECT ? "attack_perfect" : "attack");
     }
 }

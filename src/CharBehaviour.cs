@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameLogic;
 
 public class CharBehaviour : MonoBehaviour {
     private static CharBehaviour instance = null;
@@ -48,14 +49,14 @@ public class CharBehaviour : MonoBehaviour {
     /// <param name="flag">1：miss 2：cool 3：nice 4：perfect</param>
     public void ShowLabel(uint flag) {
         if (labelAnimator == null) return;
-        if (flag != 1 && TimingBuffDelegateManager.Instance.AttackUpgradeTimingBuffHandle != null) 
+        if (flag != GameTouchPlay.RESULT_MISS && TimingBuffDelegateManager.Instance.AttackUpgradeTimingBuffHandle != null) 
         {
             flag = TimingBuffDelegateManager.Instance.AttackUpgradeTimingBuff(flag);
         }
 
         switch (flag) {
             //miss
-            case 1:
+            case GameTouchPlay.RESULT_MISS:
                 GameKernel.Instance.AddWholeMiss(1);
                 GameKernel.IsLastComboPerfect = false;
                 GameKernel.Instance.mTempMaxPerfectCombo = 0;
@@ -63,7 +64,7 @@ public class CharBehaviour : MonoBehaviour {
                 labelAnimator.SetBool("isShowMiss", true);
                 break;
             //cool
-            case 2:
+            case GameTouchPlay.RESULT_COOL:
                 GameKernel.Instance.AddWholeBad(1);
                 GameKernel.IsLastComboPerfect = false;
                 GameKernel.Instance.mTempMaxPerfectCombo = 0;
@@ -71,7 +72,7 @@ public class CharBehaviour : MonoBehaviour {
                 labelAnimator.SetBool("isShowCool", true);
                 break;
             //nice
-            case 3:
+            case GameTouchPlay.RESULT_GREAT:
                 GameKernel.Instance.AddWholeGreat(1);
                 GameKernel.Instance.AddWholeGold(2);
                 GameKernel.IsLastComboPerfect = false;
@@ -80,7 +81,7 @@ public class CharBehaviour : MonoBehaviour {
                 labelAnimator.SetBool("isShowGreat", true);
                 break;
             //perfect
-            case 4:
+            case GameTouchPlay.RESULT_PERFECT:
                 GameKernel.Instance.AddWholePerfect(1);
                 GameKernel.Instance.AddWholeGold(5);
                 if (GameKernel.IsLastComboPerfect || GameKernel.Instance.mTempMaxPerfectCombo == 0 || GameKernel.Instance.GetMaxPerfectCombo() == 0) {

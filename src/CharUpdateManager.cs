@@ -529,7 +529,7 @@ public class CharUpdateManager : MonoBehaviour {
         // saved.
         if (_roleId == 0)
         {
-            _roleId = 1001;
+            _roleId = PlayerUpdateInfo.DefaultRoleId;
             SelectRoleWithId(_roleId);
         }
         else

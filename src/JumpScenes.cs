@@ -47,9 +47,9 @@ public class JumpScenes : MonoBehaviour
         {
             UIManagers.Instance.CloseUI(UIType.ManiInterfaceUI);
             // Mode 0 is free mode; difficulty 0 is Easy and any other value is Hard.
-            if((int)SongManager.modeType==0)                //自由模式
+            if(SongManager.modeType == SoundModeType.Freemode_Base)                //自由模式
             {
-                if ((int)SongManager.difficultyType == 0) //简单
+                if (SongManager.difficultyType == DifficultyType.Easy) //简单
                 {
                     UIManagers.Instance.OpenUI_ChapterSongSelectUI(SoundModeType.Freemode_Base, DifficultyType.Easy, SongManager.ModeChapterId);
                 }

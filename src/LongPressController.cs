@@ -7,7 +7,7 @@ public class LongPressController : BaseEnemyObjectController {
 
 	public override bool OnControllerMiss(int idx)
 	{
-		uint comboRet = 4;
+		uint comboRet = GameTouchPlay.RESULT_PERFECT;
 		// Counts as held only if the player is both pressing and punching. Otherwise the base miss
 		// runs and the girl is hit.
 		if (!GameGlobal.gGameTouchPlay.IsPressing() || !GameGlobal.gGameTouchPlay.IsPunch())
@@ -20,13 +20,13 @@ public class LongPressController : BaseEnemyObjectController {
 			GirlManager.Instance.BeAttackEffect();
 			Attacks.AttacksInstance.BeAttacked();
 		} else {
-			GameGlobal.gGameTouchPlay.TouchResult(idx, 4, 1);
-			GameGlobal.gGameTouchPlay.PlayComboPhaser(4, true);
-			GameGlobal.gGameTouchPlay.PlaySuccessed(idx, 4);
+			GameGlobal.gGameTouchPlay.TouchResult(idx, GameTouchPlay.RESULT_PERFECT, 1);
+			GameGlobal.gGameTouchPlay.PlayComboPhaser(GameTouchPlay.RESULT_PERFECT, true);
+			GameGlobal.gGameTouchPlay.PlaySuccessed(idx, GameTouchPlay.RESULT_PERFECT);
 			GameGlobal.gGameMissPlay.SetInvincibleTime(new decimal(0));
 			GameGlobal.gGameTouchPlay.SetInvincibleTime(new decimal(0));
 
-			GirlAttackedSuccessful((uint)comboRet, true);
+			GirlAttackedSuccessful(comboRet, true);
 			Attacks.AttacksInstance.ShowPressGirl(true);
 		}
 

@@ -28,7 +28,7 @@ public class NormalEnemyController : BaseEnemyObjectController {
 		bool ret = GameGlobal.gGameMissPlay.MissResult(idx);
 		if (ret)
 		{
-			CharBehaviour.GirlInstance.ShowLabel(1);
+			CharBehaviour.GirlInstance.ShowLabel(GameTouchPlay.RESULT_MISS);
 			Attacks.AttacksInstance.BeAttacked();
 			GirlManager.Instance.BeAttackEffect();
 		}

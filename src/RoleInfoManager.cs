@@ -242,7 +242,7 @@ public class RoleInfoManager : MonoBehaviour
 	/// </summary>
 	void InitDefaultRole()
 	{
-		int firstRoleId = 1001;
+		int firstRoleId = PlayerUpdateInfo.DefaultRoleId;
 		List<RoleInfo> roles = new List<RoleInfo>();
 		JsonData jsonData = ConfigPool.Instance.GetConfigByName("rolein");
 		foreach (string k in jsonData.Keys) {

@@ -94,7 +94,7 @@ public class TimingBuffDelegateManager
     public uint AttackUpgradeTimingBuff(uint flag) 
     {
         // Raises the level by one and caps it at 4: 2 gives 3, 4 and 7 both give 4.
-        return flag < 4 ? flag + 1 : 4;
+        return flag < GameLogic.GameTouchPlay.RESULT_PERFECT ? flag + 1 : GameLogic.GameTouchPlay.RESULT_PERFECT;
     }
 
     public void AddAttackUpgradeTimingBuffEvent() 
