@@ -71,7 +71,7 @@ public class BuyCoinPopup : UIBaseMono
 
 		private void BuyCoinInit ()
 		{
-				int rewardInfoCount = (int)ConfigPool.Instance.GetCount ("BuyCoin_Base");
+				int rewardInfoCount = ConfigPool.Instance.GetCount ("BuyCoin_Base");
 
 				for (int i = 0; i < rewardInfoCount; i++) {
 						GameObject rewardItem = UnityEngine.Object.Instantiate (buyCoinItem);

@@ -150,7 +150,7 @@ public class FightSongModeItemBtn : MonoBehaviour {
                 }
                 countFill = myFsUserInfo.awardCount;
                 // The cast makes this float division. For example, 3 of 10 fills 0.3.
-                slideImage.fillAmount = (float) countFill / countAll;
+                slideImage.fillAmount = countFill / countAll;
                 outGoodsNum.text = info.id.ToString ();
                 outGoodsCount.text = myFsUserInfo.awardCount + "/" + myFSIl.goodsMostCount;
                 outGoodsIcon.spriteName = myFSIl.goodsIcon;

@@ -207,18 +207,18 @@ public class MissionPanelManager : MonoBehaviour
             if (MissionManager.mMissionGetGold != 0)
             {
                 mtext = "任务完成，你获得" + MissionManager.mMissionGetGold + "金币";
-                LoginManager.Instance.userInfo.UpdateUserInfo(UserInfoType.coin, (int)MissionManager.mMissionGetGold);
+                LoginManager.Instance.userInfo.UpdateUserInfo(UserInfoType.coin, MissionManager.mMissionGetGold);
             }
             else if (MissionManager.mMissionGetDiamond != 0)
             {
                 mtext = "任务完成，你获得" + MissionManager.mMissionGetDiamond + "钻石";
-                LoginManager.Instance.userInfo.UpdateUserInfo(UserInfoType.diamond, (int)MissionManager.mMissionGetDiamond);
+                LoginManager.Instance.userInfo.UpdateUserInfo(UserInfoType.diamond, MissionManager.mMissionGetDiamond);
                 Engin_TalkingDataGA.Instance.OnGetInventedBi(MissionManager.mMissionGetDiamond, GetInventedBi_Type.TaskGet);
             }
             else if (MissionManager.mMissionGetPhysics != 0)
             {
                 mtext = "任务完成，你获得" + MissionManager.mMissionGetPhysics + "体力";
-                LoginManager.Instance.userInfo.UpdateUserInfo(UserInfoType.physical, (int)MissionManager.mMissionGetPhysics);
+                LoginManager.Instance.userInfo.UpdateUserInfo(UserInfoType.physical, MissionManager.mMissionGetPhysics);
             }
             else if (MissionManager.mMissionGetKeyNumber != 0)
             {
@@ -228,15 +228,15 @@ public class MissionPanelManager : MonoBehaviour
                 {
                     case 1:
                         mtext = "任务完成，你获得" + MissionManager.mMissionGetKeyNumber + "把金钥匙";
-                        BackpackInfoMangager.Instance.UpdateBackpack(301003, (int)MissionManager.mMissionGetKeyNumber);
+                        BackpackInfoMangager.Instance.UpdateBackpack(301003, MissionManager.mMissionGetKeyNumber);
                         break;
                     case 2:
                         mtext = "任务完成，你获得" + MissionManager.mMissionGetKeyNumber + "把银钥匙";
-                        BackpackInfoMangager.Instance.UpdateBackpack(301002, (int)MissionManager.mMissionGetKeyNumber);
+                        BackpackInfoMangager.Instance.UpdateBackpack(301002, MissionManager.mMissionGetKeyNumber);
                         break;
                     case 3:
                         mtext = "任务完成，你获得" + MissionManager.mMissionGetKeyNumber + "把铜钥匙";
-                        BackpackInfoMangager.Instance.UpdateBackpack(301001, (int)MissionManager.mMissionGetKeyNumber);
+                        BackpackInfoMangager.Instance.UpdateBackpack(301001, MissionManager.mMissionGetKeyNumber);
                         break;
                     default: break;
                 }
@@ -244,7 +244,7 @@ public class MissionPanelManager : MonoBehaviour
             else if (MissionManager.mMissionGetPetNumber != 0)
             {
                 mtext = "任务完成，你获得" + MissionManager.mMissionGetPetNumber + "个宠物";
-                InventoryTransfer.Instance.AddIdWithCount(MissionManager.mMissionGetPetId, (int)MissionManager.mMissionGetPetNumber);
+                InventoryTransfer.Instance.AddIdWithCount(MissionManager.mMissionGetPetId, MissionManager.mMissionGetPetNumber);
                 InventoryTransfer.Instance.Execute();
             }
 

@@ -15,7 +15,7 @@ public class RechargePanel2 : MonoBehaviour
     static string ReplaceChar(string str, int index, bool _Random = false)
     {
         char[] cs = str.ToCharArray();
-        int c = (int)str[index];
+        int c = str[index];
         c++;
         if (_Random)
         {

@@ -151,14 +151,14 @@ public class SuccessPanel : UIBaseMono
 
         if (SongManager.difficultyType == DifficultyType.Easy)
         {
-            BattleID = ((int)((float)(GameGlobal.CurBattleId + 1) * 0.5f)).ToString();
+            BattleID = ((int)((GameGlobal.CurBattleId + 1) * 0.5f)).ToString();
         }
         else
         {
-            BattleID = ((int)((float)GameGlobal.CurBattleId * 0.5f)).ToString();
+            BattleID = ((int)(GameGlobal.CurBattleId * 0.5f)).ToString();
         }
 
-        PlayerIcon.spriteName = ((object)ConfigPool.Instance.GetConfigValue("rolein", LoginManager.Instance.userInfo.roleType.ToString(), "AllIcon")).ToString();
+        PlayerIcon.spriteName = ConfigPool.Instance.GetConfigValue("rolein", LoginManager.Instance.userInfo.roleType.ToString(), "AllIcon").ToString();
 
         //不管怎么样都要隐藏
         blackApkGo.SetActive(false);
@@ -207,7 +207,7 @@ public class SuccessPanel : UIBaseMono
         SetMiss(GameKernel.Instance.GetWholeMiss() / 2);
 
 
-        string rankAdditionStr = ((object)ConfigPool.Instance.GetConfigValue("Evaluate_Addition", GameKernel.Instance.GetFinalRank(), "Addition")).ToString();
+        string rankAdditionStr = ConfigPool.Instance.GetConfigValue("Evaluate_Addition", GameKernel.Instance.GetFinalRank(), "Addition").ToString();
 
         float addition = float.Parse(rankAdditionStr);
 

@@ -120,7 +120,7 @@ public class UserCenterPanel : UIBaseMono
 		
 		// The cast to object before ToString covers whatever type the config pool returns; an
 		// empty value falls back to a default icon.
-		string headName = ((object)ConfigPool.Instance.GetConfigValue("rolein",id.ToString(),"Headicon")).ToString();
+		string headName = ConfigPool.Instance.GetConfigValue("rolein",id.ToString(),"Headicon").ToString();
 		if(string.IsNullOrEmpty(headName)){
 			headName = "Headicon_bodi";
 		}

@@ -277,7 +277,7 @@ public class payPanel : UIBaseMono
                 }
                 break;
         }
-        Engin_TalkingDataGA.Instance.OnUseInventedBi(UseInventedBi_Type.BuyProp, 1, (double)curSelectBuffPrice);
+        Engin_TalkingDataGA.Instance.OnUseInventedBi(UseInventedBi_Type.BuyProp, 1, curSelectBuffPrice);
         mToolDesLabel.text = ToolsItemController.ToolsDesc;
         mBuyConfirmBtn.GetComponent<BoxCollider>().enabled = true;
         mBuyConfirmPanel.SetActive(false);
