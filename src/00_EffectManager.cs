@@ -74,7 +74,7 @@ public class EffectManager : MonoBehaviour
         }
 
         GameObject prefab = Resources.Load(path) as GameObject;
-        GameObject effect = GameObject.Instantiate(prefab) as GameObject;
+        GameObject effect = GameObject.Instantiate(prefab);
         Debug.LogWarning(" ShowAttackEffect >>effect: " + effect.name);
         effect.transform.SetParent(atkEffectParent);
         effect.transform.localPosition = Vector3.zero;
@@ -223,7 +223,7 @@ public class EffectManager : MonoBehaviour
         }
 
         GameObject prefab = curHitEffectPrefabList[index];
-        GameObject effect = GameObject.Instantiate(prefab) as GameObject;
+        GameObject effect = GameObject.Instantiate(prefab);
         Debug.LogWarning(" ShowAttackEffect >>effect: " + effect.name);
         effect.transform.SetParent(atkEffectParent);
         effect.transform.localPosition = Vector3.zero;
@@ -372,7 +372,7 @@ public class EffectItem
     public EffectItem(GameObject prefab,Transform parent)
     {       
         // Built and played at once, so a new item starts out busy.
-        GameObject temp = GameObject.Instantiate(prefab) as GameObject;
+        GameObject temp = GameObject.Instantiate(prefab);
         temp.transform.SetParent(parent);
         temp.transform.localPosition = Vector3.zero;
         this.effect = temp;

@@ -44,7 +44,7 @@ public class ActivityShowRegal : MonoBehaviour {
 
         for (int i = 0; i < allItem; i++)
         {
-            GameObject item = Object.Instantiate(regalPrefab) as GameObject;
+            GameObject item = Object.Instantiate(regalPrefab);
             regalGrid.GetComponent<UIGrid>().AddChild(item.transform);
 
             item.transform.parent = regalGrid;

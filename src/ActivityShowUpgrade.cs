@@ -46,7 +46,7 @@ public class ActivityShowUpgrade : MonoBehaviour {
 
         for (int i = 0; i < allItem; i++)
         {
-            GameObject item = Object.Instantiate(upgradePrefab) as GameObject;
+            GameObject item = Object.Instantiate(upgradePrefab);
             upgradeGrid.GetComponent<UIGrid>().AddChild(item.transform);
 
             item.transform.parent = upgradeGrid.transform;

@@ -86,7 +86,7 @@ public class Adventure4 : MonoBehaviour
         // Both lists get one card per level, so index i in either list is level i + 1.
         for (int i = 0, j = m_listLevelCellData.Count; i < j; i++)
         {
-            GameObject temp_levelCell = (GameObject)Instantiate(m_SmallLevel);
+            GameObject temp_levelCell = Instantiate(m_SmallLevel);
             temp_levelCell.transform.parent = m_tableUp.transform;
             temp_levelCell.transform.localScale = m_tableUp.transform.localScale;
             temp_levelCell.gameObject.SetActive(true);
@@ -96,7 +96,7 @@ public class Adventure4 : MonoBehaviour
         m_tableUp.Reposition();
         for (int i = 0, j = m_listLevelCellData.Count; i < j; i++)
         {
-            GameObject temp_levelCell = (GameObject)Instantiate(m_SmallLevelDown);
+            GameObject temp_levelCell = Instantiate(m_SmallLevelDown);
             temp_levelCell.transform.parent = m_Down.transform;
             temp_levelCell.transform.localScale = m_Down.transform.localScale;
             temp_levelCell.gameObject.SetActive(true);
@@ -178,7 +178,7 @@ public class Adventure4 : MonoBehaviour
         // 1.
         for (int i = 0, j = PlanetManage.Inst.GetplanetNumber(); i < j; i++)
         {
-            GameObject temp_Down = (GameObject)Object.Instantiate(m_PanetPerfab);
+            GameObject temp_Down = Object.Instantiate(m_PanetPerfab);
             temp_Down.name += i.ToString();
             temp_Down.transform.parent = m_table.transform;
             temp_Down.transform.localScale = m_PanetPerfab.transform.localScale;

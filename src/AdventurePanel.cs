@@ -22,7 +22,7 @@ public class AdventurePanel : MonoBehaviour
         LevelDataManage.Instance.InitLevelDataManage();
         for (int i = 0; i < 5; i++)
         {
-            GameObject temp_cell = (GameObject)Instantiate(m_LevelCell);
+            GameObject temp_cell = Instantiate(m_LevelCell);
             temp_cell.transform.parent = m_LevelCell.transform.parent;
             temp_cell.transform.localScale = m_LevelCell.transform.localScale;
             // All copies start at the template's position, so a layout component on the parent has

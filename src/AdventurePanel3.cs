@@ -75,7 +75,7 @@ public class AdventurePanel3 : MonoBehaviour
         m_BigLevel.GetComponent<LevelCell2>().SetVaule(m_listLevelCellData[m_nowIndex - 1]);
         for (int i = 0, j = m_listLevelCellData.Count; i < j; i++)
         {
-            GameObject temp_levelCell = (GameObject)Instantiate(m_SmallLevel);
+            GameObject temp_levelCell = Instantiate(m_SmallLevel);
             temp_levelCell.transform.parent = m_tableUp.transform;
             temp_levelCell.transform.localScale = m_tableUp.transform.localScale;
             temp_levelCell.gameObject.SetActive(true);
@@ -84,7 +84,7 @@ public class AdventurePanel3 : MonoBehaviour
         }
         for (int i = 0, j = m_listLevelCellData.Count; i < j; i++)
         {
-            GameObject temp_levelCell = (GameObject)Instantiate(m_SmallLevel);
+            GameObject temp_levelCell = Instantiate(m_SmallLevel);
             temp_levelCell.transform.parent = m_Down.transform;
             temp_levelCell.transform.localScale = m_Down.transform.localScale;
             temp_levelCell.gameObject.SetActive(true);
@@ -367,7 +367,7 @@ public class AdventurePanel3 : MonoBehaviour
     {
         for (int i = 0, j = PlanetManage.Inst.GetplanetNumber(); i < j; i++)
         {
-            GameObject temp_Down = (GameObject)Object.Instantiate(m_PanetPerfab);
+            GameObject temp_Down = Object.Instantiate(m_PanetPerfab);
             temp_Down.name += i.ToString();
             temp_Down.transform.parent = m_table.transform;
             temp_Down.transform.localScale = m_PanetPerfab.transform.localScale;

@@ -160,7 +160,7 @@ public class BodiPanel : MonoBehaviour {
             {
                 Destroy(currentRole);
             }
-            currentRole = GameObject.Instantiate(go) as GameObject;
+            currentRole = GameObject.Instantiate(go);
             currentRole.AddComponent<RenderQueueManage>();
             currentRole.name = name;
             currentRole.transform.SetParent(roleParent);
@@ -207,7 +207,7 @@ public class BodiPanel : MonoBehaviour {
                 Destroy(currentPet);
             }
             Transform petParent = transform.Find("PetParent");
-            currentPet = GameObject.Instantiate(go) as GameObject;
+            currentPet = GameObject.Instantiate(go);
             currentPet.AddComponent<RenderQueueManage>();
             currentPet.name = name;
             currentPet.transform.SetParent(petParent);

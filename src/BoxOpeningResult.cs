@@ -484,7 +484,7 @@ public class BoxOpeningResult : MonoBehaviour
     /// </summary>
     private GameObject Add(int id, int count)
     {
-        GameObject tempGameObject = Instantiate(_itemGameObject, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject tempGameObject = Instantiate(_itemGameObject, Vector3.zero, Quaternion.identity);
         ItemManager itemManager = tempGameObject.GetComponent<ItemManager>();
         itemManager.RefreshWithIdCount(id, count);
         Destroy(itemManager);
@@ -704,7 +704,7 @@ public class BoxOpeningResult : MonoBehaviour
         foreach (var go in gos)
         {
             GameObject tail =
-                Instantiate(_tailGameObject, _portraitSprite.transform.position, Quaternion.identity) as GameObject;
+                Instantiate(_tailGameObject, _portraitSprite.transform.position, Quaternion.identity);
             ParticleTailController tailController = tail.AddComponent<ParticleTailController>();
             tailController.InitWithGameObject(_portraitSprite.gameObject,go.gameObject);
             while (_delay > 0f)
@@ -746,7 +746,7 @@ public class BoxOpeningResult : MonoBehaviour
     void PlayOpenBoxAnimation()
     {
         ChangePortrait(false);
-        GameObject particle = Instantiate(_particleGameObjects[_boxId], _portraitSprite.transform.position, Quaternion.identity) as GameObject;
+        GameObject particle = Instantiate(_particleGameObjects[_boxId], _portraitSprite.transform.position, Quaternion.identity);
         ParticleSystemController particleController = particle.AddComponent<ParticleSystemController>();
         particleController.Play(true);
         StartCoroutine(ChangeOpenPortrait());

@@ -152,7 +152,7 @@ public class CharUpdateManager : MonoBehaviour {
         int index = 0;
         foreach (var item in RoleInfos)
         {
-            GameObject go = Instantiate(obj, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(obj, Vector3.zero, Quaternion.identity);
             RoleManager mana = go.GetComponent<RoleManager>();
             mana.InitWithRoleId(item.Key);
             _roleManagers.Add(item.Key, mana);

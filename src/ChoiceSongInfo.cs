@@ -73,7 +73,7 @@ public class ChoiceSongInfo : MonoBehaviour
 
         for (int i = 0; i < 8; i++)
         {
-            GameObject item = GameObject.Instantiate(itemParfab) as GameObject;
+            GameObject item = GameObject.Instantiate(itemParfab);
             itemParent.GetComponent<UIGrid>().AddChild(item.transform);
             item.transform.parent = itemParent;
             item.transform.localScale = itemParfab.transform.localScale;

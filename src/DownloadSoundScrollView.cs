@@ -27,7 +27,7 @@ public class DownloadSoundScrollView : MonoBehaviour {
 		int num = 0;
 		for (int i = (_chapter - 1) * 8; i < songCou; i++) {
 			num += 1;
-			GameObject ins = GameObject.Instantiate (infoItemPrefab) as GameObject;
+			GameObject ins = GameObject.Instantiate (infoItemPrefab);
 			dsGrid.GetComponent<UIGrid> ().AddChild (ins.transform);
 			ins.transform.localScale = infoItemPrefab.transform.localScale;
 			ins.GetComponent<DownloadSoundInfoItem> ().itemPos = num;

@@ -190,7 +190,7 @@ public class FightSongItem : MonoBehaviour {
 		
 		GameObject go = Resources.Load (path) as GameObject;
 		if (go != null) {
-			GameObject ins = GameObject.Instantiate (go) as GameObject;
+			GameObject ins = GameObject.Instantiate (go);
 			ins.AddComponent<RenderQueueManage> ();
 			ins.name = _name;
 			ins.transform.SetParent (userIconPos);

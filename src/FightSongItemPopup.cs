@@ -257,7 +257,7 @@ public class FightSongItemPopup : MonoBehaviour
         int numKey = PlayerPrefs.GetInt(nameFileString);
         if (numKey == 1)
         {
-            eff = Instantiate(seizeBtnEffect) as GameObject;
+            eff = Instantiate(seizeBtnEffect);
             eff.transform.parent = btnEffectPos;
             eff.transform.localScale = seizeBtnEffect.transform.localScale;
             eff.transform.localPosition = Vector3.zero;

@@ -80,7 +80,7 @@ public class FightSongModePopup : UIBaseMono
 	    // would shift every later index.
 	    for (int i = 1; i < 5; i++)
 	    {
-	        GameObject itemObj = Instantiate(itemPerfab) as GameObject;
+	        GameObject itemObj = Instantiate(itemPerfab);
 	        itemParent.GetComponent<UIGrid>().AddChild(itemObj.transform);
 	        itemObj.transform.parent = itemParent;
             itemObj.transform.localScale = itemPerfab.transform.localScale;

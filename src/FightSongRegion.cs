@@ -57,7 +57,7 @@ public class FightSongRegion : MonoBehaviour
         if (_id == 1)
         {
             itemParent.GetComponent<UIGrid>().pivot = UIWidget.Pivot.TopRightToLeft1;
-            GameObject rankObj = Instantiate(rankPrefab) as GameObject;
+            GameObject rankObj = Instantiate(rankPrefab);
             rankObj.transform.parent = transform;
             rankObj.transform.localPosition = new Vector3(260,0,0);
             rankObj.transform.localScale = itemPerfab.transform.localScale;
@@ -72,7 +72,7 @@ public class FightSongRegion : MonoBehaviour
                 }
                 else
                 {
-                    var itemObj = Instantiate(itemPerfab) as GameObject;
+                    var itemObj = Instantiate(itemPerfab);
                     itemParent.GetComponent<UIGrid>().AddChild(itemObj.transform);
                     itemObj.transform.parent = itemParent;
                     itemObj.transform.localScale = itemPerfab.transform.localScale;
@@ -92,7 +92,7 @@ public class FightSongRegion : MonoBehaviour
             // example, id 3 gives slots 28 to 42.
             for (int i = 13 + 15 * (_id - 2); i < (13 + 15 * (_id - 1)); i++)
             {
-                var itemObj = Instantiate(itemPerfab) as GameObject;
+                var itemObj = Instantiate(itemPerfab);
                 itemParent.GetComponent<UIGrid>().AddChild(itemObj.transform);
                 itemObj.transform.parent = itemParent;
                 itemObj.transform.localScale = itemPerfab.transform.localScale;

@@ -98,7 +98,7 @@ public class GameObjectPool
                 Debug.LogError("Resources.Load in source pool is null!");
                 return null;
             }
-            newObj.obj = MonoBehaviour.Instantiate(obj) as GameObject;
+            newObj.obj = MonoBehaviour.Instantiate(obj);
             newObj.obj.isStatic = true;
         }
         else
@@ -108,7 +108,7 @@ public class GameObjectPool
                 Debug.LogError("sourceGameObject in source pool is null!");
                 return null;
             }
-            newObj.obj = MonoBehaviour.Instantiate(sourceGameObject) as GameObject;
+            newObj.obj = MonoBehaviour.Instantiate(sourceGameObject);
             newObj.obj.isStatic = true;
             Debug.Log(" create gameobj by sourceGameObject! ");
         }
@@ -149,7 +149,7 @@ public class GameObjectPool
             {
                 return null;
             }
-            newObj.obj = MonoBehaviour.Instantiate(obj) as GameObject;
+            newObj.obj = MonoBehaviour.Instantiate(obj);
             newObj.obj.isStatic = true;
         }
         else
@@ -159,7 +159,7 @@ public class GameObjectPool
 
                 return null;
             }
-            newObj.obj = MonoBehaviour.Instantiate(sourceGameObject) as GameObject;
+            newObj.obj = MonoBehaviour.Instantiate(sourceGameObject);
             newObj.obj.isStatic = true;
             Debug.Log(" create gameobj by sourceGameObject! ");
         }

@@ -102,7 +102,7 @@ public class InsController : MonoBehaviour
             {
                 int id = pr.Key;
                 
-                GameObject go = GameObject.Instantiate(_insItemCopy, Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject go = GameObject.Instantiate(_insItemCopy, Vector3.zero, Quaternion.identity);
                 InsItemController itemController = go.GetComponent<InsItemController>();
                 InsItemControllers.Add(id,itemController);
 

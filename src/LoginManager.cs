@@ -2188,7 +2188,7 @@ public class LoginManager : MonoBehaviour
 
             {
 
-                go = Instantiate(prefab) as GameObject;
+                go = Instantiate(prefab);
 
                 GameObject root = GameObject.Find("UI Root");
 

@@ -146,7 +146,7 @@ public class MarketManager : MonoBehaviour {
         
         foreach (KeyValuePair<int, MarketInfo> item in sortedDictionary)
         {
-            GameObject game = GameObject.Instantiate(copy, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject game = GameObject.Instantiate(copy, Vector3.zero, Quaternion.identity);
             CommodityItem Item = game.GetComponent<CommodityItem>();
             game.name = item.Key.ToString();
 

@@ -157,7 +157,7 @@ public class MoreCommodityController : MonoBehaviour
         {
             CommodityInfo curCommodityInfo = item.Key;
             MarketInfo curMarketInfo = item.Value;
-            GameObject game = GameObject.Instantiate(copy, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject game = GameObject.Instantiate(copy, Vector3.zero, Quaternion.identity);
             game.name = curCommodityInfo.cargoId.ToString();
 
             grid.AddChild(game.transform);

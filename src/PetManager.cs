@@ -270,7 +270,7 @@ public class PetManager : MonoBehaviour
                 int id = item.Key;
                 if (_petControllers.ContainsKey(id)) continue;
                 PetBaseInfo info = item.Value;
-                GameObject temp = (GameObject)Instantiate(_petItemCopy, Vector3.zero, Quaternion.identity);
+                GameObject temp = Instantiate(_petItemCopy, Vector3.zero, Quaternion.identity);
                 PetController pc = temp.GetComponent<PetController>();
                 _petControllers.Add(id, pc);
                 pc.InitWithPetBaseInfoChildIndex(info);

@@ -41,14 +41,14 @@ public class ResourceLoader {
         if (_memoryBuffers.ContainsKey(path))
         {
             // Copies made from a cached prefab are not recorded in _instantiatedObjects.
-            g = GameObject.Instantiate(_memoryBuffers[path], Vector3.zero, Quaternion.identity) as GameObject;
+            g = GameObject.Instantiate(_memoryBuffers[path], Vector3.zero, Quaternion.identity);
             return g;
         }
         else
         {
             g = Resources.Load<GameObject>(path);
             _memoryBuffers.Add(path, g);
-            g = GameObject.Instantiate(g, Vector3.zero, Quaternion.identity) as GameObject;
+            g = GameObject.Instantiate(g, Vector3.zero, Quaternion.identity);
             _instantiatedObjects.Add(path, g);
             return g;
         }

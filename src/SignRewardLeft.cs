@@ -101,7 +101,7 @@ public class SignRewardLeft : MonoBehaviour {
 	/// </summary>
 	private void DesTween()
 	{
-		GameObject go = GameObject.Instantiate(effectXuanzhong) as GameObject;
+		GameObject go = GameObject.Instantiate(effectXuanzhong);
 		go.transform.SetParent(effectPos, false);
 		effectPos.rotation = Quaternion.Euler(new Vector3(0, 0, -rd *45));
 		GameObject.Destroy(nowTweenRot);

@@ -228,7 +228,7 @@ public class SkillManager : MonoBehaviour
 			}
 
 			if (prefab != null) {
-				GameObject skill = (GameObject)Instantiate(prefab) as GameObject;
+				GameObject skill = Instantiate(prefab);
 				skill.transform.SetParent (getInstance().transform);
 				skill.transform.localPosition = Vector3.zero;
 				skill.transform.localScale = Vector3.one;

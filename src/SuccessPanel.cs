@@ -786,7 +786,7 @@ public class SuccessPanel : UIBaseMono
             UIGrid awardGrid = awardSlot.GetComponent<UIGrid>();
             foreach (InventoryItem item in itemGradeList)
             {
-                GameObject itemGO = GameObject.Instantiate(go) as GameObject;
+                GameObject itemGO = GameObject.Instantiate(go);
                 if (itemGO != null)
                 {
                     itemGO.transform.SetParent(awardSlot);

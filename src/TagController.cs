@@ -153,7 +153,7 @@ public class TagController : MonoBehaviour {
                     _tagItemControllers[id].Refresh();
                 }
                 else {
-                    var insItemGo = Object.Instantiate(_go, Vector3.zero, Quaternion.identity) as GameObject;
+                    var insItemGo = Object.Instantiate(_go, Vector3.zero, Quaternion.identity);
                     var insItemController = insItemGo.AddComponent<TagItemController>();
                     insItemController.InitWithId(id);
                     _tagItemControllers.Add(id, insItemController);

@@ -121,7 +121,7 @@ public class UIManager : MonoSingleton<UIManager>
             }
             return null;
         }
-        GameObject go = Instantiate(prefab, transform) as GameObject;
+        GameObject go = Instantiate(prefab, transform);
         go.name = sceneName;
         UIScene scene = go.GetComponent<UIScene>();
         if (scene == null)

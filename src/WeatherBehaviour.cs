@@ -33,7 +33,7 @@ public class WeatherBehaviour : MonoBehaviour
 		string path = "Prefabs/Effect/weather/effect_weather_" + weather;
 		GameObject prefab = (GameObject)Resources.Load (path);
 		if (prefab != null) {
-			GameObject effect = (GameObject)Instantiate (prefab);
+			GameObject effect = Instantiate (prefab);
 			effect.transform.SetParent (transform);
 			effect.transform.localPosition = Vector3.zero;
 			effect.transform.localScale = Vector3.one;
