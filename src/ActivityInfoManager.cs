@@ -612,8 +612,7 @@ public class ActivityInfoManager : MonoBehaviour
     }
     public int GetCoinGet()
     {
-        int count = PlayerPrefs.GetInt("CoinGet");
-        return count;
+        return PlayerPrefs.GetInt("CoinGet");
     }
     public void SetDiamondGet(int addCount)
     {
@@ -622,8 +621,7 @@ public class ActivityInfoManager : MonoBehaviour
     }
     public int GetDiamondGet()
     {
-        int count = PlayerPrefs.GetInt("DiamondGet");
-        return count;
+        return PlayerPrefs.GetInt("DiamondGet");
     }
     /// <summary>
     /// Resets both counters to 0 rather than deleting the keys; reads are the same either way.

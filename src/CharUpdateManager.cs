@@ -454,8 +454,7 @@ public class CharUpdateManager : MonoBehaviour {
     /// <returns></returns>
     public float GetScoreAddtionWithId(int id)
     {
-        float _additionValue = RoleInfos[id].ATK * 0.01f;
-        return _additionValue;
+        return RoleInfos[id].ATK * 0.01f;
     }
 
     /// <summary>

@@ -184,8 +184,7 @@ public class PetBaseInfo
     public string Icon { get; set; }
     int GetSource()
     {
-        int tSource = int.Parse(ConfigPool.Instance.GetConfigValue("PetBuy_Base", Id.ToString(), Data.Source).ToString());
-        return tSource;
+        return int.Parse(ConfigPool.Instance.GetConfigValue("PetBuy_Base", Id.ToString(), Data.Source).ToString());
     }
     /// <summary>
     /// The description template has its $1 and $2 markers replaced by skillParam1 and skillParam2.
@@ -213,15 +212,13 @@ public class PetBaseInfo
         int tSkillId = int.Parse(ConfigPool.Instance.GetConfigValue("PetBuy_Base", Id.ToString(), Data.PetSkill_ID).ToString());
         if (tSkillId != 0)
         {
-            string tSkullName = ConfigPool.Instance.GetConfigValue(Data.PetSkill_Base, tSkillId.ToString(), Data.Skill_Name).ToString();
-            return tSkullName;
+            return ConfigPool.Instance.GetConfigValue(Data.PetSkill_Base, tSkillId.ToString(), Data.Skill_Name).ToString();
         }
         return null;
     }
     int GetSkillId()
     {
-        int tSkillId = int.Parse(ConfigPool.Instance.GetConfigValue("PetBuy_Base", Id.ToString(), Data.PetSkill_ID).ToString());
-        return tSkillId;
+        return int.Parse(ConfigPool.Instance.GetConfigValue("PetBuy_Base", Id.ToString(), Data.PetSkill_ID).ToString());
     }
     /// <summary>
     /// The maximum star is the number of rows in the pet's star table, which assumes that there is

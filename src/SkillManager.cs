@@ -187,8 +187,7 @@ public class SkillManager : MonoBehaviour
         if (petSkillId != 0) {
         isActivity = int.Parse (ConfigPool.Instance.GetConfigValue ("PetSkill_Base", petSkillId.ToString (), "isActivity").ToString());
         }
-        bool b = isActivity == 1 ? true : false;
-	    return b;
+        return isActivity == 1;
 	}
 	
 	

@@ -90,8 +90,7 @@ public class TimeUtil
         int year = DtStart.Year;
         int month = DtStart.Month;
         // The result uses the given hour on the day of DtStart and zeroes minutes and seconds.
-        DateTime Date = new DateTime(DtStart.Year, DtStart.Month, DtStart.Day, hour, 0, 0);
-        return Date;
+        return new DateTime(DtStart.Year, DtStart.Month, DtStart.Day, hour, 0, 0);
     }
     /// <summary>
     /// 获取指定日期当天早上六点的时间

@@ -67,8 +67,7 @@ namespace DYConfigLib
                 // Returns null when the file cannot be loaded as JSON.
                 return null;
             }
-            var js1 = DYUnityLib.ConfigLoader.Instance.JsonFromExcelParse(js, 0);
-            return js1;
+            return DYUnityLib.ConfigLoader.Instance.JsonFromExcelParse(js, 0);
         }
 
         public Object ConfigToObject(LitJson.JsonData jsonData, Object obj)
