@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using cn.bmob.http;
 using cn.bmob.api;
-using cn.bmob.tools;
 using cn.bmob.json;
 using cn.bmob.io;
 using cn.bmob.response;

@@ -2,7 +2,6 @@ using UnityEngine;
 using cn.bmob.api;
 using cn.bmob.http;
 using cn.bmob.io;
-using cn.bmob.tools;
 using cn.bmob.exception;
 using cn.bmob.json;
 using AlvadexTool;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
-using P31RestKit;
 using UnityEngine;
 
 /// <summary>

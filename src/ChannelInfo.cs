@@ -1,6 +1,5 @@
 using System;
 using AlvadexTool;
-using BmobWrapper;
 using UnityEngine;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using cn.bmob.tools;
 using cn.bmob.api;
 using cn.bmob.response;
 using AlvadexTool;

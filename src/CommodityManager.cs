@@ -6,7 +6,6 @@ using cn.bmob.api;
 using cn.bmob.http;
 using cn.bmob.response;
 using cn.bmob.exception;
-using cn.bmob.tools;
 using UnityEngine;
 using AlvadexTool;
 

@@ -10,7 +10,6 @@ using cn.bmob.api;
 using cn.bmob.http;
 using cn.bmob.response;
 using cn.bmob.exception;
-using cn.bmob.tools;
 
 /// <summary>
 /// Loads the named config file URLs from the cloud, then downloads the banned word list.

@@ -6,7 +6,6 @@ using AlvadexTool;
 using cn.bmob.io;
 using cn.bmob.api;
 using cn.bmob.response;
-using cn.bmob.tools;
 using cn.bmob.http;
 using cn.bmob.json;
 using cn.bmob.exception;

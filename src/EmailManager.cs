@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using AlvadexTool;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using LitJson;
 using System.Threading;
 
@@ -11,7 +10,6 @@ using cn.bmob.io;
 using cn.bmob.http;
 using cn.bmob.json;
 using cn.bmob.response;
-using cn.bmob.tools;
 using cn.bmob.exception;
 
 public class EmailManager : MonoBehaviour

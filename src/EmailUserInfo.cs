@@ -1,5 +1,4 @@
 using UnityEngine;
-using BmobWrapper;
 using AlvadexTool;
 using System;
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Bmob.Response;
 
 /// <summary>
 /// Floating text that fades and drifts, then removes itself.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Bmob.Response;
 using System.Collections.Generic;
 
 /// <summary>

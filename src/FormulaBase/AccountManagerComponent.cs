@@ -1,5 +1,4 @@
 using UnityEngine;
-using Bmob;
 using UnityEngine.UI;
 
 namespace FormulaBase

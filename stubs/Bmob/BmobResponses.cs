@@ -178,32 +178,3 @@ namespace cn.bmob.json
         }
     }
 }
-
-namespace cn.bmob.tools
-{
-    internal static class BmobToolsNamespaceAnchor
-    {
-    }
-}
-
-namespace BmobWrapper
-{
-    internal static class BmobWrapperNamespaceAnchor
-    {
-    }
-}
-
-// The namespaces Bmob and Bmob.Response hold no type named Bmob.
-namespace Bmob
-{
-    internal static class BmobNamespaceAnchor
-    {
-    }
-}
-
-namespace Bmob.Response
-{
-    internal static class BmobResponseNamespaceAnchor
-    {
-    }
-}

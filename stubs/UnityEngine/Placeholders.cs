@@ -1,11 +1,4 @@
-// Stand-in for the namespaces UnityEngine.SocialPlatforms and UnityEngine.Purchasing (engine not rebuilt): imported, nothing used.
-namespace UnityEngine.SocialPlatforms
-{
-    internal static class SocialPlatformsNamespaceAnchor
-    {
-    }
-}
-
+// Stand-in for the namespace UnityEngine.Purchasing (engine not rebuilt): imported, nothing used.
 namespace UnityEngine.Purchasing
 {
     internal static class PurchasingNamespaceAnchor
