@@ -89,6 +89,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AppNewerThanTheServersLatestVersionStartsWithoutTheUpdatePrompt()
+        {
+            using (World world = new World())
+            {
+                string version = Application.version;
+                Rows("AndroidVersion").ForEach(r => r["latestVersion"] = "1.9");
+                Application.version = "1.10";
+                try
+                {
+                    world.StartGame();
+                    Assert.True(FrameLoop.RunUntil(AtHome, 120f), "1.10 is held older than 1.9: " + FrameLoop.ActiveScene);
+                }
+                finally
+                {
+                    Application.version = version;
+                }
+            }
+        }
+
+        [Fact]
         public void PermanentLockStopsTheLogin()
         {
             using (World world = new World())
