@@ -70,6 +70,27 @@ namespace Game.Tests
                 SocialPlayer.NoErrors();
             }
         }
+
+        [Fact]
+        public void ASecondClickOnTheRewardButtonPaysTheRewardNoMoreThanOnce()
+        {
+            using (World world = new World())
+            {
+                BmobStore.Current.Insert("UserTask", new Dictionary<string, object>
+                {
+                    { "userName", SocialPlayer.Name }, { "nick", "tester" }, { "curTaskId", "2001" }, { "status", 0L },
+                });
+                RolesTests.LogIn(world, 0, 0);
+                MissionManager.Instance.MissionCheck("2001", 2);
+                SocialPlayer.Click(Notice + "MissionStateBtn");
+                GameObject button = GameObject.Find(Panel + "GetRewardBtn");
+                button.SendMessage("OnClick");
+                FrameLoop.Run(0.2f);
+                button.SendMessage("OnClick");
+                FrameLoop.Run(2f);
+                Assert.Equal(500, LoginManager.Instance.userInfo.coin);
+            }
+        }
     
         [Fact]
         public void AScoreBonusMissionStartsWithTheBonusInWholePercent()
