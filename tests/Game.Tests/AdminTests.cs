@@ -292,6 +292,7 @@ namespace Game.Tests
                 Type("ActivityPanel/Info/clearIdInput", "5");
                 Click("ActivityPanel/Info/clearCloudBtn");
                 Assert.Empty(Rows("ActivityInfo", "id", 5));
+                Assert.Null(ActivityInfoManager.Instance.GetActivityInfo(5));
             }
         }
     }
