@@ -77,6 +77,23 @@ namespace Game.Tests
             }
         }
 
+        // Stage 20 (ten notes every 0.5 s from 3 s): two perfects, the note at 4 s passes, three perfects.
+        [Fact]
+        public void APerfectRunAfterAMissCountsFromItsFirstPerfect()
+        {
+            using (World world = new World())
+            {
+                InBattleTests.EnterStage(20);
+                PressAt(2.97m);
+                PressAt(3.47m);
+                PressAt(4.47m);
+                PressAt(4.97m);
+                PressAt(5.47m);
+                Assert.Equal(5, GameKernel.Instance.GetWholePerfect());
+                Assert.Equal(3, GameKernel.Instance.GetMaxPerfectCombo());
+            }
+        }
+
         // The first song of chapter 1 started from the chapter list as the player does it.
         static void StartFromChapterList(DifficultyType difficulty = DifficultyType.Easy)
         {
