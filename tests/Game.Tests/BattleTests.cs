@@ -11,7 +11,7 @@ namespace Game.Tests
 {
     public class BattleTests
     {
-        static void PressAt(decimal seconds)
+        internal static void PressAt(decimal seconds)
         {
             Assert.True(FrameLoop.RunUntil(() => GameGlobal.gGameMusic.GetMusicTime() >= seconds, 20f));
             Input.PressKey(KeyCode.Space);

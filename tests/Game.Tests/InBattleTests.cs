@@ -92,12 +92,17 @@ namespace Game.Tests
         }
         const string Fail = "UI Root/UIManagers/FailPanel(Clone)/";
 
-        // Stage 1 with the girl at 10 hit points: the first note passing her puts her down.
-        static UserInfo FailStage(int diamond)
+        // Stage 1 with the girl at 10 hit points: the first note passing her puts her down (with a
+        // perfect on the note at 3 s, the one at 5 s).
+        static UserInfo FailStage(int diamond, bool hitFirst = false)
         {
             UserInfo user = EnterStage();
             user.diamond = diamond;
             BattleRoleAttributeComponent.Instance.AddHp(-90);
+            if (hitFirst)
+            {
+                BattleTests.PressAt(2.97m);
+            }
             Assert.True(FrameLoop.RunUntil(() => GameObject.Find(Fail + "Black") != null, 10f));
             FrameLoop.Step();
             Assert.Equal(0f, Time.timeScale);
@@ -158,6 +163,17 @@ namespace Game.Tests
                 Assert.Equal(10, LoginManager.Instance.userInfo.diamond);
                 Assert.Equal("GameScene", FrameLoop.ActiveScene);
                 Assert.True(FrameLoop.RunUntil(() => FrameLoop.ActiveScene == "MainUIScene", 12f));
+            }
+        }
+
+        [Fact]
+        public void TheFailPanelShowsTheScoreMadeBeforeTheFall()
+        {
+            using (new World())
+            {
+                FailStage(100, true);
+                FrameLoop.Run(1.5f); // the score counts up for a second
+                Assert.Equal("100", World.Label(Fail + "Black/Score/ScoreNumber"));
             }
         }
 
