@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using DevelopEngine;
 using UnityEngine;
@@ -21,11 +22,21 @@ namespace Game.Tests
             return string.Join("|", Object.FindObjectsOfType<LabelText>().Select(l => l.GetComponent<UILabel>().text));
         }
 
-        [Fact]
-        public void GoodsAreBoughtWithCoinsWithinTheLimitAndRecorded()
+        // oldRound: the player holds the record of an earlier round of offer 1 (the seed's round starts 2016-01-01).
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void GoodsAreBoughtWithCoinsWithinTheLimitAndRecorded(bool oldRound)
         {
             using (World world = new World())
             {
+                if (oldRound)
+                {
+                    cn.bmob.api.BmobStore.Current.Insert("MarketUserBuy", new Dictionary<string, object>
+                    {
+                        { "userName", Home.UserName }, { "id", 1L }, { "buyCount", 2L }, { "buyTime", World.Date(new System.DateTime(2015, 1, 1)) },
+                    });
+                }
                 OpenMarket(500, 0);
                 Assert.Equal("可买2", World.Label(Grid + "1/LeftCount_Value"));
                 Assert.Equal("8", World.Label(Grid + "2/Cost_Button/CostNumber_Value"));
