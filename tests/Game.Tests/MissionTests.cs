@@ -16,17 +16,22 @@ namespace Game.Tests
             return BmobStore.Current.Table("UserTask").Single();
         }
 
+        // The row that the player's first start made (TaskUserManager.InitDefaultTaskUser), then the log-in.
+        static void LogInOnTheFirstMission(World world, int diamond)
+        {
+            BmobStore.Current.Insert("UserTask", new Dictionary<string, object>
+            {
+                { "userName", SocialPlayer.Name }, { "nick", "tester" }, { "curTaskId", "2001" }, { "status", 0L },
+            });
+            RolesTests.LogIn(world, 0, diamond);
+        }
+
         [Fact]
         public void BuyingASecondRoleCompletesTheFirstMissionItsRewardIsPaidAndTheNextStarts()
         {
             using (World world = new World())
             {
-                // The row that the player's first start made (TaskUserManager.InitDefaultTaskUser).
-                BmobStore.Current.Insert("UserTask", new Dictionary<string, object>
-                {
-                    { "userName", SocialPlayer.Name }, { "nick", "tester" }, { "curTaskId", "2001" }, { "status", 0L },
-                });
-                RolesTests.LogIn(world, 0, 150);
+                LogInOnTheFirstMission(world, 150);
                 Assert.Equal("2001", MissionManager.mCurMissionID);
                 Assert.Equal("拥有2个角色", World.Label(Notice + "MissionDesc/Label"));
                 SocialPlayer.Click(Notice + "MissionDescBtn");
@@ -76,11 +81,7 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                BmobStore.Current.Insert("UserTask", new Dictionary<string, object>
-                {
-                    { "userName", SocialPlayer.Name }, { "nick", "tester" }, { "curTaskId", "2001" }, { "status", 0L },
-                });
-                RolesTests.LogIn(world, 0, 0);
+                LogInOnTheFirstMission(world, 0);
                 MissionManager.Instance.MissionCheck("2001", 2);
                 SocialPlayer.Click(Notice + "MissionStateBtn");
                 GameObject button = GameObject.Find(Panel + "GetRewardBtn");
@@ -97,11 +98,7 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
-                BmobStore.Current.Insert("UserTask", new Dictionary<string, object>
-                {
-                    { "userName", SocialPlayer.Name }, { "nick", "tester" }, { "curTaskId", "2001" }, { "status", 0L },
-                });
-                RolesTests.LogIn(world, 0, 0);
+                LogInOnTheFirstMission(world, 0);
                 // A later stretch of the chain: the score bonus mission follows the first.
                 MissionManager.Instance.MissionIDList.Insert(1, "2053");
                 MissionManager.Instance.MissionCheck("2001", 2);
