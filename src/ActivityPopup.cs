@@ -42,6 +42,8 @@ public class ActivityPopup : UIBaseMono
 
         EventDelegate helpEventDelegate = new EventDelegate(this, "OnHelpBtnClick");
         helpBtn.onClick.Add(helpEventDelegate);
+        // Made here, as OnEnable adds it before Start runs on the first opening.
+        whenOpen = new EventDelegate(this, "WhenOpen");
 
 
         // Only direct children with an ActivityBtn count, in hierarchy order; that order decides
@@ -58,7 +60,6 @@ public class ActivityPopup : UIBaseMono
     void Start()
     {
         whenFinished = new EventDelegate(this, "WhenFinished");
-        whenOpen = new EventDelegate(this, "WhenOpen");
 
         ActivityInit();
         // Shows the help panel once per install; the flag is stored in PlayerPrefs.

@@ -62,6 +62,7 @@ namespace Game.Tests
             {
                 World.StartAtHome();
                 Open();
+                Assert.True(Shown("HelpBtn"));
                 Assert.Equal("活动时间：" + new DateTime(2016, 1, 1).ToShortDateString() + "--" + new DateTime(2099, 12, 31).ToShortDateString(), World.Label(Info + "ActivityTime"));
                 Assert.Equal("X1000", World.Label(Info + "ActivityShowSign/SignItem1/RewardCount"));
                 Assert.True(Shown("ActivityShowSign/SignItem1/ReceiveBtn"));
