@@ -137,6 +137,7 @@ public class UserInfo
 				else
 				{
 					userModel.star = new cn.bmob.io.BmobInt(this.star + count);
+					this.star += count;
 				}
 				break;
 			case UserInfoType.physical:
@@ -147,6 +148,7 @@ public class UserInfo
 				else
 				{
 					userModel.physical = new cn.bmob.io.BmobInt(this.physical + count);
+					this.physical += count;
 				}
 				break;
 			case UserInfoType.coin:
@@ -157,6 +159,7 @@ public class UserInfo
 				else
 				{
 					userModel.coin = new cn.bmob.io.BmobInt(this.coin + count);
+					this.coin += count;
 					if (count > 0)
 					{
 						ActivityInfoManager.Instance.SetRegalData(1, count);
@@ -171,6 +174,7 @@ public class UserInfo
 				else
 				{
 					userModel.diamond = new cn.bmob.io.BmobInt(this.diamond + count);
+					this.diamond += count;
 				}
 				if (count > 0)
 				{
@@ -185,6 +189,7 @@ public class UserInfo
 				else
 				{
 					userModel.prestige = new cn.bmob.io.BmobInt(this.prestige + count);
+					this.prestige += count;
 				}
 				break;
 		}

@@ -159,8 +159,11 @@ namespace Game.Tests
                 Transform regal = GameObject.Find(Info + "ActivityShowRegal/RegalScrollView/RegalGrid").transform;
                 Assert.Equal("500/1000", regal.GetChild(0).Find("RegalLevel").GetComponent<UILabel>().text);
                 Assert.False(regal.GetChild(0).Find("RegalBtn").GetComponent<UIButton>().isEnabled);
-                LoginManager.Instance.OnUpdateUserInfo(UserInfoType.coin, 500);
+                // Two gains in one frame both count.
+                LoginManager.Instance.OnUpdateUserInfo(UserInfoType.coin, 250);
+                LoginManager.Instance.OnUpdateUserInfo(UserInfoType.coin, 250);
                 FrameLoop.Run(1f);
+                Assert.Equal(1000L, BmobStore.Current.Table("_User")[0]["coin"]);
 
                 // Opened again: what was claimed stays claimed.
                 Close();
