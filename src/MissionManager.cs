@@ -301,7 +301,7 @@ public class MissionManager : MonoBehaviour
         //判断id和任务总数量关系
         int tempOldTaskId = int.Parse(LoginManager.Instance.userInfo.curTaskId);
         // tempOldTaskId is the index of the mission just rewarded.
-        if (tempOldTaskId < MissionIDList.Count)
+        if (tempOldTaskId + 1 < MissionIDList.Count)
         {
 
 
@@ -327,7 +327,7 @@ public class MissionManager : MonoBehaviour
             //判断已经到最后一个任务啦
             if (mCurMissionID == "2000")
             {
-                TaskUserManager.Instance.SetCurrrentTask("2000", "69", null);
+                TaskUserManager.Instance.SetCurrrentTask("2000", (tempOldTaskId + 1).ToString(), null);
                 MissionPanelManager.Instance.MissionOver();
                 return;
             }
@@ -431,7 +431,7 @@ public class MissionManager : MonoBehaviour
         }
         else
         {
-            // The index is past the end of the list, so only the finished state is shown.
+            // No entry follows the rewarded one, so only the finished state is shown.
             MissionPanelManager.Instance.MissionOver();
 
         }

@@ -93,6 +93,27 @@ namespace Game.Tests
             }
         }
     
+        // The chain's last mission rewarded: the player's index points at the chain's end, which the next start reads.
+        [Fact]
+        public void TheLastRewardSavesTheIndexOfTheChainsEnd()
+        {
+            using (World world = new World())
+            {
+                LogInOnTheFirstMission(world, 0);
+                foreach (string[] report in new[] { new[] { "2001", "2" }, new[] { "2002", "120" }, new[] { "2006", "20000" } })
+                {
+                    MissionManager.Instance.MissionCheck(report[0], int.Parse(report[1]));
+                    SocialPlayer.Click(Notice + "MissionStateBtn");
+                    SocialPlayer.Click(Panel + "GetRewardBtn");
+                    FrameLoop.Run(2f);
+                }
+                Assert.Equal("2000", Task()["curTaskId"]);
+                Assert.Equal("3", BmobStore.Current.Table("_User")[0]["curTaskId"]);
+                Assert.Equal("已全部完成", World.Label(Panel + "MissionInfo/Label/MissionProgress"));
+                SocialPlayer.NoErrors();
+            }
+        }
+
         [Fact]
         public void AScoreBonusMissionStartsWithTheBonusInWholePercent()
         {
