@@ -48,8 +48,7 @@ public class FightSongUserInfo
     /// </summary>
     public DateTime lastTime { get; set; }
     /// <summary>
-    /// Only the flags, counters and goodsId are read here; beginTime, endTime and lastTime stay
-    /// DateTime.MinValue in the result.
+    /// A time that the row does not hold stays DateTime.MinValue in the result.
     /// </summary>
     public static FightSongUserInfo GetInfoByModel(FightSongUserModel model)
     {
@@ -65,6 +64,9 @@ public class FightSongUserInfo
                 roundAward = int.Parse(model.roundAward.ToString()),
                 awardLimit = int.Parse(model.awardLimit.ToString()),
                 goodsId = int.Parse(model.goodsId.ToString()),
+                beginTime = model.beginTime == null ? DateTime.MinValue : AlvadexTool.Util.GetDateTime(model.beginTime.iso),
+                endTime = model.endTime == null ? DateTime.MinValue : AlvadexTool.Util.GetDateTime(model.endTime.iso),
+                lastTime = model.lastTime == null ? DateTime.MinValue : AlvadexTool.Util.GetDateTime(model.lastTime.iso),
             };
         }
         return null;
