@@ -136,11 +136,11 @@ public class WWWManager : MonoBehaviour
 		
 		if(Application.platform == RuntimePlatform.IPhonePlayer)
 		{
-			platform=0;
+			platform=1;
 		}
 		else
 		{
-			platform=1;
+			platform=0;
 		}
 		
 		string value="user_id="+user_id+"&platform="+platform;

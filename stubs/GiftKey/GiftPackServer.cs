@@ -47,6 +47,9 @@ public class GiftPackServer : IDisposable
     /// <summary>The user_id of every request that decrypted, in order.</summary>
     public readonly List<string> Users = new List<string>();
 
+    /// <summary>The decrypted text of every such request, in order.</summary>
+    public readonly List<string> Texts = new List<string>();
+
     /// <summary>Listens on 127.0.0.1:port until Dispose.</summary>
     public void Start(int port)
     {
@@ -94,7 +97,8 @@ public class GiftPackServer : IDisposable
                 param = Uri.UnescapeDataString(pair.Substring(eq + 1).Replace('+', ' '));
             }
         }
-        string userId = UserOf(Decrypt(param));
+        string text = Decrypt(param);
+        string userId = UserOf(text);
         if (userId == null)
         {
             return Reply(102, "bad param", "");
@@ -102,6 +106,7 @@ public class GiftPackServer : IDisposable
         lock (gate)
         {
             Users.Add(userId);
+            Texts.Add(text);
             string code;
             if (!given.TryGetValue(userId, out code))
             {

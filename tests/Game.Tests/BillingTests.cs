@@ -383,6 +383,7 @@ namespace Game.Tests
                 FrameLoop.Step();
                 Assert.Equal("SGS-A", World.Label("ActivityShowCopy/CodeSprite/CodeLabel"));
                 Assert.Equal(new[] { "device-1" }, server.Users);
+                Assert.Equal(new[] { "user_id=device-1&platform=0" }, server.Texts);
                 Host.Commands.Click("ActivityShowCopy/CopyBtn", TextWriter.Null);
                 Assert.Equal("SGS-A", ClipboardToolsJavaSide.Clipboard);
 
