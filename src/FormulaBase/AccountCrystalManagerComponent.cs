@@ -7,8 +7,8 @@ namespace FormulaBase
 	{
 		const int HOST_IDX = 1;
 		/// <summary>
-		/// Created lazily by GetCrystal, separately from the account host that
-		/// AccountManagerComponent loads for the same index.
+		/// The account host that AccountManagerComponent loaded, as GetCrystal last read it; a new
+		/// host for the same index while none is loaded.
 		/// </summary>
 		private FormulaHost Crystal;
 
@@ -63,6 +63,9 @@ namespace FormulaBase
 
 		public int	GetCrystal()
 		{
+			FormulaHost host = AccountManagerComponent.Instance.GetAccount ();
+			if (host != null)
+				Crystal = host;
 			if (Crystal == null)
 				Crystal = new FormulaHost (HOST_IDX);
 			return (int)Crystal.GetDynamicDataByKey ("CRYSTAL");

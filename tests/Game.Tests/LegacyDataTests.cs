@@ -48,7 +48,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StaminaStopsAtTheCapUnlessForcedAndGoldNeverGoesBelowZero()
+        public void StaminaStopsAtTheCapUnlessForcedGoldNeverGoesBelowZeroAndCrystalsAreTheAccounts()
         {
             using (World world = new World())
             {
@@ -66,6 +66,10 @@ namespace Game.Tests
                 Assert.False(gold.ChnageMoney(-1501));
                 FreshAccount();
                 Assert.Equal(1500, gold.GetMoney());
+
+                AccountCrystalManagerComponent crystal = AccountCrystalManagerComponent.Instance;
+                Assert.True(crystal.GainCrystal(account.GetAccount(), 7));
+                Assert.Equal(7, crystal.GetCrystal());
             }
         }
 
