@@ -521,6 +521,9 @@ public class LoginManager : MonoBehaviour
 
 
             Debug.Log("GDJ申请版本>> account:" + userName);
+            curAccount = userName;
+            curPassword = globalPassword;
+            FindLockUser(curAccount);
 
         }
 

@@ -109,6 +109,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ABuildForTheReviewLogsInWithItsAccount()
+        {
+            using (World world = new World())
+            {
+                world.StartGame();
+                FrameLoop.Step();
+                LoginManager.Instance.isApplyForGDJ = true;
+                Assert.True(FrameLoop.RunUntil(AtHome, 120f));
+                Assert.Equal(LoginManager.GDJ_Account_1, Rows("_User").Single()["username"]);
+            }
+        }
+
+        [Fact]
         public void PermanentLockStopsTheLogin()
         {
             using (World world = new World())
