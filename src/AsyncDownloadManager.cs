@@ -119,6 +119,7 @@ public class AsyncDownloadManager : MonoBehaviour
         catch (Exception ex)
         {
             Debug.LogError(ex.ToString());
+            Release(result.AsyncState as RequestState);
         }
     }
 
@@ -156,8 +157,6 @@ public class AsyncDownloadManager : MonoBehaviour
             }
             else
             {
-                // The response and file are closed only on normal completion; an exception in any
-                // callback leaves them open.
                 rs.response.Close();
                 rs.fileStream.Close();
             }
@@ -165,7 +164,16 @@ public class AsyncDownloadManager : MonoBehaviour
         catch (Exception ex)
         {
             Debug.LogError(ex.ToString());
+            Release(result.AsyncState as RequestState);
         }
+    }
+
+    // A transfer that failed in a callback closes its response and file.
+    void Release(RequestState rs)
+    {
+        if (rs.response != null)
+            rs.response.Close();
+        rs.fileStream.Close();
     }
 
     /// <summary>

@@ -271,6 +271,43 @@ namespace Game.Tests
             });
         }
 
+        // The server sends half of the song file and drops the connection: the failed download closes
+        // its file, which can then be opened alone.
+        [Fact]
+        public void ABrokenDownloadClosesItsFile()
+        {
+            WithSongServer(server =>
+            {
+                using (TcpClient client = server.AcceptTcpClient())
+                {
+                    Send(client, true);
+                }
+            }, serve =>
+            {
+                using (World world = new World())
+                {
+                    Songs.LoggedIn(world, 0, 0);
+                    Songs.Click(Songs.OpenLibrary(1)[2], "DownloadSoundBtn");
+                    serve.Join();
+                    string file = Path.Combine(Application.persistentDataPath, "song3.ogg");
+                    Assert.True(Within(() =>
+                    {
+                        try
+                        {
+                            using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                            {
+                                return true;
+                            }
+                        }
+                        catch (IOException)
+                        {
+                            return false;
+                        }
+                    }));
+                }
+            });
+        }
+
         // Plays while a local song server stands in for the song files: serve answers its connections
         // on its own thread, which play is handed; the song base is put back afterwards.
         static void WithSongServer(System.Action<TcpListener> serve, System.Action<Thread> play)
